@@ -1,0 +1,5 @@
+public enum Direction
+{ 
+    ANTIHORAIRE = 1,  
+    HORAIRE= -1   
+}

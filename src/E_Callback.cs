@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum E_Callback
+{
+    Activate,
+    Deactivate,
+    Appear,
+    Disapear
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum E_RoomOrientation
+{
+    Horizontal,
+    Vertical,
+    Both
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public enum E_SideToTurn
+{
+    Left,
+    Right
+}

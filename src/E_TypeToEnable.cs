@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public enum E_TypeToEnable
+{
+    RotatingCogs,
+    SpringScaleFader,
+    PositionFader,
+    SpringPositionFader,
+    RotationElement,
+    Interactable
+}

@@ -1,0 +1,16 @@
+/*
+ * On leaving the animator state, raises the static PlayerCharacter.OnEndViolin event with this
+ * animator.
+ */
+using UnityEngine;
+using com.brirorex.spear;
+using com.ootii.Actors.AnimationControllers;
+using com.ootii.Actors.Animation;
+
+public class EndPlayViolin : StateMachineBehaviour
+{
+    override public void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+    {       
+        PlayerCharacter.OnEndViolin.Invoke(animator);
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IMove 
+{
+    Vector2 speed();
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace Localization
+{
+	public enum Languages { English, French, Spanish, Unknown }
+}

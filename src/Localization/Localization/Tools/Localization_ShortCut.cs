@@ -1,0 +1,6 @@
+namespace Localization.Localization.Tools
+{
+    public class Localization_ShortCut
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using Rewired;
+
+namespace Rewired.Integration.UnityUI {
+	public enum PointerEventType {
+		Mouse = 0,
+		Touch = 1
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class ShadowEnding : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum SignType
+{
+    SignA,
+    SignY,
+    SignBounce
+}

@@ -1,0 +1,6 @@
+namespace Switch.Utils
+{
+    public class NatifUtility
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum TrianglePosition
+{
+    LEFT,
+    UP,
+    RIGHT,
+    DOWN
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+namespace com.brirorex.spear {
+    public class AlphaSetter : MonoBehaviour
+    {
+        [SerializeField] private SpriteRenderer m_SpriteRenderer;
+        
+        public void SetAlpha(float alpha)
+        {
+            Color color = new Color();
+            color.a = alpha;
+            m_SpriteRenderer.color = color;
+        }
+
+
+    }
+}

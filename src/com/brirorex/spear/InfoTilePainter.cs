@@ -1,0 +1,14 @@
+using UnityEngine;
+using System;
+using UnityEngine.Tilemaps;
+
+namespace com.brirorex.spear {
+    [Serializable]
+    public class InfoTilePainter
+    {
+        public GameObject prefab;
+        public Texture2D texture;
+        public GUIContent guiContent;
+        public string name;
+    }
+}
