@@ -1,0 +1,135 @@
+// Stand-in for the Unity engine (UnityEngine): AnimationCurve (Hermite evaluation between its
+// keyframes, as Unity's), Keyframe, Gradient. Written from the project's callers.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
+
+    [Serializable]
+    public struct Keyframe
+    {
+        public float time;
+        public float value;
+        public float inTangent;
+        public float outTangent;
+
+        public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = 0f; outTangent = 0f; }
+        public Keyframe(float time, float value, float inTangent, float outTangent)
+        { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
+    }
+
+    [Serializable]
+    public class AnimationCurve
+    {
+        List<Keyframe> m_Keys = new List<Keyframe>();
+
+        public AnimationCurve() { }
+        public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+
+        public WrapMode preWrapMode { get; set; } = WrapMode.Clamp;
+        public WrapMode postWrapMode { get; set; } = WrapMode.Clamp;
+
+        public Keyframe[] keys
+        {
+            get => m_Keys.ToArray();
+            set => m_Keys = (value ?? new Keyframe[0]).OrderBy(k => k.time).ToList();
+        }
+        public int length => m_Keys.Count;
+        public Keyframe this[int index] => m_Keys[index];
+
+        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
+        {
+            float slope = timeEnd == timeStart ? 0f : (valueEnd - valueStart) / (timeEnd - timeStart);
+            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, slope), new Keyframe(timeEnd, valueEnd, slope, 0f));
+        }
+        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
+            new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
+        public static AnimationCurve Constant(float timeStart, float timeEnd, float value) =>
+            new AnimationCurve(new Keyframe(timeStart, value), new Keyframe(timeEnd, value));
+
+        public int AddKey(Keyframe key)
+        {
+            if (m_Keys.Any(k => k.time == key.time)) return -1;
+            m_Keys.Add(key);
+            m_Keys = m_Keys.OrderBy(k => k.time).ToList();
+            return m_Keys.IndexOf(key);
+        }
+        public int AddKey(float time, float value) => AddKey(new Keyframe(time, value));
+        public void RemoveKey(int index) => m_Keys.RemoveAt(index);
+        public int MoveKey(int index, Keyframe key) { m_Keys.RemoveAt(index); return AddKey(key); }
+
+        public float Evaluate(float time)
+        {
+            int n = m_Keys.Count;
+            if (n == 0) return 0f;
+            if (n == 1) return m_Keys[0].value;
+            float start = m_Keys[0].time, end = m_Keys[n - 1].time, span = end - start;
+            if (time < start) time = Wrap(time, start, span, preWrapMode);
+            else if (time > end) time = Wrap(time, start, span, postWrapMode);
+            if (time <= start) return m_Keys[0].value;
+            if (time >= end) return m_Keys[n - 1].value;
+            int i = 0;
+            while (m_Keys[i + 1].time < time) i++;
+            Keyframe k0 = m_Keys[i], k1 = m_Keys[i + 1];
+            float dt = k1.time - k0.time;
+            if (dt <= 0f) return k1.value;
+            if (float.IsInfinity(k0.outTangent) || float.IsInfinity(k1.inTangent)) return k0.value;
+            float s = (time - k0.time) / dt, s2 = s * s, s3 = s2 * s;
+            float m0 = k0.outTangent * dt, m1 = k1.inTangent * dt;
+            return (2f * s3 - 3f * s2 + 1f) * k0.value + (s3 - 2f * s2 + s) * m0 + (-2f * s3 + 3f * s2) * k1.value + (s3 - s2) * m1;
+        }
+
+        static float Wrap(float time, float start, float span, WrapMode mode)
+        {
+            if (span <= 0f) return start;
+            if (mode == WrapMode.Loop) return start + Mathf.Repeat(time - start, span);
+            if (mode == WrapMode.PingPong) return start + Mathf.PingPong(time - start, span);
+            return time;
+        }
+    }
+
+    [Serializable]
+    public struct GradientColorKey
+    {
+        public Color color;
+        public float time;
+        public GradientColorKey(Color col, float time) { color = col; this.time = time; }
+    }
+
+    [Serializable]
+    public struct GradientAlphaKey
+    {
+        public float alpha;
+        public float time;
+        public GradientAlphaKey(float alpha, float time) { this.alpha = alpha; this.time = time; }
+    }
+
+    [Serializable]
+    public class Gradient
+    {
+        public GradientColorKey[] colorKeys = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
+        public GradientAlphaKey[] alphaKeys = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
+
+        public void SetKeys(GradientColorKey[] colors, GradientAlphaKey[] alphas) { colorKeys = colors; alphaKeys = alphas; }
+
+        public Color Evaluate(float time)
+        {
+            Color c = Lerp(colorKeys.Select(k => (k.time, k.color)).ToArray(), time);
+            float a = Lerp(alphaKeys.Select(k => (k.time, new Color(k.alpha, 0f, 0f))).ToArray(), time).r;
+            return new Color(c.r, c.g, c.b, a);
+        }
+
+        static Color Lerp((float time, Color color)[] keys, float t)
+        {
+            if (keys.Length == 0) return Color.white;
+            if (t <= keys[0].time) return keys[0].color;
+            for (int i = 1; i < keys.Length; i++)
+                if (t <= keys[i].time)
+                    return Color.Lerp(keys[i - 1].color, keys[i].color, (t - keys[i - 1].time) / Math.Max(1e-6f, keys[i].time - keys[i - 1].time));
+            return keys[keys.Length - 1].color;
+        }
+    }
+}

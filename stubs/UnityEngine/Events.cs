@@ -1,0 +1,72 @@
+// Stand-in for the Unity engine (UnityEngine.Events): UnityAction and UnityEvent with runtime
+// listeners. The host wires what the inspector wires with AddListener; no persistent calls.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
+
+    [Serializable]
+    public abstract class UnityEventBase
+    {
+        [NonSerialized] internal List<Delegate> m_Listeners = new List<Delegate>();
+
+        protected void Add(Delegate d) { if (d != null) m_Listeners.Add(d); }
+        protected void Remove(Delegate d) { int i = m_Listeners.LastIndexOf(d); if (i >= 0) m_Listeners.RemoveAt(i); }
+        public void RemoveAllListeners() => m_Listeners.Clear();
+        public int GetPersistentEventCount() => 0;
+
+        /// <summary>The host's count of what is wired (the inspector's list).</summary>
+        public int ListenerCount => m_Listeners.Count;
+
+        /// <summary>A copy for Instantiate: listeners on objects of the cloned hierarchy move to the copies.</summary>
+        internal UnityEventBase CloneWith(Func<object, object> remap)
+        {
+            var copy = (UnityEventBase)Activator.CreateInstance(GetType(), true);
+            copy.m_Listeners = new List<Delegate>();
+            foreach (Delegate d in m_Listeners)
+            {
+                object target = remap(d.Target);
+                copy.m_Listeners.Add(target == d.Target ? d : Delegate.CreateDelegate(d.GetType(), target, d.Method));
+            }
+            return copy;
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        public void AddListener(UnityAction call) => Add(call);
+        public void RemoveListener(UnityAction call) => Remove(call);
+        public void Invoke()
+        {
+            foreach (Delegate d in m_Listeners.ToArray()) ((UnityAction)d)();
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0> call) => Add(call);
+        public void RemoveListener(UnityAction<T0> call) => Remove(call);
+        public void Invoke(T0 arg0)
+        {
+            foreach (Delegate d in m_Listeners.ToArray()) ((UnityAction<T0>)d)(arg0);
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0, T1> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1> call) => Add(call);
+        public void RemoveListener(UnityAction<T0, T1> call) => Remove(call);
+        public void Invoke(T0 arg0, T1 arg1)
+        {
+            foreach (Delegate d in m_Listeners.ToArray()) ((UnityAction<T0, T1>)d)(arg0, arg1);
+        }
+    }
+}

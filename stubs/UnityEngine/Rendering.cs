@@ -1,0 +1,275 @@
+// Stand-in for the Unity engine (UnityEngine): renderers, materials, textures, sprites,
+// particles, cloth, the canvas group and the camera. They hold the values the code sets and do the
+// math it reads (the camera's projections); nothing is drawn.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Texture : Object
+    {
+        public int width { get; protected set; } = 1;
+        public int height { get; protected set; } = 1;
+    }
+
+    public class Texture2D : Texture
+    {
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+    }
+
+    public class Sprite : Object
+    {
+        public Texture2D texture { get; set; }
+        public Rect rect { get; set; }
+    }
+
+    public class Shader : Object
+    {
+        public static Shader Find(string name) => new Shader { name = name };
+    }
+
+    public class Material : Object
+    {
+        readonly Dictionary<string, object> m_Properties = new Dictionary<string, object>();
+
+        public Material(Shader shader) { this.shader = shader; }
+        public Material(Material source)
+        {
+            shader = source.shader;
+            foreach (var p in source.m_Properties) m_Properties[p.Key] = p.Value;
+            name = source.name;
+        }
+
+        public Shader shader { get; set; }
+        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
+        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
+        public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
+
+        public void SetFloat(string name, float value) => m_Properties[name] = value;
+        public float GetFloat(string name) => m_Properties.TryGetValue(name, out object v) && v is float f ? f : 0f;
+        public void SetInt(string name, int value) => SetFloat(name, value);
+        public void SetColor(string name, Color value) => m_Properties[name] = value;
+        public Color GetColor(string name) => m_Properties.TryGetValue(name, out object v) && v is Color c ? c : Color.white;
+        public void SetTexture(string name, Texture value) => m_Properties[name] = value;
+        public Texture GetTexture(string name) => m_Properties.TryGetValue(name, out object v) ? v as Texture : null;
+        public void SetTextureOffset(string name, Vector2 value) => m_Properties[name + "_ST"] = value;
+        public Vector2 GetTextureOffset(string name) => m_Properties.TryGetValue(name + "_ST", out object v) && v is Vector2 o ? o : Vector2.zero;
+        public bool HasProperty(string name) => m_Properties.ContainsKey(name);
+    }
+
+    public class Renderer : Component
+    {
+        bool m_Enabled = true;
+        Material m_Material;
+        public string sortingLayerName = "Default";
+        public int sortingOrder;
+
+        public bool enabled { get => m_Enabled; set => m_Enabled = value; }
+        public bool isVisible => m_Enabled && gameObject.activeInHierarchy;
+        public Material sharedMaterial { get => m_Material; set => m_Material = value; }
+        public Material material { get => m_Material; set => m_Material = value; }
+        public Material[] materials { get => m_Material == null ? new Material[0] : new[] { m_Material }; set => m_Material = value.FirstOrDefault(); }
+        public Bounds bounds => new Bounds(transform.position, Vector3.zero);
+    }
+
+    public enum SpriteDrawMode { Simple, Sliced, Tiled }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite;
+        public Color color = Color.white;
+        public bool flipX;
+        public bool flipY;
+        public Vector2 size = Vector2.one;
+        public SpriteDrawMode drawMode;
+    }
+
+    public class MeshRenderer : Renderer { }
+
+    public class LineRenderer : Renderer
+    {
+        Vector3[] m_Positions = new Vector3[2];
+        public AnimationCurve widthCurve = AnimationCurve.Constant(0f, 1f, 1f);
+        public float widthMultiplier = 1f;
+        public Color startColor = Color.white;
+        public Color endColor = Color.white;
+        public float startWidth = 1f;
+        public float endWidth = 1f;
+        public bool useWorldSpace = true;
+        public bool loop;
+
+        public int positionCount
+        {
+            get => m_Positions.Length;
+            set => Array.Resize(ref m_Positions, Math.Max(0, value));
+        }
+        public void SetPosition(int index, Vector3 position) => m_Positions[index] = position;
+        public Vector3 GetPosition(int index) => m_Positions[index];
+        public void SetPositions(Vector3[] positions)
+        {
+            for (int i = 0; i < Math.Min(positions.Length, m_Positions.Length); i++) m_Positions[i] = positions[i];
+        }
+        public int GetPositions(Vector3[] positions)
+        {
+            int n = Math.Min(positions.Length, m_Positions.Length);
+            Array.Copy(m_Positions, positions, n);
+            return n;
+        }
+    }
+
+    public class TrailRenderer : Renderer
+    {
+        public Color startColor = Color.white;
+        public Color endColor = Color.white;
+        public float time = 5f;
+        public bool emitting = true;
+        [NonSerialized] int m_Cleared;
+
+        /// <summary>The number of times the trail was cleared (the host's view).</summary>
+        public int ClearCount => m_Cleared;
+        public void Clear() { m_Cleared++; }
+    }
+
+    public class ParticleSystem : Component
+    {
+        float m_Duration = 5f;
+        bool m_Loop = true;
+        bool m_PlayOnAwake = true;
+        [NonSerialized] bool? m_Playing;
+        [NonSerialized] float m_Time;
+        [NonSerialized] int m_Plays;
+
+        public struct MainModule
+        {
+            internal ParticleSystem m_Owner;
+            public float duration { get => m_Owner.m_Duration; set => m_Owner.m_Duration = value; }
+            public bool loop { get => m_Owner.m_Loop; set => m_Owner.m_Loop = value; }
+            public bool playOnAwake { get => m_Owner.m_PlayOnAwake; set => m_Owner.m_PlayOnAwake = value; }
+        }
+
+        public MainModule main => new MainModule { m_Owner = this };
+        public bool isPlaying => (m_Playing ?? (m_PlayOnAwake && gameObject.activeInHierarchy)) && gameObject.activeInHierarchy;
+        public bool isStopped => !isPlaying;
+        public float time => m_Time;
+
+        /// <summary>How many times Play was called (the host's view).</summary>
+        public int PlayCount => m_Plays;
+
+        public void Play() => Play(true);
+        public void Play(bool withChildren)
+        {
+            m_Playing = true;
+            m_Time = 0f;
+            m_Plays++;
+            if (withChildren) foreach (ParticleSystem p in Children()) p.Play(false);
+        }
+        public void Stop() => Stop(true);
+        public void Stop(bool withChildren)
+        {
+            m_Playing = false;
+            if (withChildren) foreach (ParticleSystem p in Children()) p.Stop(false);
+        }
+        public void Clear() => Clear(true);
+        public void Clear(bool withChildren)
+        {
+            m_Time = 0f;
+            if (withChildren) foreach (ParticleSystem p in Children()) p.Clear(false);
+        }
+        public void Pause() { m_Playing = false; }
+
+        IEnumerable<ParticleSystem> Children() => GetComponentsInChildren<ParticleSystem>(true).Where(p => p != this);
+
+        internal void Tick(float dt)
+        {
+            if (!isPlaying) return;
+            m_Playing = true;
+            m_Time += dt;
+            if (!m_Loop && m_Time >= m_Duration) m_Playing = false;
+        }
+    }
+
+    public class Cloth : Component
+    {
+        public Vector3 externalAcceleration;
+        public Vector3 randomAcceleration;
+        public float friction = 0.5f;
+        public float worldVelocityScale = 0.5f;
+        public float worldAccelerationScale = 1f;
+        public bool enabled = true;
+    }
+
+    public class CanvasGroup : Behaviour
+    {
+        public float alpha = 1f;
+        public bool interactable = true;
+        public bool blocksRaycasts = true;
+        public bool ignoreParentGroups;
+    }
+
+    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+
+    public class GUIContent
+    {
+        public string text = "";
+        public GUIContent() { }
+        public GUIContent(string text) { this.text = text; }
+    }
+
+    public class Camera : Behaviour
+    {
+        public bool orthographic;
+        public float orthographicSize = 5f;
+        public float fieldOfView = 60f;
+        public float nearClipPlane = 0.3f;
+        public float farClipPlane = 1000f;
+        public float depth;
+        public Color backgroundColor = Color.black;
+        public int cullingMask = -1;
+        float m_Aspect = -1f;
+
+        /// <summary>The first enabled camera tagged MainCamera.</summary>
+        public static Camera main => Engine.ActiveComponents<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera"));
+        public static Camera[] allCameras => Engine.ActiveComponents<Camera>();
+
+        public int pixelWidth => Screen.width;
+        public int pixelHeight => Screen.height;
+        public float aspect { get => m_Aspect > 0f ? m_Aspect : (float)pixelWidth / pixelHeight; set => m_Aspect = value; }
+        public void ResetAspect() { m_Aspect = -1f; }
+
+        // View space: x right, y up, z forward (depth).
+        Vector3 ToView(Vector3 world) => Quaternion.Inverse(transform.rotation) * (world - transform.position);
+        Vector3 FromView(Vector3 view) => transform.position + transform.rotation * view;
+
+        Vector2 HalfExtents(float depth)
+        {
+            float h = orthographic ? orthographicSize : depth * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            return new Vector2(h * aspect, h);
+        }
+
+        public Vector3 WorldToViewportPoint(Vector3 position)
+        {
+            Vector3 v = ToView(position);
+            Vector2 half = HalfExtents(v.z);
+            if (half.y == 0f) return new Vector3(0.5f, 0.5f, v.z);
+            return new Vector3(0.5f + v.x / (2f * half.x), 0.5f + v.y / (2f * half.y), v.z);
+        }
+
+        public Vector3 ViewportToWorldPoint(Vector3 position)
+        {
+            Vector2 half = HalfExtents(position.z);
+            return FromView(new Vector3((position.x - 0.5f) * 2f * half.x, (position.y - 0.5f) * 2f * half.y, position.z));
+        }
+
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            Vector3 v = WorldToViewportPoint(position);
+            return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
+        }
+
+        public Vector3 ScreenToWorldPoint(Vector3 position) =>
+            ViewportToWorldPoint(new Vector3(position.x / pixelWidth, position.y / pixelHeight, position.z));
+
+        public Vector3 ScreenToViewportPoint(Vector3 position) => new Vector3(position.x / pixelWidth, position.y / pixelHeight, position.z);
+    }
+}
