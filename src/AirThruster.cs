@@ -1,6 +1,5 @@
 using UnityEngine;
 using com.brirorex.spear;
-using com.brirorex.utils.game;
 
 public class AirThruster : BehaviourBricks
 {

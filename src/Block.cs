@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.Events;
 using com.brirorex.spear;
-using com.brirorex.services.debug;
 
 public enum E_BlockType { Block, Bounce, Speed };
 

@@ -57,7 +57,7 @@ public class BloomFaderEffect : OtherEffects
     {
         base.Update();
 
-        if (m_mode == BloomFaderMode.Normal)
+        if (m_mode == BloomFaderMode.Forward)
         {
             if (m_bloom != null)
             {

@@ -60,7 +60,7 @@ public class ChromaticAberrationEffect : OtherEffects
     {
         base.Update();
 
-        if (m_mode == ChromaticAberrationMode.Normal)
+        if (m_mode == ChromaticAberrationMode.NormalSense)
         {
             if (aberration != null)
             {

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using com.brirorex.spear;
 using nAudio;
-using com.brirorex.ces.Easing;
 using System;
 using System.Collections.Generic;
 using UnityExtensions;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityExtensions.ArrayDrawer;
 /// <summary>
 /// EffectManager is manager for graphics effect on the game .
 /// </summary>

@@ -5,14 +5,15 @@
  */
 using UnityEngine;
 
-public enum E_SortingLayerName
-{
-    Floor,
-    GateAndGround,
-    Ground
-}
 public class ElevatorDoor : StateMachineBehaviour
 {
+    public enum E_SortingLayerName
+    {
+        Floor,
+        GateAndGround,
+        Ground
+    }
+
     [SerializeField]
     public E_SortingLayerName m_sortingLayer;
     [SerializeField]

@@ -4,8 +4,6 @@
  */
 using UnityEngine;
 using com.brirorex.spear;
-using com.ootii.Actors.AnimationControllers;
-using com.ootii.Actors.Animation;
 
 public class EndPlayViolin : StateMachineBehaviour
 {

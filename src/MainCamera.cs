@@ -355,7 +355,7 @@ public class MainCamera : MonoBehaviour
 
         Vector3 posComputed = m_railTravelling.m_path.EvaluatePositionAtUnit(m_point1.Index + m_ratio, UnitPath.PositionUnits.PathUnits) + m_railTravelling.offsetPosition;
 
-        if (m_railTravelling.typeRail == E_TypeRail.HORIZONTAL && !m_ignoreProjectedFocusRailCamera)
+        if (m_railTravelling.typeRail == E_TypeRail.Horizontal && !m_ignoreProjectedFocusRailCamera)
         {
             m_target.position = ComputeProjectedFocusX(posComputed);
         }
@@ -540,7 +540,7 @@ public class MainCamera : MonoBehaviour
 
     private float ComputeRatioProgressionRail(Vector3 point1, Vector3 point2, E_TypeRail typeRail)
     {
-        if (typeRail == E_TypeRail.HORIZONTAL)
+        if (typeRail == E_TypeRail.Horizontal)
         {
             return (m_targetPlayer.position.x - point1.x) / (point2.x - point1.x);
         }

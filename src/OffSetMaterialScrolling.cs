@@ -29,7 +29,7 @@ public class OffSetMaterialScrolling : MonoBehaviour
 
     private void Update()
     {
-        if (m_type == E_OrientationScrollingType.U)
+        if (m_type == E_OrientationScrollingType.Horizontal)
         {
             offset.x += m_speed * m_sens * Time.deltaTime;
         }

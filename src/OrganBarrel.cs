@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using com.brirorex.spear;
-using com.brirorex.utils.game;
 using UnityEngine.Events;
 
 [System.Serializable]

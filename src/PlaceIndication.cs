@@ -1,6 +1,5 @@
 using nAudio;
 using UnityEngine;
-using UnityEngine.Tilemaps;
 using UnityEngine.UI;
 
 public class PlaceIndication : MonoBehaviour
@@ -10,7 +9,7 @@ public class PlaceIndication : MonoBehaviour
 
     public void UpdateText(PlaceIndicationData data)
     {
-        if(PlayerPrefs.GetInt("Language") == (int)Language.English)
+        if(PlayerPrefs.GetInt("Language") == (int)Localization.Languages.English)
         {
             m_text.text = data.English;
         }

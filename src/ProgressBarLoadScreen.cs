@@ -1,5 +1,4 @@
 using System;
-using com.brirorex.perso.managers;
 using UnityEngine;
 
 using UnityEngine.UI;

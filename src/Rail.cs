@@ -10,7 +10,7 @@ public class Rail : MonoBehaviour
     [SerializeField]
     public UnitPath m_path = null;
 
-    public E_TypeRail typeRail = E_TypeRail.HORIZONTAL;
+    public E_TypeRail typeRail = E_TypeRail.Horizontal;
 
     private void Awake()
     {

@@ -105,7 +105,7 @@ public class RotatingBlock : BehaviourBricks
         m_startCogsDRotation = m_cogsD.rotation;
         m_startCogsERotation = m_cogsE.rotation;
         float rotation;
-        if (m_currentPattern.m_SideToTurn == Pattern.E_SideToTurn.CW)
+        if (m_currentPattern.m_SideToTurn == E_SideToTurn.Right)
         {
             rotation = 90;
         }

@@ -29,7 +29,7 @@ public class SpringShake : Shake
             SpringShakeData thisdata = (SpringShakeData)m_elements[i].data;
             m_elements[i].m_ratio = m_elements[i].m_elapsedTime / m_elements[i].data.Duration;
 
-            if (thisdata.SpringShakeType == SpringShakeType.Horizontal)
+            if (thisdata.SpringShakeType == E_SpringShakeType.Horizontal)
             {
                 // ratio times Duration equals the elapsed time, so the curve is read in seconds.
                 // Example: Duration 0.5 and elapsed 0.25 read the curve at 0.25.

@@ -14,7 +14,7 @@ public class Stabbable : Block
         nAudio.MultiSoundObjectEmitter emitter = player.GetComponentInChildren<nAudio.MultiSoundObjectEmitter>();
         if(emitter)
         {
-            emitter.Stop((uint)12);
+            emitter.Stop(12);
         }
     
     }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityExtensions.ArrayDrawer;
 using UnityEngine.Events;
 
 /// <summary>

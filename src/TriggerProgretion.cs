@@ -11,7 +11,7 @@ public abstract class TriggerProgretion : MonoBehaviour
 
     public static bool m_lock = false;
     [SerializeField]
-    private E_RoomSize m_sideMouvement = E_RoomSize.Left;
+    private E_RoomSize m_sideMouvement = E_RoomSize.MinToMax;
     [SerializeField]
     private E_RoomOrientation m_orientation = E_RoomOrientation.Horizontal;
 
@@ -105,14 +105,14 @@ public abstract class TriggerProgretion : MonoBehaviour
 
     public float GetMin()
     {
-        if (m_sideMouvement == E_RoomSize.Left)
+        if (m_sideMouvement == E_RoomSize.MinToMax)
             return Min;
         else
             return Max;
     }
     public float GetMax()
     {
-        if (m_sideMouvement == E_RoomSize.Left)
+        if (m_sideMouvement == E_RoomSize.MinToMax)
             return Max;
         else
             return Min;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.Events;
-using com.brirorex.utils.game;
 
 public class Wagon : MonoBehaviour
 {

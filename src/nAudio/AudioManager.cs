@@ -73,6 +73,16 @@ namespace nAudio
                 m_globalSoundParameters[i].Start();
             }
 
+            for (int i = 0; i < m_soundVCA.Count; i++)
+            {
+                m_soundVCA[i].OnStart();
+            }
+
+            for (int i = 0; i < m_soundBus.Count; i++)
+            {
+                m_soundBus[i].OnStart();
+            }
+
             for (int i = 0; i < m_soundObjects.Count; i++)
             {
                 for (int j = 0; j < m_soundObjects[i].m_soundObjects.Count; j++)
@@ -251,6 +261,24 @@ namespace nAudio
             return null;
         }
 
+        /// <summary>
+        /// The sound at this index when the banks' sound lists are read one after the other.
+        /// </summary>
+        private SoundObject FindSoundObject(int soundIndex)
+        {
+            for (int i = 0; i < m_soundObjects.Count; i++)
+            {
+                if (soundIndex >= 0 && soundIndex < m_soundObjects[i].m_soundObjects.Count)
+                {
+                    return m_soundObjects[i].m_soundObjects[soundIndex];
+                }
+
+                soundIndex -= m_soundObjects[i].m_soundObjects.Count;
+            }
+
+            return null;
+        }
+
         public void PlaySoundOnce(string soundName, Transform gameObjectTransform = null)
         {
             SoundObject soundObj = FindSoundObject(soundName);
@@ -263,7 +291,12 @@ namespace nAudio
 
         public void PlaySoundOnce(int soundIndex, Transform gameObjectTransform = null)
         {
+            SoundObject soundObject = FindSoundObject(soundIndex);
 
+            if (soundObject)
+            {
+                PlaySoundOnce(soundObject, gameObjectTransform);
+            }
         }
 
         public void PlaySoundOnce(SoundObject soundObject, Transform gameObjectTransform = null)
@@ -302,7 +335,12 @@ namespace nAudio
 
         public void PlaySound(int soundIndex, Transform gameObjectTransform = null)
         {
+            SoundObject soundObject = FindSoundObject(soundIndex);
 
+            if (soundObject)
+            {
+                PlaySound(soundObject, gameObjectTransform);
+            }
         }
 
         public void PlaySound(SoundObject soundObject, Transform gameObjectTransform = null)
@@ -345,7 +383,12 @@ namespace nAudio
 
         public void StopSound(int soundIndex)
         {
+            SoundObject soundObject = FindSoundObject(soundIndex);
 
+            if (soundObject)
+            {
+                StopSound(soundObject, FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
+            }
         }
 
         public void StopSound(string soundName, FMOD.Studio.STOP_MODE stopMode)
@@ -365,7 +408,12 @@ namespace nAudio
 
         public void StopSound(int soundIndex, FMOD.Studio.STOP_MODE stopMode)
         {
+            SoundObject soundObject = FindSoundObject(soundIndex);
 
+            if (soundObject)
+            {
+                StopSound(soundObject, stopMode);
+            }
         }
 
         public void StopSound(SoundObject soundObject)
@@ -414,7 +462,12 @@ namespace nAudio
 
         public void PauseSound(int soundIndex, bool pause)
         {
+            SoundObject soundObject = FindSoundObject(soundIndex);
 
+            if (soundObject)
+            {
+                PauseSound(soundObject, pause);
+            }
         }
 
         public void PauseSound(SoundObject soundObject, bool pause)
@@ -464,12 +517,22 @@ namespace nAudio
 
         public void ChangeParameterValue(int soundIndex, int parameterIndex, float value)
         {
+            SoundObject soundObject = FindSoundObject(soundIndex);
 
+            if (soundObject)
+            {
+                ChangeParameterValue(soundObject, parameterIndex, value);
+            }
         }
 
         public void ChangeParameterValue(int soundIndex, string parameterName, float value)
         {
+            SoundObject soundObject = FindSoundObject(soundIndex);
 
+            if (soundObject)
+            {
+                ChangeParameterValue(soundObject, parameterName, value);
+            }
         }
 
         public void ChangeParameterValue(string soundName, int parameterIndex, float value)
@@ -527,7 +590,12 @@ namespace nAudio
 
         public void PlayOneShot(int soundIndex, Vector3 position)
         {
+            SoundObject soundObject = FindSoundObject(soundIndex);
 
+            if (soundObject)
+            {
+                PlayOneShot(soundObject, position);
+            }
         }
 
         public void PlayOneShot(SoundObject soundObject, Vector3 position)
@@ -553,7 +621,12 @@ namespace nAudio
 
         public void PlayOneShot(int soundIndex, Transform transformSoundObject = null)
         {
+            SoundObject soundObject = FindSoundObject(soundIndex);
 
+            if (soundObject)
+            {
+                PlayOneShot(soundObject, transformSoundObject);
+            }
         }
 
         public void PlayOneShot(SoundObject soundObject, Transform transformSoundObject = null)

@@ -114,6 +114,7 @@ namespace nAudio
             {
                 FMOD.Studio.EventInstance temp = FMODUnity.RuntimeManager.CreateInstance(Path);
                 EventInstance = temp;
+                Marker.Register(this);
 
                 EventInstance.set3DAttributes(Vector3.zero.To3DAttributes());
                 Mute = Mute;
@@ -129,7 +130,7 @@ namespace nAudio
             }
             catch
             {
-                Debug.Log ("The Sound Object " + this.name+ " has an Invalid Path -> "+ Path);
+                UnityEngine.Debug.Log ("The Sound Object " + this.name+ " has an Invalid Path -> "+ Path);
             }
         }
         public void UnLoad()

@@ -2,7 +2,7 @@
  * Builds a path from cubic Bezier segments, each joining two neighbouring points with the first
  * point's out handle and the second's in handle as inner controls. Evaluation maps a native pos to
  * a segment and a local fraction through GetBoundingIndices, then calls SplineHelpers. Edits work
- * the other way: adding, inserting, deleting or moving a point refreshes the AUTOMATIC and LINEAR
+ * the other way: adding, inserting, deleting or moving a point refreshes the AUTO and LINEAR
  * handles of that point and its neighbours, while MANUAL and CONNECTE handles stay where they were
  * put.
  */
@@ -101,10 +101,10 @@ namespace nPath
 		public void RefreshTangentPosition(BezierPoint bezierPoint, TangentPoint tangentPoint)
 		{
 			Vector3 tangentVector;
-			// AUTOMATIC aims along the bisector of the two neighbour directions: previous at
+			// AUTO aims along the bisector of the two neighbour directions: previous at
 			// (-2,0,0), point at origin and next at (4,0,0) give (-1,0,0), so LEFT lands at
 			// (-1,0,0) and RIGHT at (2,0,0), flipped by the negative distance.
-			if (tangentPoint.TangentMode == ETangentMode.AUTOMATIC)
+			if (tangentPoint.TangentMode == ETangentMode.AUTO)
 			{
 				tangentVector = Vector3.zero;
 				float[] distances = new float[2];
@@ -122,7 +122,7 @@ namespace nPath
 			{
 				// LINEAR puts the handle halfway along the straight line to the matching
 				// neighbour; handles are moved through their transform because their Position
-				// setter ignores AUTOMATIC and LINEAR.
+				// setter ignores AUTO and LINEAR.
 				if (tangentPoint.TangentType == ETangent.LEFT)
 				{
 					tangentVector = ((PositionPoint)m_pathPoints[LoopIndex(bezierPoint.Index - 1)]).Position - bezierPoint.Position;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using UnityEngine.Tilemaps;
 
 namespace com.brirorex.spear {
     [Serializable]

@@ -1,9 +1,0 @@
-using UnityEngine;
-
-public enum E_Callback
-{
-    Activate,
-    Deactivate,
-    Appear,
-    Disapear
-}
