@@ -9,8 +9,8 @@ public class FollowUp : StateMachineBehaviour
 {
     public float m_AtPercentage;
     /// <summary>
-    /// This field is static, so one player is shared by every instance; SetPlayer must run before
-    /// this state is entered, or the orientation calls have no player.
+    /// This field is static, so one player is shared by every instance; the player hands itself
+    /// over through SetPlayer in its Awake.
     /// </summary>
     public static PlayerCharacter m_Player;
 

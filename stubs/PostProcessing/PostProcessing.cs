@@ -17,14 +17,6 @@ namespace UnityEngine.Rendering.PostProcessing
     public class ParameterOverride<T> : ParameterOverride
     {
         public T value;
-
-        public ParameterOverride() : this(default(T)) { }
-        public ParameterOverride(T value) : this(value, false) { }
-        public ParameterOverride(T value, bool overrideState)
-        {
-            this.value = value;
-            this.overrideState = overrideState;
-        }
     }
 
     [Serializable]
@@ -87,7 +79,6 @@ namespace UnityEngine.Rendering.PostProcessing
         public PostProcessProfile sharedProfile;
         public bool isGlobal;
         public float weight = 1f;
-        public float priority;
 
         [NonSerialized] PostProcessProfile m_InternalProfile;
 

@@ -89,6 +89,9 @@ namespace UnityEngine
 
         public void AddBehaviour(string state, StateMachineBehaviour behaviour) => Find(state).behaviours.Add(behaviour);
 
+        public T GetBehaviour<T>() where T : StateMachineBehaviour => GetBehaviours<T>().FirstOrDefault();
+        public T[] GetBehaviours<T>() where T : StateMachineBehaviour => m_States.SelectMany(s => s.behaviours).OfType<T>().ToArray();
+
         /// <summary>The name of the current state (the host's view).</summary>
         public string CurrentState => m_Current?.name;
 

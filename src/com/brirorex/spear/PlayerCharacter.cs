@@ -174,6 +174,11 @@ namespace com.brirorex.spear
         {
             m_characterController2D = GetComponent<CharacterController2D>();
             m_capsule = GetComponent<CapsuleCollider2D>();
+            if (!isShadow)
+            {
+                foreach (FollowUp followUp in m_animator.GetBehaviours<FollowUp>())
+                    followUp.SetPlayer(this);
+            }
 
             _lastCheckPoint = transform.position;
 

@@ -1,6 +1,7 @@
 /*
- * Reacts to a stab by raising OnStab and making the player stick at the hit. It also plays the
- * sticking sound. It listens for the player's unstick event to clear m_PlayerSticked.
+ * Reacts to a stab by raising OnStab and making the player stick at the hit, which sets
+ * m_PlayerSticked. It also plays the sticking sound. It listens for the player's unstick event to
+ * clear m_PlayerSticked.
  */
 using nAudio;
 using System;
@@ -21,6 +22,7 @@ namespace com.brirorex.spear
             player.OnUnStick += PlayerCharacter_OnUnStick;
             base.OnStabbed(player, raycastHit2D);
             player.SetActionStick(raycastHit2D);
+            m_PlayerSticked = true;
             player.SpawnVfxOnStab(transform, Vector3.zero);
 
             MultiSoundObjectEmitter multiSoundObjectEmitter = player.GetComponentInChildren<MultiSoundObjectEmitter>();

@@ -230,7 +230,7 @@ namespace com.brirorex.spear
 			Time.timeScale = 1;
 			Physics2D.Simulate(1);
 			
-			GameManager.Instance.isInPause = true;
+			GameManager.Instance.isInPause = false;
 			m_blurOptimized.enabled = false;
 			if (PauseSoundParameter)
 			{
