@@ -14,6 +14,9 @@ public abstract class GameTest : IDisposable
     {
         Environment.SetEnvironmentVariable("GAME_DATA_PATH", DataPath);
         Engine.Reset();
+        // The game's own statics outlive a scene, as they outlive a scene load in the engine.
+        TempManager.hasStartGame = false;
+        TempManager.m_switchSaveData.Clear();
     }
 
     public virtual void Dispose()
