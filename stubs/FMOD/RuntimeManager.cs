@@ -22,8 +22,14 @@ namespace FMODUnity
             return Store.Create(path);
         }
 
+        /// <summary>A path that names no event is reported as a warning, as a fire-and-forget call cannot be caught.</summary>
         public static void PlayOneShot(string path, Vector3 position = default)
         {
+            if (!IsPath(path, "event:/"))
+            {
+                UnityEngine.Debug.LogWarning("[FMOD] Event not found: " + path);
+                return;
+            }
             EventInstance instance = CreateInstance(path);
             instance.set3DAttributes(position.To3DAttributes());
             instance.start();
