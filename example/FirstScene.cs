@@ -186,7 +186,7 @@ public class FirstScene
         MainCamera = camera.GetComponent<MainCamera>()
             .Set("m_mainCamera", camera.GetComponent<Camera>())
             .Set("m_perspectiveSafeZone", camera.GetComponent<PerspectiveSafeZone>())
-            .Set("m_curveTransition", AnimationCurve.Linear(0f, 0f, 1f, 1f))
+            .Set("m_curveTransition", AnimationCurve.Linear(0f, 0f, 1f, 1f)).Set("m_offsetZ", 10f)
             .Set("m_dampingSpeed", new Vector2(5f, 5f)).Set("m_dampingSpeedDefault", new Vector2(5f, 5f));
     }
 
@@ -229,7 +229,7 @@ public class FirstScene
         GameObject grid = Make("Grid", null);
         m_roots.Add(grid);
         GameObject level = Make("Level_0", grid.transform, typeof(LevelResetter)).Active();
-        Room = Make<Room>("Room_0", level.transform).Set("_minBound", new Vector2(-20f, -5f)).Set("_maxBound", new Vector2(40f, 15f));
+        Room = Make<Room>("Room_0", level.transform).Set("_minBound", new Vector2(20f, 5f)).Set("_maxBound", new Vector2(40f, 15f));
         Transform visual = Make("GraphicVisual", Room.transform).Active().transform;
         Transform bricks = Make("LDBricks", Room.transform).Active().transform;
         Room.Set("_containerGraphicVisual", visual).Set("_containerLDBricks", bricks).gameObject.SetActive(true);
