@@ -18,6 +18,7 @@ namespace UnityEngine
         static readonly List<ScriptableObject> s_Assets = new List<ScriptableObject>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         static readonly List<Object> s_DestroyQueue = new List<Object>();
+        static readonly HashSet<Object> s_PendingDestroy = new HashSet<Object>();
         static readonly List<Timer> s_Timers = new List<Timer>();
         static readonly Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
         static readonly Dictionary<string, Action> s_Scenes = new Dictionary<string, Action>();
@@ -112,6 +113,7 @@ namespace UnityEngine
             s_Assets.Clear();
             s_Coroutines.Clear();
             s_DestroyQueue.Clear();
+            s_PendingDestroy.Clear();
             s_Timers.Clear();
             s_Scenes.Clear();
             s_PrefabRoot = null;
@@ -220,7 +222,7 @@ namespace UnityEngine
         {
             foreach (Component c in s_Components.ToArray())
             {
-                if (!(c is MonoBehaviour mb) || mb.m_Started || !mb.m_Awoken || !mb.isActiveAndEnabled) continue;
+                if (!(c is MonoBehaviour mb) || mb.m_Started || !mb.m_Awoken || !mb.isActiveAndEnabled || IsPendingDestroy(mb)) continue;
                 mb.m_Started = true;
                 object r = SendMessageTo(mb, "Start");
                 if (r is IEnumerator e) mb.StartCoroutine(e);
@@ -230,7 +232,7 @@ namespace UnityEngine
         static void ForEachActive(string message)
         {
             foreach (Component c in s_Components.ToArray())
-                if (c is MonoBehaviour mb && mb.m_Started && mb.isActiveAndEnabled) SendMessageTo(mb, message);
+                if (c is MonoBehaviour mb && mb.m_Started && mb.isActiveAndEnabled && !IsPendingDestroy(mb)) SendMessageTo(mb, message);
         }
 
         // ---- messages ----
@@ -338,7 +340,20 @@ namespace UnityEngine
 
         // ---- destruction ----
 
-        internal static void QueueDestroy(Object obj) { if (!s_DestroyQueue.Contains(obj)) s_DestroyQueue.Add(obj); }
+        internal static void QueueDestroy(Object obj)
+        {
+            if (s_PendingDestroy.Add(obj)) s_DestroyQueue.Add(obj);
+        }
+
+        /// <summary>Destroyed during this frame: it gets no more Start or Update, as in Unity.</summary>
+        static bool IsPendingDestroy(Component c)
+        {
+            if (s_PendingDestroy.Count == 0) return false;
+            if (s_PendingDestroy.Contains(c)) return true;
+            for (Transform t = c.transform; t != null; t = t.m_Parent)
+                if (s_PendingDestroy.Contains(t.gameObject)) return true;
+            return false;
+        }
 
         static void FlushDestroyQueue()
         {
@@ -346,6 +361,7 @@ namespace UnityEngine
             {
                 Object o = s_DestroyQueue[0];
                 s_DestroyQueue.RemoveAt(0);
+                s_PendingDestroy.Remove(o);
                 if (!Object.IsNull(o)) DestroyNow(o);
             }
         }
