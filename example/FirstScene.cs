@@ -64,8 +64,10 @@ public class FirstScene
 
     void BuildAll()
     {
+        // The project's settings: its layers, and 2D queries that do not hit the collider they start in.
         LayerMask.DefineLayer(GroundLayer, "Ground");
         LayerMask.DefineLayer(PlayerLayer, "Player");
+        Physics2D.queriesStartInColliders = false;
         DeclareInput();
         BuildInputSettings();
         BuildAudio();
@@ -213,11 +215,13 @@ public class FirstScene
     void BuildPools()
     {
         var pool = new List<PoolElementData>();
-        foreach (E_PoolObjectName name in new[] { E_PoolObjectName.JumpVFX, E_PoolObjectName.DashVFX, E_PoolObjectName.FX_Spark, E_PoolObjectName.Fx_DustSoft_PREFAB })
+        foreach (E_PoolObjectName name in new[] { E_PoolObjectName.JumpVFX, E_PoolObjectName.DashVFX, E_PoolObjectName.BoostVFX, E_PoolObjectName.SparksVFX,
+            E_PoolObjectName.SparksZiplineVFX, E_PoolObjectName.FX_Spark, E_PoolObjectName.FX_Sparks_Marble, E_PoolObjectName.Fx_DustSoft_PREFAB,
+            E_PoolObjectName.SoftBlockOnStabVFX, E_PoolObjectName.SoftBlockRelease })
             pool.Add(new PoolElementData().Set("_prefab", Prefab(name.ToString(), typeof(ParticleSystem), typeof(PoolObject))).Set("_nbElement", 4));
-        GameObject animated = Prefab(E_PoolObjectName.AnimatorPlayer_FX.ToString(), typeof(Animator), typeof(PoolObject));
+        GameObject animated = Prefab(E_PoolObjectName.AnimatorPlayer_FX.ToString(), typeof(SpriteRenderer), typeof(Animator), typeof(PoolObject));
         pool.Add(new PoolElementData().Set("_prefab", animated).Set("_nbElement", 8));
-        GameObject ghost = Prefab(E_PoolObjectName.FX_GhostTrail_Dash.ToString(), typeof(SpriteRenderer), typeof(GhostTrail));
+        GameObject ghost = Prefab(E_PoolObjectName.FX_GhostTrail_Dash.ToString(), typeof(SpriteRenderer), typeof(GhostTrail), typeof(PoolObject));
         pool.Add(new PoolElementData().Set("_prefab", ghost).Set("_nbElement", 8));
         PoolManager = Root<PoolManager>("PoolManager").Set("m_listPrefabPool", Asset<PrefabPoolData>("PrefabPool").Set("_prefabPool", pool));
     }
@@ -257,7 +261,14 @@ public class FirstScene
 
     void BuildPlayer()
     {
+        AnimationCurve bump = AnimationCurve.Linear(0f, 0f, 1f, 0f);
+        bump.AddKey(0.5f, 1f);
         PlayerSettings settings = Asset<PlayerSettings>("PlayerSettings")
+            .Set("_stabLength", 2f).Set("_stabSpeed", 0.1f).Set("_stabWidth", 0.5f)
+            .Set("_stabDirUpDeadZone", 0.5f).Set("_stabDirDownDeadZone", 0.5f).Set("_durationReset", 0.5f)
+            .Set("_stickEasing", AnimationCurve.Linear(0f, 0f, 1f, 1f))
+            .Set("_stickShake", Asset<SpringShakeData>("StickShake").Set("_duration", 0.2f).Set("_springCurve", bump))
+            .Set("_springZoomDash", Asset<SpringZoomData>("SpringZoomDash").Set("_duration", 0.2f).Set("_springCurve", bump))
             .Set("_vibrationDataDeath", Asset<VibrationData>("VibrationDeath").Set("_duration", 0.5f))
             .Set("_transitionFxData_Death", Asset<TransitionFxData>("TransitionDeath").Set("_duration", 0.5f).Set("_durationBetweenFade", 0.5f).Set("_durationAfterFadeIn", 0.2f));
         Vector3 start = new Vector3(0f, 1f, 0f);
@@ -272,7 +283,16 @@ public class FirstScene
 
         GameObject visualContainer = Make("VisualContainer", go.transform).Active();
         GameObject visual = Make("Visual", visualContainer.transform, typeof(SpriteRenderer), typeof(Animator)).Active();
+        // The animator controller's part: the boost turns the visual against the move vector.
+        Animator animator = visual.GetComponent<Animator>();
+        animator.AddState("Idle");
+        animator.AddState("Boost", 0.6f, "Idle");
+        animator.AddTransition(null, "boost", "Boost");
+        animator.AddBehaviour("Boost", Asset<FollowUp>("FollowUp"));
         GameObject hitPoint = Make("HitPoint", go.transform).Active();
+        GameObject coin = Make("Coin", go.transform, typeof(CircleCollider2D)).At(0f, -0.14f).Active();
+        coin.GetComponent<CircleCollider2D>().isTrigger = true;
+        coin.GetComponent<CircleCollider2D>().enabled = false;
         GameObject trail = Make("Trail", go.transform, typeof(TrailRenderer)).Active();
         GameObject trailNote = Make("TrailNote", go.transform, typeof(ParticleSystem)).Active();
         GameObject violinPart = Make("ViolinParticles", go.transform, typeof(ParticleSystem)).Active();
@@ -299,7 +319,8 @@ public class FirstScene
             .Set("m_PlayerControlsSettingDeath", Controls(settings, start, false))
             .Set("m_Settings", settings).Set("m_HitPoint", hitPoint.transform)
             .Set("m_spriteRenderer", visual.GetComponent<SpriteRenderer>()).Set("m_animator", visual.GetComponent<Animator>())
-            .Set("m_rigidbody2D", go.GetComponent<Rigidbody2D>()).Set("m_visualContainer", visualContainer)
+            .Set("m_rigidbody2D", go.GetComponent<Rigidbody2D>()).Set("m_coinCollider", coin.GetComponent<CircleCollider2D>())
+            .Set("m_visualContainer", visualContainer)
             .Set("m_partStick", partStick.GetComponent<Animator>()).Set("m_vfxTrail", trail.GetComponent<TrailRenderer>())
             .Set("m_vfxTrailNote", trailNote.GetComponent<ParticleSystem>())
             .Set("m_vfxParticlePlayViolinPart", violinPart.GetComponent<ParticleSystem>())

@@ -576,7 +576,7 @@ public class LevelPiecesTests : GameTest
         GameObject mark = Make("Exclamation", npc.transform);
         SpriteRenderer sprite = Make("Sprite", npc.transform, typeof(SpriteRenderer)).Active().GetComponent<SpriteRenderer>();
         NPC cinematic = npc.GetComponent<NPC>().Set("m_spriteRenderer", sprite).Set("m_exclamationMark", mark.transform).Set("m_delayCinematic", 1f);
-        Box(Piece("Crate", 12.3f, 1f, typeof(BoxCollider2D)), 1f, 1f, false).SetActive(true);
+        Box(Piece("Crate", 12.6f, 1f, typeof(BoxCollider2D)), 1f, 1f, false).SetActive(true);
         npc.SetActive(true);
         Engine.Step();
         cinematic.SetModeCinematic();
