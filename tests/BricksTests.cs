@@ -74,13 +74,8 @@ public class BricksTests : GameTest
         Engine.Step(2);
     }
 
-    /// <summary>The player stabs right: the spear reaches 2 units; sticking needs the player's coin collider.</summary>
-    void Stab()
-    {
-        S.Player.m_Settings.Set("_stabLength", 2f).Set("_stabSpeed", 0.1f);
-        S.Player.Set("m_coinCollider", Make<CircleCollider2D>("Coin", S.Player.transform));
-        Press(Action.Attack);
-    }
+    /// <summary>The player stabs right: the spear reaches 2 units.</summary>
+    void Stab() => Press(Action.Attack);
 
     ActivationString Switch(float delay, params (GameObject target, E_Callback action)[] blocks)
     {
