@@ -12,16 +12,6 @@ namespace Localization
         [SerializeField]
         protected int m_textId;
 
-        public int TextId
-        {
-            get { return m_textId; }
-            set
-            {
-                m_textId = value;
-                UpdateText();
-            }
-        }
-
         protected virtual void Reset()
         {
         }
@@ -41,7 +31,7 @@ namespace Localization
             Localization_EventManager.OnChangeLanguage -= UpdateText;
         }
 
-        public void UpdateText()
+        private void UpdateText()
         {
             SetText(Localization_Setting.GetTranslation(m_textId, Localization_Setting.CurrentLanguage, gameObject));
         }
