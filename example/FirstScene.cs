@@ -64,9 +64,7 @@ public class FirstScene
 
     void BuildAll()
     {
-        // The project's settings: its layers, and 2D queries that do not hit the collider they start in.
-        LayerMask.DefineLayer(GroundLayer, "Ground");
-        LayerMask.DefineLayer(PlayerLayer, "Player");
+        // The project's physics settings: 2D queries do not hit the collider they start in.
         Physics2D.queriesStartInColliders = false;
         DeclareInput();
         BuildInputSettings();

@@ -16,15 +16,6 @@ namespace FMOD.Studio
         IMMEDIATE,
     }
 
-    public enum PLAYBACK_STATE
-    {
-        PLAYING,
-        SUSTAINING,
-        STOPPED,
-        STARTING,
-        STOPPING,
-    }
-
     [Flags]
     public enum EVENT_CALLBACK_TYPE : uint
     {
@@ -88,13 +79,6 @@ namespace FMOD.Studio
             return RESULT.OK;
         }
 
-        public RESULT getPaused(out bool paused)
-        {
-            StudioHost.InstanceInfo i = Store.Instance(handle);
-            paused = i != null && i.IsPaused;
-            return i == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK;
-        }
-
         public RESULT setVolume(float volume)
         {
             StudioHost.InstanceInfo i = Store.Instance(handle);
@@ -117,13 +101,6 @@ namespace FMOD.Studio
             if (i == null) return RESULT.ERR_INVALID_HANDLE;
             i.m_Attributes = attributes;
             return RESULT.OK;
-        }
-
-        public RESULT get3DAttributes(out ATTRIBUTES_3D attributes)
-        {
-            StudioHost.InstanceInfo i = Store.Instance(handle);
-            attributes = i == null ? default : i.m_Attributes;
-            return i == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK;
         }
 
         public RESULT getParameterByName(string name, out float value) => getParameterByName(name, out value, out float _);
@@ -158,20 +135,7 @@ namespace FMOD.Studio
             return RESULT.OK;
         }
 
-        public RESULT getUserData(out IntPtr userdata)
-        {
-            StudioHost.InstanceInfo i = Store.Instance(handle);
-            userdata = i == null ? IntPtr.Zero : i.m_UserData;
-            return i == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK;
-        }
-
         // A paused instance still reports PLAYING, as FMOD does.
-        public RESULT getPlaybackState(out PLAYBACK_STATE state)
-        {
-            StudioHost.InstanceInfo i = Store.Instance(handle);
-            state = i != null && i.IsPlaying ? PLAYBACK_STATE.PLAYING : PLAYBACK_STATE.STOPPED;
-            return i == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK;
-        }
 
         // Called at once, on the caller's thread, for STARTED, STOPPED and host-raised TIMELINE_MARKER.
         public RESULT setCallback(EVENT_CALLBACK callback, EVENT_CALLBACK_TYPE callbackmask = EVENT_CALLBACK_TYPE.ALL)
@@ -183,12 +147,6 @@ namespace FMOD.Studio
             return RESULT.OK;
         }
 
-        public RESULT getDescription(out EventDescription description)
-        {
-            StudioHost.InstanceInfo i = Store.Instance(handle);
-            description = i == null ? default : Store.Description(i.Path);
-            return i == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK;
-        }
     }
 
     public struct EventDescription
@@ -199,11 +157,6 @@ namespace FMOD.Studio
 
         public bool isValid() => Store.DescriptionPath(handle) != null;
 
-        public RESULT getPath(out string path)
-        {
-            path = Store.DescriptionPath(handle);
-            return path == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK;
-        }
     }
 
     public struct Bus
@@ -228,13 +181,6 @@ namespace FMOD.Studio
             if (!(volume >= 0f)) return RESULT.ERR_INVALID_PARAM;
             m.Volume = volume;
             return RESULT.OK;
-        }
-
-        public RESULT getMute(out bool mute)
-        {
-            Mixer m = Store.Find(Store.Buses, handle);
-            mute = m != null && m.Mute;
-            return m == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK;
         }
 
         public RESULT setMute(bool mute)

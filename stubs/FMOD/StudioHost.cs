@@ -55,19 +55,12 @@ namespace FMODUnity
         /// <summary>Every RuntimeManager.PlayOneShot since the last reset.</summary>
         public static IReadOnlyList<(string path, Vector3 position)> OneShots => Store.OneShots.ToArray();
 
-        /// <summary>A bus's volume by path ("bus:/Music"); 1 for one never set.</summary>
-        public static float BusVolume(string path) => Store.FindByPath(Store.Buses, path)?.Volume ?? 1f;
-
-        public static bool BusMuted(string path) => Store.FindByPath(Store.Buses, path)?.Mute ?? false;
-
         /// <summary>A VCA's volume by path ("vca:/Music"); 1 for one never set.</summary>
         public static float VcaVolume(string path) => Store.FindByPath(Store.Vcas, path)?.Volume ?? 1f;
 
         /// <summary>A global parameter's value; 0 for one never set.</summary>
         public static float GlobalParameter(string name) =>
             name != null && Store.Globals.TryGetValue(name, out float v) ? v : 0f;
-
-        public static IEnumerable<string> LoadedBanks => Store.Banks.ToArray();
 
         /// <summary>
         /// The timeline reaching a marker: calls the instance's callback (when its mask has

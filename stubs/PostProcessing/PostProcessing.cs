@@ -10,7 +10,6 @@ namespace UnityEngine.Rendering.PostProcessing
     [Serializable]
     public abstract class ParameterOverride
     {
-        public bool overrideState;
     }
 
     [Serializable]
@@ -77,8 +76,6 @@ namespace UnityEngine.Rendering.PostProcessing
     public class PostProcessVolume : MonoBehaviour
     {
         public PostProcessProfile sharedProfile;
-        public bool isGlobal;
-        public float weight = 1f;
 
         [NonSerialized] PostProcessProfile m_InternalProfile;
 

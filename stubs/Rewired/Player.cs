@@ -48,14 +48,8 @@ namespace Rewired
         /// <summary>The device's part: set an axis action (-1..1); it reads from the next frame.</summary>
         public void SetAxis(int actionId, float value) => m_Host[actionId] = Math.Clamp(value, -1f, 1f);
 
-        /// <summary>The device's part: every button released and every axis at zero from the next frame.</summary>
-        public void ReleaseAll() => m_Host.Clear();
-
         /// <summary>The last level SetVibration gave this motor (0 if never set).</summary>
         public float VibrationLevel(int motorIndex) => Read(m_VibrationLevel, motorIndex);
-
-        /// <summary>The last duration SetVibration gave this motor (0 when set without one: until changed).</summary>
-        public float VibrationDuration(int motorIndex) => Read(m_VibrationDuration, motorIndex);
 
         internal void BeginFrame()
         {

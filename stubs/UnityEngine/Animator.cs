@@ -60,7 +60,6 @@ namespace UnityEngine
         [NonSerialized] string m_Pending;
 
         public float speed { get; set; } = 1f;
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
         /// <summary>A stable hash of a name (Unity's is a CRC; only stability matters here).</summary>
         public static int StringToHash(string name)

@@ -20,16 +20,12 @@ namespace UnityEngine
         public static float fixedDeltaTime { get => s_FixedDeltaTime; set => s_FixedDeltaTime = value; }
         public static float unscaledDeltaTime => frameCount == 0 ? 0f : Engine.FrameTime;
         public static float deltaTime => s_InFixed ? s_FixedDeltaTime : frameCount == 0 ? 0f : Engine.FrameTime * s_TimeScale;
-        public static float smoothDeltaTime => deltaTime;
-        public static float fixedUnscaledDeltaTime => s_FixedDeltaTime;
         public static float time => (float)timeAsDouble;
         public static double timeAsDouble => s_InFixed ? s_FixedTime : s_Time;
         public static float fixedTime => (float)s_FixedTime;
         public static float unscaledTime => (float)s_UnscaledTime;
         public static float realtimeSinceStartup => (float)s_UnscaledTime;
         public static double realtimeSinceStartupAsDouble => s_UnscaledTime;
-        public static float timeSinceLevelLoad => (float)(s_Time - s_SavedTime);
-        public static bool inFixedTimeStep => s_InFixed;
 
         internal static void BeginFrame()
         {
@@ -109,7 +105,6 @@ namespace UnityEngine
 
         public static void Log(object message) => Write(LogType.Log, message);
         public static void Log(object message, Object context) => Write(LogType.Log, message);
-        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
         public static void LogWarning(object message) => Write(LogType.Warning, message);
         public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
         public static void LogError(object message) => Write(LogType.Error, message);
@@ -121,7 +116,6 @@ namespace UnityEngine
         public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void Break() { }
     }
 
     /// <summary>Kept in memory, saved to PlayerPrefs.txt in Application.persistentDataPath on Save and on quit.</summary>
@@ -155,7 +149,6 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value) => Values[key] = value;
         public static void SetFloat(string key, float value) => Values[key] = value;
-        public static void SetString(string key, string value) => Values[key] = value;
         public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue) => Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
         public static float GetFloat(string key) => GetFloat(key, 0f);
@@ -163,8 +156,6 @@ namespace UnityEngine
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
         public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) => Values.Remove(key);
-        public static void DeleteAll() => Values.Clear();
 
         public static void Save()
         {
@@ -185,7 +176,6 @@ namespace UnityEngine
         public TextAsset() : this("") { }
         public TextAsset(string text) { m_Text = text; }
         public string text => m_Text;
-        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(m_Text);
     }
 
     public static class Resources
@@ -224,10 +214,7 @@ namespace UnityEngine
         public static bool GetButton(string buttonName) => false;
         public static bool GetButtonDown(string buttonName) => false;
         public static bool GetButtonUp(string buttonName) => false;
-        public static bool GetKey(KeyCode key) => false;
         public static bool GetKeyDown(KeyCode key) => false;
-        public static bool GetKeyUp(KeyCode key) => false;
-        public static Vector3 mousePosition => Vector3.zero;
     }
 
     // ---- attributes (the inspector's; nothing reads them but the serializer) ----

@@ -18,10 +18,6 @@ namespace UnityEngine.Events
         protected void Add(Delegate d) { if (d != null) m_Listeners.Add(d); }
         protected void Remove(Delegate d) { int i = m_Listeners.LastIndexOf(d); if (i >= 0) m_Listeners.RemoveAt(i); }
         public void RemoveAllListeners() => m_Listeners.Clear();
-        public int GetPersistentEventCount() => 0;
-
-        /// <summary>The host's count of what is wired (the inspector's list).</summary>
-        public int ListenerCount => m_Listeners.Count;
 
         /// <summary>A copy for Instantiate: listeners on objects of the cloned hierarchy move to the copies.</summary>
         internal UnityEventBase CloneWith(Func<object, object> remap)

@@ -19,18 +19,6 @@ namespace UnityEngine
         public int value { get => m_Mask; set => m_Mask = value; }
         public static implicit operator int(LayerMask mask) => mask.m_Mask;
         public static implicit operator LayerMask(int mask) => new LayerMask { m_Mask = mask };
-
-        static readonly string[] s_Names = new string[32];
-        static LayerMask()
-        {
-            s_Names[0] = "Default"; s_Names[1] = "TransparentFX"; s_Names[2] = "Ignore Raycast"; s_Names[4] = "Water"; s_Names[5] = "UI";
-        }
-        /// <summary>The project's layer names are project settings: the host names them.</summary>
-        public static void DefineLayer(int layer, string name) { s_Names[layer] = name; }
-        public static int NameToLayer(string layerName) => Array.IndexOf(s_Names, layerName);
-        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? s_Names[layer] ?? "" : "";
-        public static int GetMask(params string[] layerNames) =>
-            layerNames.Select(NameToLayer).Where(l => l >= 0).Aggregate(0, (m, l) => m | (1 << l));
     }
 
     [Serializable]
@@ -39,9 +27,6 @@ namespace UnityEngine
         public bool useTriggers;
         public bool useLayerMask;
         public LayerMask layerMask;
-
-        public ContactFilter2D NoFilter() { useTriggers = true; useLayerMask = false; return this; }
-        public void SetLayerMask(LayerMask mask) { layerMask = mask; useLayerMask = true; }
 
         internal bool Accepts(Collider2D c) =>
             (useTriggers || !c.isTrigger) && (!useLayerMask || (layerMask.value & (1 << c.gameObject.layer)) != 0);
@@ -74,12 +59,9 @@ namespace UnityEngine
         public Collider2D collider { get; internal set; }
         public Collider2D otherCollider { get; internal set; }
         public Rigidbody2D rigidbody => collider.attachedRigidbody;
-        public Rigidbody2D otherRigidbody => otherCollider.attachedRigidbody;
         public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
         public Vector2 relativeVelocity { get; internal set; }
-        public int contactCount => m_Contacts.Length;
-        public ContactPoint2D[] contacts => m_Contacts;
         public ContactPoint2D GetContact(int index) => m_Contacts[index];
     }
 
@@ -91,12 +73,10 @@ namespace UnityEngine
         public float gravityScale = 1f;
         public float mass = 1f;
         public float drag;
-        public float angularDrag = 0.05f;
         public bool simulated = true;
         public bool freezeRotation;
         [NonSerialized] internal Vector2 m_Force;
         [NonSerialized] internal Vector2? m_MoveTarget;
-        [NonSerialized] internal float? m_RotationTarget;
 
         public RigidbodyType2D bodyType { get => m_BodyType; set => m_BodyType = value; }
         public bool isKinematic { get => m_BodyType == RigidbodyType2D.Kinematic; set => m_BodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
@@ -113,7 +93,6 @@ namespace UnityEngine
         }
 
         public void MovePosition(Vector2 target) { m_MoveTarget = target; }
-        public void MoveRotation(float angle) { m_RotationTarget = angle; }
 
         public void AddForce(Vector2 force) => AddForce(force, ForceMode2D.Force);
         public void AddForce(Vector2 force, ForceMode2D mode)
@@ -123,8 +102,6 @@ namespace UnityEngine
             else m_Force += force;
         }
         public void AddTorque(float torque) { if (m_BodyType == RigidbodyType2D.Dynamic) angularVelocity += torque / Math.Max(mass, 1e-4f); }
-        public void Sleep() { }
-        public void WakeUp() { }
 
         internal IEnumerable<Collider2D> Colliders =>
             gameObject.GetComponentsInChildren<Collider2D>().Where(c => c.attachedRigidbody == this);
@@ -134,7 +111,6 @@ namespace UnityEngine
     {
         public bool isTrigger;
         public Vector2 offset;
-        public bool usedByEffector;
 
         public Rigidbody2D attachedRigidbody => gameObject.GetComponentInParent<Rigidbody2D>(true);
 
@@ -170,14 +146,11 @@ namespace UnityEngine
         internal bool Usable => isActiveAndEnabled && !Engine.IsPrefab(gameObject);
 
         public bool OverlapPoint(Vector2 point) => Physics2D.Contains(this, point);
-        public bool IsTouching(Collider2D other) => Physics2D.Overlap(this, other, 0.01f);
     }
 
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size = Vector2.one;
-        public float edgeRadius;
-        public bool autoTiling;
         internal override Vector2 LocalSize => size;
     }
 
@@ -211,8 +184,6 @@ namespace UnityEngine
     public class Joint2D : Behaviour
     {
         public Rigidbody2D connectedBody;
-        public bool enableCollision;
-        public float breakForce = float.PositiveInfinity;
         public Rigidbody2D attachedRigidbody => GetComponent<Rigidbody2D>();
     }
 
@@ -226,15 +197,12 @@ namespace UnityEngine
 
     public class HingeJoint2D : AnchoredJoint2D
     {
-        public bool useLimits;
-        public bool useMotor;
     }
 
     public static class Physics2D
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
         const float ContactOffset = 0.01f;
 
         public static Vector2 gravity = new Vector2(0f, -9.81f);
@@ -283,10 +251,6 @@ namespace UnityEngine
 
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
             Cast(origin, Vector2.zero, direction, distance, c => InMask(c, layerMask) && (queriesHitTriggers || !c.isTrigger)).ToArray();
-
-        /// <summary>A box of the given size swept along the direction (angle is not used: boxes are axis-aligned).</summary>
-        public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
-            Cast(origin, size * 0.5f, direction, distance, c => InMask(c, layerMask) && (queriesHitTriggers || !c.isTrigger)).FirstOrDefault();
 
         public static Collider2D[] OverlapBoxAll(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers)
         {
@@ -433,7 +397,6 @@ namespace UnityEngine
             foreach (Rigidbody2D b in bodies)
             {
                 if (b.m_MoveTarget.HasValue) { b.position = b.m_MoveTarget.Value; b.m_MoveTarget = null; }
-                if (b.m_RotationTarget.HasValue) { b.rotation = b.m_RotationTarget.Value; b.m_RotationTarget = null; }
                 if (b.bodyType == RigidbodyType2D.Dynamic && dt > 0f)
                 {
                     b.velocity += (gravity * b.gravityScale + b.m_Force / Math.Max(b.mass, 1e-4f)) * dt;

@@ -43,7 +43,6 @@ namespace UnityEngine
 
         public Shader shader { get; set; }
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
         public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
 
         public void SetFloat(string name, float value) => m_Properties[name] = value;
@@ -51,11 +50,8 @@ namespace UnityEngine
         public void SetInt(string name, int value) => SetFloat(name, value);
         public void SetColor(string name, Color value) => m_Properties[name] = value;
         public Color GetColor(string name) => m_Properties.TryGetValue(name, out object v) && v is Color c ? c : Color.white;
-        public void SetTexture(string name, Texture value) => m_Properties[name] = value;
-        public Texture GetTexture(string name) => m_Properties.TryGetValue(name, out object v) ? v as Texture : null;
         public void SetTextureOffset(string name, Vector2 value) => m_Properties[name + "_ST"] = value;
         public Vector2 GetTextureOffset(string name) => m_Properties.TryGetValue(name + "_ST", out object v) && v is Vector2 o ? o : Vector2.zero;
-        public bool HasProperty(string name) => m_Properties.ContainsKey(name);
     }
 
     public class Renderer : Component
@@ -66,14 +62,10 @@ namespace UnityEngine
         public int sortingOrder;
 
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
-        public bool isVisible => m_Enabled && gameObject.activeInHierarchy;
-        public Material sharedMaterial { get => m_Material; set => m_Material = value; }
         public Material material { get => m_Material; set => m_Material = value; }
         public Material[] materials { get => m_Material == null ? new Material[0] : new[] { m_Material }; set => m_Material = value.FirstOrDefault(); }
         public Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
-
-    public enum SpriteDrawMode { Simple, Sliced, Tiled }
 
     public class SpriteRenderer : Renderer
     {
@@ -82,7 +74,6 @@ namespace UnityEngine
         public bool flipX;
         public bool flipY;
         public Vector2 size = Vector2.one;
-        public SpriteDrawMode drawMode;
     }
 
     public class MeshRenderer : Renderer { }
@@ -91,12 +82,8 @@ namespace UnityEngine
     {
         Vector3[] m_Positions = new Vector3[2];
         public AnimationCurve widthCurve = AnimationCurve.Constant(0f, 1f, 1f);
-        public float widthMultiplier = 1f;
         public Color startColor = Color.white;
         public Color endColor = Color.white;
-        public float startWidth = 1f;
-        public float endWidth = 1f;
-        public bool useWorldSpace = true;
         public bool loop;
 
         public int positionCount
@@ -110,12 +97,6 @@ namespace UnityEngine
         {
             for (int i = 0; i < Math.Min(positions.Length, m_Positions.Length); i++) m_Positions[i] = positions[i];
         }
-        public int GetPositions(Vector3[] positions)
-        {
-            int n = Math.Min(positions.Length, m_Positions.Length);
-            Array.Copy(m_Positions, positions, n);
-            return n;
-        }
     }
 
     public class TrailRenderer : Renderer
@@ -123,11 +104,8 @@ namespace UnityEngine
         public Color startColor = Color.white;
         public Color endColor = Color.white;
         public float time = 5f;
-        public bool emitting = true;
         [NonSerialized] int m_Cleared;
 
-        /// <summary>The number of times the trail was cleared (the host's view).</summary>
-        public int ClearCount => m_Cleared;
         public void Clear() { m_Cleared++; }
     }
 
@@ -150,11 +128,7 @@ namespace UnityEngine
 
         public MainModule main => new MainModule { m_Owner = this };
         public bool isPlaying => (m_Playing ?? (m_PlayOnAwake && gameObject.activeInHierarchy)) && gameObject.activeInHierarchy;
-        public bool isStopped => !isPlaying;
         public float time => m_Time;
-
-        /// <summary>How many times Play was called (the host's view).</summary>
-        public int PlayCount => m_Plays;
 
         public void Play() => Play(true);
         public void Play(bool withChildren)
@@ -203,7 +177,6 @@ namespace UnityEngine
     {
         public float alpha = 1f;
         public bool interactable = true;
-        public bool blocksRaycasts = true;
         public bool ignoreParentGroups;
     }
 
@@ -221,21 +194,15 @@ namespace UnityEngine
         public bool orthographic;
         public float orthographicSize = 5f;
         public float fieldOfView = 60f;
-        public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
         public float depth;
-        public Color backgroundColor = Color.black;
-        public int cullingMask = -1;
         float m_Aspect = -1f;
 
         /// <summary>The first enabled camera tagged MainCamera.</summary>
         public static Camera main => Engine.ActiveComponents<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera"));
-        public static Camera[] allCameras => Engine.ActiveComponents<Camera>();
 
         public int pixelWidth => Screen.width;
         public int pixelHeight => Screen.height;
         public float aspect { get => m_Aspect > 0f ? m_Aspect : (float)pixelWidth / pixelHeight; set => m_Aspect = value; }
-        public void ResetAspect() { m_Aspect = -1f; }
 
         // View space: x right, y up, z forward (depth).
         Vector3 ToView(Vector3 world) => Quaternion.Inverse(transform.rotation) * (world - transform.position);
@@ -255,21 +222,11 @@ namespace UnityEngine
             return new Vector3(0.5f + v.x / (2f * half.x), 0.5f + v.y / (2f * half.y), v.z);
         }
 
-        public Vector3 ViewportToWorldPoint(Vector3 position)
-        {
-            Vector2 half = HalfExtents(position.z);
-            return FromView(new Vector3((position.x - 0.5f) * 2f * half.x, (position.y - 0.5f) * 2f * half.y, position.z));
-        }
-
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             Vector3 v = WorldToViewportPoint(position);
             return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
         }
 
-        public Vector3 ScreenToWorldPoint(Vector3 position) =>
-            ViewportToWorldPoint(new Vector3(position.x / pixelWidth, position.y / pixelHeight, position.z));
-
-        public Vector3 ScreenToViewportPoint(Vector3 position) => new Vector3(position.x / pixelWidth, position.y / pixelHeight, position.z);
     }
 }

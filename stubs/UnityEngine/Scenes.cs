@@ -13,7 +13,6 @@ namespace UnityEngine
         public float progress { get; internal set; }
         public bool isDone { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
         public event Action<AsyncOperation> completed;
         internal void Complete() { progress = 1f; isDone = true; completed?.Invoke(this); }
     }
@@ -25,7 +24,6 @@ namespace UnityEngine.SceneManagement
     {
         public string name { get; internal set; }
         public int buildIndex { get; internal set; }
-        public bool isLoaded => true;
         public bool IsValid() => name != null;
     }
 

@@ -29,8 +29,6 @@ namespace UnityEngine
             get { Transform t = this; while (t.m_Parent != null) t = t.m_Parent; return t; }
         }
 
-        public int childCount => m_Children.Count;
-        public Transform GetChild(int index) => m_Children[index];
         public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();
 
         public Vector3 localPosition { get => m_LocalPosition; set { m_LocalPosition = value; hasChanged = true; } }
@@ -72,13 +70,8 @@ namespace UnityEngine
         }
 
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-        public Vector3 TransformVector(Vector3 v) => TransformPoint(v) - TransformPoint(Vector3.zero);
-        public Vector3 InverseTransformVector(Vector3 v) => InverseTransformPoint(v) - InverseTransformPoint(Vector3.zero);
 
         static float Div(float a, float b) => b == 0f ? 0f : a / b;
-
-        public void SetPositionAndRotation(Vector3 p, Quaternion r) { position = p; rotation = r; }
 
         public void Translate(Vector3 translation) => Translate(translation, Space.Self);
         public void Translate(Vector3 translation, Space relativeTo) =>
@@ -98,12 +91,6 @@ namespace UnityEngine
         {
             if (relativeTo == Space.Self) localRotation = m_LocalRotation * Quaternion.AngleAxis(angle, axis);
             else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-        }
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
         }
 
         public void LookAt(Transform target) => LookAt(target.position);
@@ -147,17 +134,6 @@ namespace UnityEngine
             return null;
         }
 
-        public int GetSiblingIndex() => m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this);
-        public void SetSiblingIndex(int index)
-        {
-            if (m_Parent == null) return;
-            m_Parent.m_Children.Remove(this);
-            m_Parent.m_Children.Insert(Math.Max(0, Math.Min(index, m_Parent.m_Children.Count)), this);
-        }
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void DetachChildren() { foreach (Transform c in m_Children.ToArray()) c.SetParent(null); }
-
         internal void CopyFrom(Transform other)
         {
             m_LocalPosition = other.m_LocalPosition;
@@ -178,10 +154,6 @@ namespace UnityEngine
         public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
         public Vector2 size => new Vector2(width, height);
         public Vector2 center => new Vector2(x + width / 2f, y + height / 2f);
-        public float xMin => x;
-        public float yMin => y;
-        public float xMax => x + width;
-        public float yMax => y + height;
     }
 
     public class RectTransform : Transform
@@ -193,22 +165,10 @@ namespace UnityEngine
 
         public Vector2 sizeDelta { get => m_SizeDelta; set => m_SizeDelta = value; }
         public Vector2 pivot { get => m_Pivot; set => m_Pivot = value; }
-        public Vector2 anchorMin { get => m_AnchorMin; set => m_AnchorMin = value; }
-        public Vector2 anchorMax { get => m_AnchorMax; set => m_AnchorMax = value; }
 
         // Anchors are kept together here, so the anchored position is the local position.
-        public Vector2 anchoredPosition
-        {
-            get => localPosition;
-            set => localPosition = new Vector3(value.x, value.y, localPosition.z);
-        }
 
         public Rect rect => new Rect(-m_Pivot.x * m_SizeDelta.x, -m_Pivot.y * m_SizeDelta.y, m_SizeDelta.x, m_SizeDelta.y);
-
-        public void SetSizeWithCurrentAnchors(RectTransform.Axis axis, float size)
-        {
-            if (axis == Axis.Horizontal) m_SizeDelta.x = size; else m_SizeDelta.y = size;
-        }
 
         public enum Axis { Horizontal, Vertical }
     }

@@ -23,7 +23,6 @@ namespace UnityEngine.UI
         public Selectable selectOnLeft { get; set; }
         public Selectable selectOnRight { get; set; }
 
-        public static Navigation defaultNavigation => new Navigation { mode = Mode.Automatic };
     }
 
     public class Selectable : UIBehaviour, IMoveHandler, IPointerDownHandler, IPointerUpHandler,
@@ -242,24 +241,6 @@ namespace UnityEngine.UI
         [SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
 
         public SliderEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-
-        public float minValue
-        {
-            get => m_MinValue;
-            set { m_MinValue = value; Set(m_Value, true); }
-        }
-
-        public float maxValue
-        {
-            get => m_MaxValue;
-            set { m_MaxValue = value; Set(m_Value, true); }
-        }
-
-        public bool wholeNumbers
-        {
-            get => m_WholeNumbers;
-            set { m_WholeNumbers = value; Set(m_Value, true); }
-        }
 
         public virtual float value
         {

@@ -28,14 +28,11 @@ namespace Rewired.Integration.UnityUI
         MoveDirection m_HeldDirection = MoveDirection.None;
         float m_NextMoveTime;
 
-        public string horizontalAxis { get => m_HorizontalAxis; set => m_HorizontalAxis = value; }
-        public string verticalAxis { get => m_VerticalAxis; set => m_VerticalAxis = value; }
         public string submitButton { get => m_SubmitButton; set => m_SubmitButton = value; }
         public string cancelButton { get => m_CancelButton; set => m_CancelButton = value; }
         public string startButton { get => m_StartButton; set => m_StartButton = value; }
         public float inputActionsPerSecond { get => m_InputActionsPerSecond; set => m_InputActionsPerSecond = value; }
         public float repeatDelay { get => m_RepeatDelay; set => m_RepeatDelay = value; }
-        public bool moveOneElementPerAxisPress { get => m_MoveOneElementPerAxisPress; set => m_MoveOneElementPerAxisPress = value; }
 
         public override void Process()
         {
