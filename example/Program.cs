@@ -80,10 +80,12 @@ public static class Program
     static void PrintState(FirstScene scene)
     {
         var ui = scene.UIManager;
+        GameObject screen = ui.Get<GameObject>("m_currentScreen");
+        CanvasGroup group = screen != null ? screen.GetComponent<CanvasGroup>() : null;
         Delegate action = scene.Player.Get<Delegate>("doAction");
         Vector3 p = scene.Player.transform.position;
         Console.WriteLine($"frame {Time.frameCount}  time {Time.time:F2}s  timeScale {Time.timeScale}");
-        Console.WriteLine($"  screen {Name(ui.Get<GameObject>("m_currentScreen"))}  selected {Name(EventSystem.current?.currentSelectedGameObject)}  paused {scene.GameManager.isInPause}");
+        Console.WriteLine($"  screen {Name(screen)}{(group != null ? $" (alpha {group.alpha:0.##})" : "")}  selected {Name(EventSystem.current?.currentSelectedGameObject)}  paused {scene.GameManager.isInPause}");
         Console.WriteLine($"  player ({p.x:F2}, {p.y:F2})  state {action?.GetInvocationList().Last().Method.Name ?? "none"}");
         string sounds = string.Join(", ", StudioHost.Instances.Where(i => i.IsPlaying).Select(i =>
             i.Path + (i.IsPaused ? " (paused)" : "") + string.Concat(i.Parameters.Select(kv => $" {kv.Key}={kv.Value:0.##}"))));
