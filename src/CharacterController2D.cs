@@ -83,11 +83,10 @@ public class CharacterController2D : MonoBehaviour
             return amount;
 
         Bounds self = m_collider2D.bounds;
-        int other = 1 - axis;
         foreach (Collider2D solid in SolidsAround(self, Mathf.Abs(amount)))
         {
             Bounds bounds = solid.bounds;
-            if (bounds.max[other] <= self.min[other] + k_Skin || bounds.min[other] >= self.max[other] - k_Skin)
+            if (!Across(self, bounds, axis))
                 continue;
 
             if (amount > 0f && bounds.min[axis] >= self.max[axis] - k_Skin)
@@ -96,6 +95,16 @@ public class CharacterController2D : MonoBehaviour
                 amount = Mathf.Min(0f, Mathf.Max(amount, bounds.max[axis] - self.min[axis]));
         }
         return amount;
+    }
+
+    /// <summary>
+    /// Whether 'bounds' lies across the character's path along the axis: the two overlap, by more
+    /// than the skin, on the other axis.
+    /// </summary>
+    private static bool Across(Bounds self, Bounds bounds, int axis)
+    {
+        int other = 1 - axis;
+        return bounds.max[other] > self.min[other] + k_Skin && bounds.min[other] < self.max[other] - k_Skin;
     }
 
     /// <summary>
@@ -145,11 +154,10 @@ public class CharacterController2D : MonoBehaviour
             return null;
 
         Bounds self = m_collider2D.bounds;
-        int other = 1 - axis;
         foreach (Collider2D solid in SolidsAround(self, m_groundedRaycastDistance))
         {
             Bounds bounds = solid.bounds;
-            if (bounds.max[other] <= self.min[other] + k_Skin || bounds.min[other] >= self.max[other] - k_Skin)
+            if (!Across(self, bounds, axis))
                 continue;
 
             float gap = direction > 0f ? bounds.min[axis] - self.max[axis] : self.min[axis] - bounds.max[axis];

@@ -167,21 +167,9 @@ namespace FMOD.Studio
 
         public bool isValid() => Store.Find(Store.Buses, handle) != null;
 
-        public RESULT getVolume(out float volume)
-        {
-            Mixer m = Store.Find(Store.Buses, handle);
-            volume = m == null ? 0f : m.Volume;
-            return m == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK;
-        }
+        public RESULT getVolume(out float volume) => Mixer.GetVolume(Store.Find(Store.Buses, handle), out volume);
 
-        public RESULT setVolume(float volume)
-        {
-            Mixer m = Store.Find(Store.Buses, handle);
-            if (m == null) return RESULT.ERR_INVALID_HANDLE;
-            if (!(volume >= 0f)) return RESULT.ERR_INVALID_PARAM;
-            m.Volume = volume;
-            return RESULT.OK;
-        }
+        public RESULT setVolume(float volume) => Mixer.SetVolume(Store.Find(Store.Buses, handle), volume);
 
         public RESULT setMute(bool mute)
         {
@@ -200,21 +188,7 @@ namespace FMOD.Studio
 
         public bool isValid() => Store.Find(Store.Vcas, handle) != null;
 
-        public RESULT getVolume(out float volume)
-        {
-            Mixer m = Store.Find(Store.Vcas, handle);
-            volume = m == null ? 0f : m.Volume;
-            return m == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK;
-        }
-
-        public RESULT setVolume(float volume)
-        {
-            Mixer m = Store.Find(Store.Vcas, handle);
-            if (m == null) return RESULT.ERR_INVALID_HANDLE;
-            if (!(volume >= 0f)) return RESULT.ERR_INVALID_PARAM;
-            m.Volume = volume;
-            return RESULT.OK;
-        }
+        public RESULT setVolume(float volume) => Mixer.SetVolume(Store.Find(Store.Vcas, handle), volume);
     }
 
     // The Studio system; here only its global parameters (case-insensitive names, unset ones read 0).
@@ -256,6 +230,21 @@ namespace FMOD.Studio
         internal bool Mute;
 
         internal Mixer(IntPtr handle, string path) { Handle = handle; Path = path; }
+
+        // A bus and a VCA read and set their volume alike; a released or unknown handle finds no mixer.
+        internal static RESULT GetVolume(Mixer m, out float volume)
+        {
+            volume = m == null ? 0f : m.Volume;
+            return m == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK;
+        }
+
+        internal static RESULT SetVolume(Mixer m, float volume)
+        {
+            if (m == null) return RESULT.ERR_INVALID_HANDLE;
+            if (!(volume >= 0f)) return RESULT.ERR_INVALID_PARAM;
+            m.Volume = volume;
+            return RESULT.OK;
+        }
     }
 
     // The in-memory Studio system: live instances, event descriptions, buses, VCAs, global
