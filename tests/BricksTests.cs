@@ -66,16 +66,12 @@ public class BricksTests : GameTest
         return log;
     }
 
-    static void Press(int action)
+    /// <summary>The player stabs right, and the spear has the frames to reach its 2 units.</summary>
+    void Stab()
     {
-        FirstScene.Input.SetButton(action, true);
-        Engine.Step(2);
-        FirstScene.Input.SetButton(action, false);
-        Engine.Step(2);
+        PressInPhysicsStep(Action.Attack);
+        Engine.Step(3);
     }
-
-    /// <summary>The player stabs right: the spear reaches 2 units.</summary>
-    void Stab() => Press(Action.Attack);
 
     ActivationString Switch(float delay, params (GameObject target, E_Callback action)[] blocks)
     {
@@ -118,8 +114,8 @@ public class BricksTests : GameTest
         activation.gameObject.SetActive(true);
         Engine.Step(3);
         Assert.False(lamp.activeSelf);
-        Press(Action.Interaction);
-        Press(Action.Interaction);
+        PressInPhysicsStep(Action.Interaction);
+        PressInPhysicsStep(Action.Interaction);
         Assert.True(lamp.activeSelf);
         S.Room.SetRoom(true);
         Assert.False(lamp.activeSelf || !interactable.enabled);

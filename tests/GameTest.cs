@@ -28,6 +28,27 @@ public abstract class GameTest : IDisposable
     /// <summary>Runs frames for this many seconds of simulated time.</summary>
     protected static void Seconds(float seconds) => Engine.Step(Mathf.CeilToInt(seconds * 60f));
 
+    /// <summary>A one-frame press of a Rewired action, then a frame with it released.</summary>
+    protected static void Press(int action)
+    {
+        FirstScene.Input.SetButton(action, true);
+        Engine.Step();
+        FirstScene.Input.SetButton(action, false);
+        Engine.Step();
+    }
+
+    /// <summary>
+    /// A one-frame press on a frame that runs a physics step: the player reads its buttons in
+    /// FixedUpdate, where a Down on a frame without one (one frame in six) is never seen.
+    /// </summary>
+    protected static void PressInPhysicsStep(int action)
+    {
+        while (Time.time - Time.fixedTime < 0.0015f) Engine.Step();
+        FirstScene.Input.SetButton(action, true);
+        Engine.Step();
+        FirstScene.Input.SetButton(action, false);
+    }
+
     /// <summary>No exception was logged by a message, coroutine or callback.</summary>
     protected static void NoErrors() =>
         Assert.DoesNotContain(Debug.Messages, m => m.type == LogType.Exception || m.type == LogType.Error);

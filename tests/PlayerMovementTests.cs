@@ -22,19 +22,10 @@ public class PlayerMovementTests : GameTest
     {
         FirstScene s = FirstScene.Build();
         Seconds(3.4f);
-        Press(Action.Submit);
+        PressInPhysicsStep(Action.Submit);
         Seconds(4.5f);
         Assert.False(s.GameManager.isCustomTimeLineActive);
         return s;
-    }
-
-    // The game reads buttons in FixedUpdate and Rewired's Down lasts a frame: press on a frame that runs one.
-    static void Press(int action)
-    {
-        while (Time.time - Time.fixedTime < 0.0015f) Engine.Step();
-        Input.SetButton(action, true);
-        Engine.Step();
-        Input.SetButton(action, false);
     }
 
     // A wall on the Ground layer, 1 wide and 4 high, standing on the ground.
@@ -176,7 +167,7 @@ public class PlayerMovementTests : GameTest
             for (int frame = 0; frame < 120; frame++, Engine.Step()) top = Mathf.Max(top, s.Player.transform.position.y);
             return top;
         }
-        Press(Action.Jump);
+        PressInPhysicsStep(Action.Jump);
         float tap = Peak();
         Input.SetButton(Action.Jump, true);
         float held = Peak();
@@ -197,7 +188,7 @@ public class PlayerMovementTests : GameTest
             Input.SetAxis(Action.MoveHorizontal, 0f);
             Engine.Step(frames);
             float y = s.Player.transform.position.y;
-            Press(Action.Jump);
+            PressInPhysicsStep(Action.Jump);
             Engine.Step(5);
             return s.Player.transform.position.y - y;
         }
@@ -210,7 +201,7 @@ public class PlayerMovementTests : GameTest
     {
         FirstScene s = Play();
         GameObject.Find("Ground").AddComponent<Block>().Set("m_landMaterial", 3f).Set("m_jumpMaterial", 2f);
-        Press(Action.Jump);
+        PressInPhysicsStep(Action.Jump);
         Seconds(1.5f);
         nAudio.MultiSoundObjectEmitter sounds = s.Player.GetComponentInChildren<nAudio.MultiSoundObjectEmitter>();
         Assert.Equal(3f, sounds.GetSoundObject(8).m_parameters[0].CurrentValue);
@@ -228,7 +219,7 @@ public class PlayerMovementTests : GameTest
         UnityEvent onDash = s.Player.Get<UnityEvent>("OnDash");
         onDash.AddListener(() => viewport = Camera.main.WorldToViewportPoint(s.Player.transform.position));
         System.Func<int> dashes = Count(onDash);
-        Press(Action.Dash);
+        PressInPhysicsStep(Action.Dash);
         Seconds(0.45f);
         Assert.Equal(1, dashes());
         Near(viewport, ripple.Droplets.Single().m_position);
@@ -246,22 +237,22 @@ public class PlayerMovementTests : GameTest
         FirstScene s = Play();
         System.Func<int> dashes = Count(s.Player.Get<UnityEvent>("OnDash"));
         Input.SetAxis(Action.MoveVertical, -1f);
-        Press(Action.Dash);
+        PressInPhysicsStep(Action.Dash);
         Seconds(0.7f);
         Assert.Equal(1f, s.Player.transform.position.y, 3);
         Assert.True(s.Player.transform.position.x > 5f);
         Input.SetAxis(Action.MoveVertical, 0f);
         Input.SetButton(Action.Jump, true);
         Seconds(0.2f);
-        Press(Action.Dash);
+        PressInPhysicsStep(Action.Dash);
         Seconds(0.8f);
-        Press(Action.Dash);
+        PressInPhysicsStep(Action.Dash);
         Seconds(0.4f);
         Assert.Equal(2, dashes());
         Assert.True(s.Player.transform.position.y > 5f);
         Input.SetButton(Action.Jump, false);
         Seconds(2f);
-        Press(Action.Dash);
+        PressInPhysicsStep(Action.Dash);
         Seconds(0.4f);
         Assert.Equal(3, dashes());
     }
@@ -274,7 +265,7 @@ public class PlayerMovementTests : GameTest
         System.Func<int> stabbed = Count(wall.OnStabbedEvent);
         nAudio.MultiSoundObjectEmitter sounds = s.Player.GetComponentInChildren<nAudio.MultiSoundObjectEmitter>();
         sounds.Play(12);
-        Press(Action.Attack);
+        PressInPhysicsStep(Action.Attack);
         Seconds(0.2f);
         Assert.Equal(1, stabbed());
         Near(new Vector2(1.5f, 1f), s.Player.m_HitPoint.position);
@@ -290,12 +281,12 @@ public class PlayerMovementTests : GameTest
         Stabbable wall = Wall<Stabbable>(2f);
         System.Func<int> stabbed = Count(wall.OnStabbedEvent);
         Input.SetAxis(Action.MoveVertical, 1f);
-        Press(Action.Attack);
+        PressInPhysicsStep(Action.Attack);
         Seconds(0.8f);
         Input.SetAxis(Action.MoveVertical, 0f);
         Assert.Equal(0, stabbed());
         wall.enabled = false;
-        Press(Action.Attack);
+        PressInPhysicsStep(Action.Attack);
         Seconds(0.2f);
         Assert.Equal(0, stabbed());
         Assert.True(Visual(s.Player).GetTrigger(Animator.StringToHash("hit")));
@@ -309,7 +300,7 @@ public class PlayerMovementTests : GameTest
         Animator visual = Visual(player);
         StickOnStab wall = Wall<StickOnStab>(2f);
         System.Func<int> prepared = Count(player.Get<UnityEvent>("OnPrepareBoost")), boosted = Count(player.Get<UnityEvent>("OnBoost"));
-        Press(Action.Attack);
+        PressInPhysicsStep(Action.Attack);
         Seconds(0.2f);
         Assert.True(wall.m_PlayerSticked);
         Near(new Vector2(0.5f, 1f), player.transform.position);
@@ -319,7 +310,7 @@ public class PlayerMovementTests : GameTest
         Input.SetAxis(Action.MoveVertical, 0f);
         Assert.Equal(30f, player.m_sumAngle);
         Assert.Equal(1, prepared());
-        Press(Action.Jump);
+        PressInPhysicsStep(Action.Jump);
         Seconds(0.4f);
         Assert.Equal(1, boosted());
         Assert.False(wall.m_PlayerSticked);
@@ -334,7 +325,7 @@ public class PlayerMovementTests : GameTest
     {
         FirstScene s = Play();
         StickOnStab wall = Wall<StickOnStab>(2f);
-        Press(Action.Attack);
+        PressInPhysicsStep(Action.Attack);
         Seconds(0.2f);
         Input.SetAxis(Action.MoveVertical, 1f);
         Seconds(0.2f);
@@ -346,7 +337,7 @@ public class PlayerMovementTests : GameTest
         Assert.Equal(0f, s.Player.m_sumAngle);
         Assert.Equal(0.5f, Visual(s.Player).GetFloat("sumAngle"), 1);
         Assert.Equal("DoActionStick", State(s.Player));
-        Press(Action.Jump);
+        PressInPhysicsStep(Action.Jump);
         Engine.Step();
         Assert.False(wall.m_PlayerSticked);
         Assert.Equal("DoActionGround", State(s.Player));
@@ -361,7 +352,7 @@ public class PlayerMovementTests : GameTest
         SpriteRenderer sprite = visual.GetComponent<SpriteRenderer>();
         Input.SetAxis(Action.MoveHorizontal, -1f);
         Seconds(0.1f);
-        Press(Action.Dash);
+        PressInPhysicsStep(Action.Dash);
         Seconds(0.45f);
         Assert.True(s.Player.m_MoveVector.x < -20f);
         Near(Vector2.left, visual.transform.right);
@@ -378,7 +369,7 @@ public class PlayerMovementTests : GameTest
         Animator visual = StateWith(s, "jump", Asset<FollowRight>().Set("m_AtPercentage", 0.25f));
         Input.SetAxis(Action.MoveHorizontal, -1f);
         Seconds(0.3f);
-        Press(Action.Jump);
+        PressInPhysicsStep(Action.Jump);
         Seconds(0.1f);
         Near(Vector2.right, visual.transform.right);
         Seconds(0.1f);

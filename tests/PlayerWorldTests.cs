@@ -28,29 +28,6 @@ public class PlayerWorldTests : GameTest
 
     Transform Bricks => s.Room.ContainerLDBricks;
 
-    // A one-frame press, for what reads input in Update.
-    static void Tap(int action)
-    {
-        FirstScene.Input.SetButton(action, true);
-        Engine.Step();
-        FirstScene.Input.SetButton(action, false);
-        Engine.Step();
-    }
-
-    // A one-frame press, repeated until a physics step (where the player reads input) has run in it.
-    static void Press(int action)
-    {
-        for (bool seen = false; !seen;)
-        {
-            float fixedTime = Time.fixedTime;
-            FirstScene.Input.SetButton(action, true);
-            Engine.Step();
-            seen = Time.fixedTime != fixedTime;
-            FirstScene.Input.SetButton(action, false);
-            Engine.Step();
-        }
-    }
-
     static bool Playing(string path) => StudioHost.Playing.Contains("event:/" + path);
 
     static void Near(Vector3 expected, Vector3 actual) =>
@@ -74,7 +51,7 @@ public class PlayerWorldTests : GameTest
         wall.SetActive(true);
         P.m_HasDashed = true;
 
-        Press(Action.Attack);
+        PressInPhysicsStep(Action.Attack);
         Seconds(0.2f);
 
         Assert.Equal(1, bumps);
@@ -208,7 +185,7 @@ public class PlayerWorldTests : GameTest
         P.play_violinConcerto = s.Sound("Player/Concerto");
 
         room.InitCinematic();
-        Press(Action.Teleportation);
+        PressInPhysicsStep(Action.Teleportation);
         Seconds(0.5f);
         Assert.True(P.IsInConcerto);
         Assert.True(Playing("Player/Concerto"));
@@ -380,7 +357,7 @@ public class PlayerWorldTests : GameTest
         Engine.Step();
         System.Func<SpriteRenderer[]> points = () => Object.FindObjectsOfType<SpriteRenderer>().Where(r => r.name.StartsWith("TrackPoint")).ToArray();
 
-        Press(Action.Jump);
+        PressInPhysicsStep(Action.Jump);
         Seconds(1.5f);
         Assert.True(points().Length >= 6);
         Assert.Equal(points().Length, Object.FindObjectsOfType<Image>().Count(i => i.name.StartsWith("HUDPoint")));
@@ -388,11 +365,11 @@ public class PlayerWorldTests : GameTest
         Assert.Contains(points(), p => p.color == Color.green);
         Assert.Contains(points(), p => p.transform.position.y > 2f);
 
-        Tap(Action.DebugPause);
+        Press(Action.DebugPause);
         Assert.Equal(0f, Time.timeScale);
-        Tap(Action.Clear);
+        Press(Action.Clear);
         Assert.Empty(points());
-        Tap(Action.DebugPause);
+        Press(Action.DebugPause);
         Assert.Equal(1f, Time.timeScale);
         NoErrors();
     }
@@ -424,7 +401,7 @@ public class PlayerWorldTests : GameTest
         test.OnStab.AddListener(d => testStabs++);
 
         FirstScene.Input.SetAxis(Action.MoveVertical, -1f);
-        Press(Action.Attack);
+        PressInPhysicsStep(Action.Attack);
 
         Assert.Equal(1, playerStabs);
         Assert.Equal(0, testStabs);

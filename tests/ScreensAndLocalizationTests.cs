@@ -50,14 +50,6 @@ public class ScreensAndLocalizationTests : GameTest
         return s;
     }
 
-    static void Press(int action)
-    {
-        FirstScene.Input.SetButton(action, true);
-        Engine.Step();
-        FirstScene.Input.SetButton(action, false);
-        Engine.Step(2);
-    }
-
     static GameObject Screen<T>(FirstScene s) where T : Component => MakeUI(typeof(T).Name, s.MainMenu.transform.parent, typeof(T));
 
     static Text NewText(Transform parent) => MakeUI("Text", parent, typeof(Text)).Active().GetComponent<Text>();

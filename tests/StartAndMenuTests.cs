@@ -25,14 +25,6 @@ public class StartAndMenuTests : GameTest
         return scene;
     }
 
-    static void Press(int action)
-    {
-        FirstScene.Input.SetButton(action, true);
-        Engine.Step();
-        FirstScene.Input.SetButton(action, false);
-        Engine.Step();
-    }
-
     static void Push(int axis, float value, int times = 1)
     {
         for (int i = 0; i < times; i++)
