@@ -112,7 +112,7 @@ public class GameManager : MonoBehaviour
 
     private void Update()
     {
-        if (InputPause && isInCinematic==false)
+        if (InputPause && isInCinematic==false && !UIManager.Instance.isMainMenuActive)
         {
             UIManager.Instance.Pause();
         }

@@ -228,6 +228,9 @@ public class StartAndMenuTests : GameTest
     public void Job05_PauseDuringPlayThenResume()
     {
         FirstScene s = Boot();
+        Press(Action.StartUI);
+        Assert.Same(s.MainMenu, Screen(s));
+        Assert.Equal(1f, Time.timeScale);
         Press(Action.Submit);
         Seconds(4.5f);
         SoundObject die = BankSound(s, "Player_Die 0");
