@@ -60,16 +60,15 @@ namespace Rewired
         {
             if (s_Joystick != null) DisconnectJoystick();
             s_Joystick = new Controller(0, "Joystick", ControllerType.Joystick, hardwareTypeGuid);
-            ControllerConnectedEvent?.Invoke(new ControllerStatusChangedEventArgs(s_Joystick));
+            ControllerConnectedEvent?.Invoke(new ControllerStatusChangedEventArgs());
         }
 
         /// <summary>Unplugs joystick 0 and raises ControllerDisconnectedEvent (nothing happens if none is there).</summary>
         public static void DisconnectJoystick()
         {
             if (s_Joystick == null) return;
-            Controller old = s_Joystick;
             s_Joystick = null;
-            ControllerDisconnectedEvent?.Invoke(new ControllerStatusChangedEventArgs(old));
+            ControllerDisconnectedEvent?.Invoke(new ControllerStatusChangedEventArgs());
         }
 
         internal static Controller Joystick => s_Joystick;
@@ -101,17 +100,5 @@ namespace Rewired
         }
     }
 
-    public sealed class ControllerStatusChangedEventArgs : EventArgs
-    {
-        internal ControllerStatusChangedEventArgs(Controller controller)
-        {
-            controllerId = controller.id;
-            controllerType = controller.type;
-            name = controller.name;
-        }
-
-        public int controllerId { get; }
-        public ControllerType controllerType { get; }
-        public string name { get; }
-    }
+    public sealed class ControllerStatusChangedEventArgs : EventArgs { }
 }

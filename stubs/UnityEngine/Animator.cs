@@ -10,12 +10,7 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         internal string m_Name;
-        public int shortNameHash { get; internal set; }
-        public int fullPathHash { get; internal set; }
         public float normalizedTime { get; internal set; }
-        public float length { get; internal set; }
-        public float speed => 1f;
-        public bool loop { get; internal set; }
         public bool IsName(string name) => name == m_Name || name == "Base Layer." + m_Name;
     }
 
@@ -131,11 +126,7 @@ namespace UnityEngine
         AnimatorStateInfo Info(State s) => s == null ? default : new AnimatorStateInfo
         {
             m_Name = s.name,
-            shortNameHash = StringToHash(s.name),
-            fullPathHash = StringToHash("Base Layer." + s.name),
-            normalizedTime = s.length > 0f ? m_Time / s.length : 1f,
-            length = s.length,
-            loop = s.next == null
+            normalizedTime = s.length > 0f ? m_Time / s.length : 1f
         };
 
         void Enter(State s)

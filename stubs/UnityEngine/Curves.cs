@@ -88,42 +88,5 @@ namespace UnityEngine
     }
 
     [Serializable]
-    public struct GradientColorKey
-    {
-        public Color color;
-        public float time;
-        public GradientColorKey(Color col, float time) { color = col; this.time = time; }
-    }
-
-    [Serializable]
-    public struct GradientAlphaKey
-    {
-        public float alpha;
-        public float time;
-        public GradientAlphaKey(float alpha, float time) { this.alpha = alpha; this.time = time; }
-    }
-
-    [Serializable]
-    public class Gradient
-    {
-        public GradientColorKey[] colorKeys = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
-        public GradientAlphaKey[] alphaKeys = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
-
-        public Color Evaluate(float time)
-        {
-            Color c = Lerp(colorKeys.Select(k => (k.time, k.color)).ToArray(), time);
-            float a = Lerp(alphaKeys.Select(k => (k.time, new Color(k.alpha, 0f, 0f))).ToArray(), time).r;
-            return new Color(c.r, c.g, c.b, a);
-        }
-
-        static Color Lerp((float time, Color color)[] keys, float t)
-        {
-            if (keys.Length == 0) return Color.white;
-            if (t <= keys[0].time) return keys[0].color;
-            for (int i = 1; i < keys.Length; i++)
-                if (t <= keys[i].time)
-                    return Color.Lerp(keys[i - 1].color, keys[i].color, (t - keys[i - 1].time) / Math.Max(1e-6f, keys[i].time - keys[i - 1].time));
-            return keys[keys.Length - 1].color;
-        }
-    }
+    public class Gradient { }
 }

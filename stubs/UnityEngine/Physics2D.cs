@@ -144,8 +144,6 @@ namespace UnityEngine
         }
 
         internal bool Usable => isActiveAndEnabled && !Engine.IsPrefab(gameObject);
-
-        public bool OverlapPoint(Vector2 point) => Physics2D.Contains(this, point);
     }
 
     public class BoxCollider2D : Collider2D
@@ -234,7 +232,7 @@ namespace UnityEngine
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) =>
             Raycast(origin, direction, distance, DefaultRaycastLayers);
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) =>
-            RaycastAll(origin, direction, distance, layerMask).FirstOrDefault();
+            Cast(origin, Vector2.zero, direction, distance, c => InMask(c, layerMask) && (queriesHitTriggers || !c.isTrigger)).FirstOrDefault();
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask, float minDepth, float maxDepth) =>
             Raycast(origin, direction, distance, layerMask);
 
@@ -249,17 +247,11 @@ namespace UnityEngine
             return n;
         }
 
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
-            Cast(origin, Vector2.zero, direction, distance, c => InMask(c, layerMask) && (queriesHitTriggers || !c.isTrigger)).ToArray();
-
         public static Collider2D[] OverlapBoxAll(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers)
         {
             var box = new Box(point, size * 0.5f);
             return Colliders().Where(c => InMask(c, layerMask) && (queriesHitTriggers || !c.isTrigger) && Overlap(box, c, 0f)).ToArray();
         }
-
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers) =>
-            Colliders().FirstOrDefault(c => InMask(c, layerMask) && (queriesHitTriggers || !c.isTrigger) && Contains(c, point));
 
         static bool InMask(Collider2D c, int mask) => (mask & (1 << c.gameObject.layer)) != 0;
 
@@ -330,13 +322,6 @@ namespace UnityEngine
             t = -b - (float)Math.Sqrt(disc);
             normal = (o + d * t - c).normalized;
             return true;
-        }
-
-        internal static bool Contains(Collider2D c, Vector2 p)
-        {
-            if (c.IsCircle) return (p - c.WorldCenter).sqrMagnitude <= c.WorldRadius * c.WorldRadius;
-            Box b = c.WorldBox();
-            return p.x >= b.min.x && p.x <= b.max.x && p.y >= b.min.y && p.y <= b.max.y;
         }
 
         static bool Overlap(Box box, Collider2D c, float tolerance)

@@ -31,27 +31,10 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        readonly Dictionary<string, object> m_Properties = new Dictionary<string, object>();
-
         public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source)
-        {
-            shader = source.shader;
-            foreach (var p in source.m_Properties) m_Properties[p.Key] = p.Value;
-            name = source.name;
-        }
 
         public Shader shader { get; set; }
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-        public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
-
-        public void SetFloat(string name, float value) => m_Properties[name] = value;
-        public float GetFloat(string name) => m_Properties.TryGetValue(name, out object v) && v is float f ? f : 0f;
-        public void SetInt(string name, int value) => SetFloat(name, value);
-        public void SetColor(string name, Color value) => m_Properties[name] = value;
-        public Color GetColor(string name) => m_Properties.TryGetValue(name, out object v) && v is Color c ? c : Color.white;
-        public void SetTextureOffset(string name, Vector2 value) => m_Properties[name + "_ST"] = value;
-        public Vector2 GetTextureOffset(string name) => m_Properties.TryGetValue(name + "_ST", out object v) && v is Vector2 o ? o : Vector2.zero;
+        public Vector2 mainTextureOffset { get; set; }
     }
 
     public class Renderer : Component

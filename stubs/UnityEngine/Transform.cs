@@ -16,8 +16,6 @@ namespace UnityEngine
         Quaternion m_LocalRotation = Quaternion.identity;
         Vector3 m_LocalScale = Vector3.one;
 
-        public bool hasChanged { get; set; }
-
         public Transform parent
         {
             get => m_Parent;
@@ -31,9 +29,9 @@ namespace UnityEngine
 
         public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();
 
-        public Vector3 localPosition { get => m_LocalPosition; set { m_LocalPosition = value; hasChanged = true; } }
-        public Quaternion localRotation { get => m_LocalRotation; set { m_LocalRotation = value.normalized; hasChanged = true; } }
-        public Vector3 localScale { get => m_LocalScale; set { m_LocalScale = value; hasChanged = true; } }
+        public Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
+        public Quaternion localRotation { get => m_LocalRotation; set => m_LocalRotation = value.normalized; }
+        public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
 
         public Vector3 position
         {
@@ -69,14 +67,7 @@ namespace UnityEngine
             return new Vector3(Div(v.x, m_LocalScale.x), Div(v.y, m_LocalScale.y), Div(v.z, m_LocalScale.z));
         }
 
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-
         static float Div(float a, float b) => b == 0f ? 0f : a / b;
-
-        public void Translate(Vector3 translation) => Translate(translation, Space.Self);
-        public void Translate(Vector3 translation, Space relativeTo) =>
-            position += relativeTo == Space.World ? translation : TransformDirection(translation);
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
 
         public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
         public void Rotate(Vector3 eulers, Space relativeTo)
@@ -92,9 +83,6 @@ namespace UnityEngine
             if (relativeTo == Space.Self) localRotation = m_LocalRotation * Quaternion.AngleAxis(angle, axis);
             else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
         }
-
-        public void LookAt(Transform target) => LookAt(target.position);
-        public void LookAt(Vector3 worldPosition) => rotation = Quaternion.LookRotation(worldPosition - position);
 
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)

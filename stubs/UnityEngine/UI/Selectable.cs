@@ -1,7 +1,7 @@
 // Stand-in for Unity UI (UnityEngine.UI): Selectable with its navigation, Button, Toggle and
 // Slider. Written from the project's callers and Unity's documentation: selection goes through
 // EventSystem.current (which sends OnDeselect/OnSelect), OnMove follows explicit links or finds the
-// nearest selectable in that direction, submit and click press a button or flip a toggle, a slider
+// nearest selectable in that direction, submit presses a button or flips a toggle, a slider
 // clamps its value and reports changes. No visual transitions: nothing is drawn.
 using System;
 using System.Collections.Generic;
@@ -11,27 +11,18 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.UI
 {
     /// <summary>How a selectable finds its neighbours: automatically by position, or by explicit links.</summary>
-    [Serializable]
     public struct Navigation
     {
         [Flags]
         public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
-
-        public Mode mode { get; set; }
-        public Selectable selectOnUp { get; set; }
-        public Selectable selectOnDown { get; set; }
-        public Selectable selectOnLeft { get; set; }
-        public Selectable selectOnRight { get; set; }
-
     }
 
-    public class Selectable : UIBehaviour, IMoveHandler, IPointerDownHandler, IPointerUpHandler,
-        IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
+    public class Selectable : UIBehaviour, IMoveHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
     {
         static readonly List<Selectable> s_Selectables = new List<Selectable>();
 
         // The navigation is kept field by field so that Instantiate points explicit links at the copies.
-        [SerializeField] Navigation.Mode m_NavigationMode = Navigation.Mode.Automatic;
+        [SerializeField] protected Navigation.Mode m_NavigationMode = Navigation.Mode.Automatic;
         [SerializeField] Selectable m_SelectOnUp;
         [SerializeField] Selectable m_SelectOnDown;
         [SerializeField] Selectable m_SelectOnLeft;
@@ -44,23 +35,6 @@ namespace UnityEngine.UI
         static Selectable() { Engine.OnReset += () => s_Selectables.Clear(); }
 
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
-
-        public Navigation navigation
-        {
-            get => new Navigation
-            {
-                mode = m_NavigationMode, selectOnUp = m_SelectOnUp, selectOnDown = m_SelectOnDown,
-                selectOnLeft = m_SelectOnLeft, selectOnRight = m_SelectOnRight
-            };
-            set
-            {
-                m_NavigationMode = value.mode;
-                m_SelectOnUp = value.selectOnUp;
-                m_SelectOnDown = value.selectOnDown;
-                m_SelectOnLeft = value.selectOnLeft;
-                m_SelectOnRight = value.selectOnRight;
-            }
-        }
 
         protected bool hasSelection => m_HasSelection;
         protected bool isPointerInside => m_PointerInside;
@@ -104,14 +78,6 @@ namespace UnityEngine.UI
         public virtual void OnSelect(BaseEventData eventData) { m_HasSelection = true; }
         public virtual void OnDeselect(BaseEventData eventData) { m_HasSelection = false; }
 
-        public virtual void OnPointerDown(PointerEventData eventData)
-        {
-            if (eventData != null && eventData.button != PointerEventData.InputButton.Left) return;
-            if (IsInteractable() && m_NavigationMode != Navigation.Mode.None && EventSystem.current != null)
-                EventSystem.current.SetSelectedGameObject(gameObject, eventData);
-        }
-
-        public virtual void OnPointerUp(PointerEventData eventData) { }
         public virtual void OnPointerEnter(PointerEventData eventData) { m_PointerInside = true; }
         public virtual void OnPointerExit(PointerEventData eventData) { m_PointerInside = false; }
 
@@ -171,7 +137,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Button : Selectable, IPointerClickHandler, ISubmitHandler
+    public class Button : Selectable, ISubmitHandler
     {
         [Serializable]
         public class ButtonClickedEvent : UnityEvent { }
@@ -186,16 +152,10 @@ namespace UnityEngine.UI
             m_OnClick.Invoke();
         }
 
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (eventData != null && eventData.button != PointerEventData.InputButton.Left) return;
-            Press();
-        }
-
         public virtual void OnSubmit(BaseEventData eventData) { Press(); }
     }
 
-    public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
+    public class Toggle : Selectable, ISubmitHandler
     {
         [Serializable]
         public class ToggleEvent : UnityEvent<bool> { }
@@ -218,12 +178,6 @@ namespace UnityEngine.UI
         {
             if (!IsActive() || !IsInteractable()) return;
             isOn = !isOn;
-        }
-
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (eventData != null && eventData.button != PointerEventData.InputButton.Left) return;
-            Flip();
         }
 
         public virtual void OnSubmit(BaseEventData eventData) { Flip(); }
@@ -272,10 +226,10 @@ namespace UnityEngine.UI
 
         // A slider runs left to right: left and right change its value unless an explicit link leads away.
         public override Selectable FindSelectableOnLeft() =>
-            navigation.mode == Navigation.Mode.Automatic ? null : base.FindSelectableOnLeft();
+            m_NavigationMode == Navigation.Mode.Automatic ? null : base.FindSelectableOnLeft();
 
         public override Selectable FindSelectableOnRight() =>
-            navigation.mode == Navigation.Mode.Automatic ? null : base.FindSelectableOnRight();
+            m_NavigationMode == Navigation.Mode.Automatic ? null : base.FindSelectableOnRight();
 
         public override void OnMove(AxisEventData eventData)
         {

@@ -31,8 +31,6 @@ namespace Rewired.Integration.UnityUI
         public string submitButton { get => m_SubmitButton; set => m_SubmitButton = value; }
         public string cancelButton { get => m_CancelButton; set => m_CancelButton = value; }
         public string startButton { get => m_StartButton; set => m_StartButton = value; }
-        public float inputActionsPerSecond { get => m_InputActionsPerSecond; set => m_InputActionsPerSecond = value; }
-        public float repeatDelay { get => m_RepeatDelay; set => m_RepeatDelay = value; }
 
         public override void Process()
         {
