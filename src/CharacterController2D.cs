@@ -22,7 +22,7 @@ public class CharacterController2D : MonoBehaviour
     private float m_frontDirection = 1f;
     private Collider2D m_groundCollider;
 
-    private const float k_Skin = 0.001f;
+    private const float SKIN = 0.001f;
 
     public bool IsGrounded { get; private set; }
     public bool IsCeilinged { get; private set; }
@@ -89,9 +89,9 @@ public class CharacterController2D : MonoBehaviour
             if (!Across(self, bounds, axis))
                 continue;
 
-            if (amount > 0f && bounds.min[axis] >= self.max[axis] - k_Skin)
+            if (amount > 0f && bounds.min[axis] >= self.max[axis] - SKIN)
                 amount = Mathf.Max(0f, Mathf.Min(amount, bounds.min[axis] - self.max[axis]));
-            else if (amount < 0f && bounds.max[axis] <= self.min[axis] + k_Skin)
+            else if (amount < 0f && bounds.max[axis] <= self.min[axis] + SKIN)
                 amount = Mathf.Min(0f, Mathf.Max(amount, bounds.max[axis] - self.min[axis]));
         }
         return amount;
@@ -104,7 +104,7 @@ public class CharacterController2D : MonoBehaviour
     private static bool Across(Bounds self, Bounds bounds, int axis)
     {
         int other = 1 - axis;
-        return bounds.max[other] > self.min[other] + k_Skin && bounds.min[other] < self.max[other] - k_Skin;
+        return bounds.max[other] > self.min[other] + SKIN && bounds.min[other] < self.max[other] - SKIN;
     }
 
     /// <summary>
@@ -121,7 +121,7 @@ public class CharacterController2D : MonoBehaviour
             Bounds bounds = solid.bounds;
             float pushX = self.center.x < bounds.center.x ? bounds.min.x - self.max.x : bounds.max.x - self.min.x;
             float pushY = self.center.y < bounds.center.y ? bounds.min.y - self.max.y : bounds.max.y - self.min.y;
-            if (Mathf.Abs(pushX) <= k_Skin || Mathf.Abs(pushY) <= k_Skin)
+            if (Mathf.Abs(pushX) <= SKIN || Mathf.Abs(pushY) <= SKIN)
                 continue;
 
             m_rigidbody2D.position += Mathf.Abs(pushX) < Mathf.Abs(pushY) ? new Vector2(pushX, 0f) : new Vector2(0f, pushY);
@@ -161,7 +161,7 @@ public class CharacterController2D : MonoBehaviour
                 continue;
 
             float gap = direction > 0f ? bounds.min[axis] - self.max[axis] : self.min[axis] - bounds.max[axis];
-            if (gap >= -k_Skin && gap <= m_groundedRaycastDistance)
+            if (gap >= -SKIN && gap <= m_groundedRaycastDistance)
                 return solid;
         }
         return null;

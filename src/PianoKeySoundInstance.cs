@@ -11,7 +11,7 @@ using nAudio;
 
 public class PianoKeySoundInstance : MonoBehaviour
 {
-    private const float k_PlayerNoteDuration = 0.3f;
+    private const float PLAYER_NOTE_DURATION = 0.3f;
 
     [SerializeField] private List<SoundObjectEmitter> m_marbleNoteEmitters;
     [SerializeField] private List<SoundObjectEmitter> m_playerNoteEmitters;
@@ -56,7 +56,7 @@ public class PianoKeySoundInstance : MonoBehaviour
 
     public void PoolPlayerPianoSound(Transform source, int note)
     {
-        PlayNote(NextEmitter(m_playerNoteEmitters, ref m_indexPlayerEmitter), source, note, k_PlayerNoteDuration);
+        PlayNote(NextEmitter(m_playerNoteEmitters, ref m_indexPlayerEmitter), source, note, PLAYER_NOTE_DURATION);
     }
 
     private SoundObjectEmitter NextEmitter(List<SoundObjectEmitter> emitters, ref int index)

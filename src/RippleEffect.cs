@@ -1,7 +1,7 @@
 /*
  * The camera's water-ripple image effect. SetData copies a RippleEffectData; Emit starts a drop at a
- * viewport position. Each drop's progress runs from 0 to 1 over the data's duration, and the drop
- * ends there. The values are held for the renderer; nothing is drawn here.
+ * viewport position. Each drop's progress, scaled by waveSpeed, runs from 0 to 1 over the data's
+ * duration, and the drop ends there. The values are held for the renderer; nothing is drawn here.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -23,8 +23,6 @@ public class RippleEffect : MonoBehaviour
     public float duration;
 
     private readonly List<Droplet> m_droplets = new List<Droplet>();
-
-    public IList<Droplet> Droplets { get { return m_droplets.AsReadOnly(); } }
 
     public void SetData(RippleEffectData data)
     {

@@ -222,7 +222,7 @@ public class PlayerMovementTests : GameTest
         PressInPhysicsStep(Action.Dash);
         Seconds(0.45f);
         Assert.Equal(1, dashes());
-        Near(viewport, ripple.Droplets.Single().m_position);
+        Near(viewport, ripple.Get<System.Collections.Generic.List<RippleEffect.Droplet>>("m_droplets").Single().m_position);
         Assert.Equal(Color.blue, s.Player.Get<TrailRenderer>("m_vfxTrail").startColor);
         Assert.NotEmpty(Object.FindObjectsOfType<GhostTrail>());
         Seconds(0.5f);

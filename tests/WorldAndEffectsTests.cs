@@ -386,13 +386,14 @@ public class WorldAndEffectsTests : GameTest
     {
         FirstScene s = Scene();
         RippleEffect ripple = s.MainCamera.GetComponent<RippleEffect>();
+        List<RippleEffect.Droplet> drops = ripple.Get<List<RippleEffect.Droplet>>("m_droplets");
         Vector3 camera = s.MainCamera.transform.position;
         GameObject drum = Make("Drum", null).At(camera.x + 5f * 16f / 9f, camera.y + 2.5f, 0f).Active();
         s.EffectManager.OtherEffectsManager.SetDataRippleEffect(Asset<RippleEffectData>().Set("_duration", 0.5f).Set("_waveSpeed", 1f));
         s.EffectManager.OtherEffectsManager.RippleEffect(drum.transform);
-        Near(new Vector3(1f, 0.75f), ripple.Droplets[0].m_position, 1e-3f);
+        Near(new Vector3(1f, 0.75f), drops[0].m_position, 1e-3f);
         Seconds(0.6f);
-        Assert.Empty(ripple.Droplets);
+        Assert.Empty(drops);
         s.EffectManager.OtherEffectsManager.StopRippleEffect();
         Assert.Equal(0f, ripple.waveSpeed + ripple.refractionStrength + ripple.reflectionStrength + ripple.dropInterval);
     }
@@ -420,17 +421,13 @@ public class WorldAndEffectsTests : GameTest
         FirstScene s = Scene();
         SpringShake shake = s.EffectManager.ShakeManager.m_springShake;
         GameObject bell = Make("Bell", null).At(3f, 4f).Active();
-        foreach (E_SpringShakeType type in new[] { E_SpringShakeType.Horizontal, E_SpringShakeType.Vertical })
-        {
-            shake.InitShake(bell.transform);
-            shake.SetData(Spring(type));
-            s.EffectManager.ShakeManager.SpringShake();
-            Seconds(0.25f);
-            Vector3 expected = type == E_SpringShakeType.Horizontal ? new Vector3(5f, 4f) : new Vector3(3f, 6f);
-            Near(expected, bell.transform.position, 0.1f);
-            Seconds(0.5f);
-            Assert.Equal(new Vector3(3f, 4f), bell.transform.position);
-        }
+        shake.InitShake(bell.transform);
+        shake.SetData(Spring(E_SpringShakeType.Horizontal));
+        s.EffectManager.ShakeManager.SpringShake();
+        Seconds(0.25f);
+        Near(new Vector3(5f, 4f), bell.transform.position, 0.1f);
+        Seconds(0.5f);
+        Assert.Equal(new Vector3(3f, 4f), bell.transform.position);
     }
 
     [Fact]

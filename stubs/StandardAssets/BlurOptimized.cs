@@ -1,6 +1,6 @@
 // Stand-in for Unity's Standard Assets image effects (UnityStandardAssets.ImageEffects): the blur
 // holds its settings; nothing is drawn. blurIterations is a float because the project's callers
-// assign a float to it (see shared/GAPS.md D2).
+// assign a float to it.
 using UnityEngine;
 
 namespace UnityStandardAssets.ImageEffects

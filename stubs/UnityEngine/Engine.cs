@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): the player loop. This is the host-facing part:
 // the example and the tests build objects, then call Engine.Step to run frames with simulated
-// time, and Engine.Reset to empty the world. Frame order and lifecycle as in shared/DESIGN.md.
+// time, and Engine.Reset to empty the world. Frame order and lifecycle are Unity's.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): Object, GameObject, Component, Behaviour,
 // MonoBehaviour, ScriptableObject. Written from the project's callers; the lifecycle follows
-// the rules of shared/DESIGN.md, run by Engine (Engine.cs).
+// Unity's, run by Engine (Engine.cs).
 using System;
 using System.Collections;
 using System.Collections.Generic;

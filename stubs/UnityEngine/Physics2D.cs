@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): plain 2D physics. Box and capsule colliders are
 // boxes (the bounding box of their corners), circles are circles; dynamic bodies integrate velocity
 // and gravity and are pushed out of solid colliders; each step sends the trigger and collision
-// messages. Rules from shared/DESIGN.md; written from the project's callers.
+// messages as Unity's does. Written from the project's callers.
 using System;
 using System.Collections.Generic;
 using System.Linq;

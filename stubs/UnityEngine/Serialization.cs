@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): what the serializer gives a new component or asset
-// (defaults of serialized fields) and what Instantiate copies. Rules from shared/DESIGN.md.
+// (defaults of serialized fields) and what Instantiate copies, as Unity's does.
 #pragma warning disable SYSLIB0050 // FieldInfo.IsNotSerialized: [NonSerialized] is what Unity reads too
 using System;
 using System.Collections;
