@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): the player loop. This is the host-facing part:
 // the example and the tests build objects, then call Engine.Step to run frames with simulated
-// time, and Engine.Reset to empty the world. Frame order and lifecycle as in shared/DESIGN.md.
+// time, and Engine.Reset to empty the world. Frame order and lifecycle are Unity's.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -440,45 +440,6 @@ namespace UnityEngine
 
     public sealed class WaitForFixedUpdate : YieldInstruction { }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public virtual void Reset() { }
-    }
-
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float m_Seconds;
-        double m_Until = -1;
-        public WaitForSecondsRealtime(float time) { m_Seconds = time; }
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (m_Until < 0) m_Until = Time.realtimeSinceStartupAsDouble + m_Seconds;
-                if (Time.realtimeSinceStartupAsDouble + 1e-6 < m_Until) return true;
-                m_Until = -1;
-                return false;
-            }
-        }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting => !m_Predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting => m_Predicate();
-    }
 
     public sealed class Coroutine : YieldInstruction
     {
