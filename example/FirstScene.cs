@@ -330,7 +330,7 @@ public class FirstScene
         spear.Set("m_PlayerCharacter", Player).Set("m_Animator", visual.GetComponent<Animator>()).Set("m_Settings", settings)
             .Set("m_LayerMask", (LayerMask)(1 << GroundLayer));
         spear.gameObject.SetActive(true);
-        Player.OnStab.AddListener(spear.PlayerCharacter_OnStab);
+        Player.OnStab.AddPersistentListener(spear.PlayerCharacter_OnStab);
     }
 
     // ---- UI ----
@@ -394,8 +394,8 @@ public class FirstScene
         Splash = MakeUI("Splash", ui, typeof(CanvasGroup), typeof(SplashScreen));
         SplashScreen splash = Splash.GetComponent<SplashScreen>().Set("m_duration", 1f).Set("m_durationWait", 1f)
             .Set("m_canvasGroup", Splash.GetComponent<CanvasGroup>());
-        splash.Get<UnityEngine.Events.UnityEvent>("OnEndFade").AddListener(() => UIManager.OpenScreen(MainMenu));
-        splash.Get<UnityEngine.Events.UnityEvent>("OnEndFade").AddListener(() => background.SetActive(true));
+        splash.Get<UnityEngine.Events.UnityEvent>("OnEndFade").AddPersistentListener(() => UIManager.OpenScreen(MainMenu));
+        splash.Get<UnityEngine.Events.UnityEvent>("OnEndFade").AddPersistentListener(() => background.SetActive(true));
 
         // Character intro: its clip ends with the EndAnimCharacter event.
         GameObject curtain = MakeUI("Curtain", ui).Active();
@@ -413,13 +413,13 @@ public class FirstScene
         HorizontalSelection rumble = Selection("Joy", Settings.transform, 0f, "Joy", 13, 14);
         MusicSlider = Item<CustomSlider>("Music", Settings.transform, -30f, 9).Set("dataName", "Music");
         SoundSlider = Item<CustomSlider>("Sound", Settings.transform, -60f, 10).Set("dataName", "Sound");
-        MusicSlider.onValueChanged.AddListener(v => MusicSlider.OnModifySlider());
-        MusicSlider.onValueChanged.AddListener(v => MusicVCA.Volume = v);
-        SoundSlider.onValueChanged.AddListener(v => SoundSlider.OnModifySlider());
-        SoundSlider.onValueChanged.AddListener(v => SoundVCA.Volume = v);
+        MusicSlider.onValueChanged.AddPersistentListener(v => MusicSlider.OnModifySlider());
+        MusicSlider.onValueChanged.AddPersistentListener(v => MusicVCA.Volume = v);
+        SoundSlider.onValueChanged.AddPersistentListener(v => SoundSlider.OnModifySlider());
+        SoundSlider.onValueChanged.AddPersistentListener(v => SoundVCA.Volume = v);
         Link(Language, shake, rumble, MusicSlider, SoundSlider);
         ButtonController back = Make<ButtonController>("Back", Settings.transform).Set("buttonForClick", ListButton.Cancel);
-        back.Get<UnityEngine.Events.UnityEvent>("callback").AddListener(() => UIManager.OpenScreen());
+        back.Get<UnityEngine.Events.UnityEvent>("callback").AddPersistentListener(() => UIManager.OpenScreen());
         back.gameObject.SetActive(true);
         ButtonController closePause = Make<ButtonController>("ClosePause", Settings.transform).Set("buttonForClick", ListButton.StartUI);
         closePause.gameObject.SetActive(true);
@@ -435,7 +435,7 @@ public class FirstScene
         GameObject endPoint = MakeUI("EndPoint", partition.transform).At(0f, -600f).Active();
         GameObject maxPoint = MakeUI("MaxPoint", Credits.transform).At(0f, 600f).Active();
         ButtonController creditsBack = Make<ButtonController>("Back", Credits.transform).Set("buttonForClick", ListButton.Cancel);
-        creditsBack.Get<UnityEngine.Events.UnityEvent>("callback").AddListener(() => UIManager.OpenScreen());
+        creditsBack.Get<UnityEngine.Events.UnityEvent>("callback").AddPersistentListener(() => UIManager.OpenScreen());
         creditsBack.gameObject.SetActive(true);
         Credits.GetComponent<CreditsScreen>().Set("m_blackBG", blackBG).Set("m_partitionWorker", partition.GetComponent<RectTransform>())
             .Set("m_maskParent", mask.GetComponent<RectTransform>()).Set("m_maxPoint", maxPoint.GetComponent<RectTransform>())
@@ -448,20 +448,20 @@ public class FirstScene
         CustomButton pauseSettings = Item<CustomButton>("Settings", PauseMenu.transform, -20f, 1);
         PauseScreen pause = PauseMenu.GetComponent<PauseScreen>().Set("m_firstSelectedGameObject", Resume.gameObject)
             .Set("PauseSoundParameter", PauseParameter).Set("PauseMusic", PauseMusic).Set("PauseIn", PauseIn).Set("PauseOut", PauseOut);
-        Resume.onClick.AddListener(pause.CancelPause);
-        Resume.onClick.AddListener(() => UIManager.CloseScreen(true));
-        pauseSettings.onClick.AddListener(() => UIManager.OpenScreen(Settings));
+        Resume.onClick.AddPersistentListener(pause.CancelPause);
+        Resume.onClick.AddPersistentListener(() => UIManager.CloseScreen(true));
+        pauseSettings.onClick.AddPersistentListener(() => UIManager.OpenScreen(Settings));
         ButtonController resumeWithCancel = Make<ButtonController>("Cancel", PauseMenu.transform).Set("buttonForClick", ListButton.Cancel);
-        resumeWithCancel.Get<UnityEngine.Events.UnityEvent>("callback").AddListener(pause.CancelPause);
-        resumeWithCancel.Get<UnityEngine.Events.UnityEvent>("callback").AddListener(() => UIManager.CloseScreen(true));
+        resumeWithCancel.Get<UnityEngine.Events.UnityEvent>("callback").AddPersistentListener(pause.CancelPause);
+        resumeWithCancel.Get<UnityEngine.Events.UnityEvent>("callback").AddPersistentListener(() => UIManager.CloseScreen(true));
         resumeWithCancel.gameObject.SetActive(true);
-        closePause.Get<UnityEngine.Events.UnityEvent>("callback").AddListener(pause.CancelPause);
-        closePause.Get<UnityEngine.Events.UnityEvent>("callback").AddListener(() => UIManager.CloseScreen(true));
+        closePause.Get<UnityEngine.Events.UnityEvent>("callback").AddPersistentListener(pause.CancelPause);
+        closePause.Get<UnityEngine.Events.UnityEvent>("callback").AddPersistentListener(() => UIManager.CloseScreen(true));
 
-        Play.onClick.AddListener(() => UIManager.OpenScreen(CharacterIntro));
-        SettingsButton.onClick.AddListener(() => UIManager.OpenScreen(Settings));
-        CreditsButton.onClick.AddListener(() => UIManager.OpenScreen(Credits));
-        Quit.onClick.AddListener(UIManager.CloseGame);
+        Play.onClick.AddPersistentListener(() => UIManager.OpenScreen(CharacterIntro));
+        SettingsButton.onClick.AddPersistentListener(() => UIManager.OpenScreen(Settings));
+        CreditsButton.onClick.AddPersistentListener(() => UIManager.OpenScreen(Credits));
+        Quit.onClick.AddPersistentListener(UIManager.CloseGame);
 
         UIManager.Set("_categoryControlerUI", Category.UI).Set("_categoryControlerUINoControl", Category.GDD)
             .Set("_categoryControlerPlayer", Category.Default).Set("m_splashScreen", Splash).Set("m_tempManager", Prefab("TempManager", typeof(TempManager)))
@@ -480,8 +480,8 @@ public class FirstScene
         foreach (int id in textIds) elements.Add(new SelectionElement { m_newText = Localization_Setting.GetTranslation(id, Languages.English), OnSelect = new UnityEngine.Events.UnityEvent() });
         if (dataName == "Language")
         {
-            elements[0].OnSelect.AddListener(() => UIManager.SetLanguage("English"));
-            elements[1].OnSelect.AddListener(() => UIManager.SetLanguage("French"));
+            elements[0].OnSelect.AddPersistentListener(() => UIManager.SetLanguage("English"));
+            elements[1].OnSelect.AddPersistentListener(() => UIManager.SetLanguage("French"));
         }
         item.SetActive(true);
         return item.GetComponent<HorizontalSelection>().Set("m_horizontalStick", Action.MoveHorizontal_UI).Set("m_verticalStick", Action.MoveVertical_UI)
@@ -498,9 +498,9 @@ public class FirstScene
         CustomTimeLine intro = Make<CustomTimeLine>("IntroTimeLine", null);
         m_roots.Add(intro.gameObject);
         var initRooms = new UnityEngine.Events.UnityEvent();
-        initRooms.AddListener(RoomManager.InitFirstRoom);
+        initRooms.AddPersistentListener(RoomManager.InitFirstRoom);
         var givePlayer = new UnityEngine.Events.UnityEvent();
-        givePlayer.AddListener(Player.Init);
+        givePlayer.AddPersistentListener(Player.Init);
         intro.Set("m_customTimeline", new[] { new State { m_delayBetweenEvent = 0f, m_uEvent = initRooms }, new State { m_delayBetweenEvent = 1f, m_uEvent = givePlayer } });
 
         InputPlayerSetter inputSetter = Make<InputPlayerSetter>("InputPlayerSetter", null).Set("m_inputSettings", InputSettings);

@@ -15,7 +15,7 @@ public static class Program
     public static int Main(string[] args)
     {
         FirstScene scene = FirstScene.Build();
-        Console.WriteLine("Scene built. Commands: press|hold|release <Action>, axis <Action> <value>, wait <frames>, state, quit.");
+        Console.WriteLine("Scene built. Commands: press|hold|release <Action>, axis <Action> <value>, key <KeyCode>, wait <frames>, state, quit.");
         string line;
         while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
         {
@@ -52,6 +52,12 @@ public static class Program
                 break;
             case "axis":
                 FirstScene.Input.SetAxis(ActionId(words[1]), float.Parse(words[2], CultureInfo.InvariantCulture));
+                break;
+            case "key":
+                KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), words[1], true);
+                Input.SetKey(key, true);
+                Engine.Step();
+                Input.SetKey(key, false);
                 break;
             case "wait":
                 Engine.Step(int.Parse(words[1], CultureInfo.InvariantCulture));

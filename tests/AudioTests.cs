@@ -224,8 +224,8 @@ public class AudioTests : GameTest
         emitter.gameObject.SetActive(true);
         walker.GetComponent<MultiSoundObjectEmitter>().emitters.Add(emitter);
         AnimationSound steps = Asset<AnimationSound>("Steps");
-        steps.OnStateEnterEvent.AddListener(() => steps.Play(0));
-        steps.OnStateExitEvent.AddListener(() => steps.Stop(0));
+        steps.OnStateEnterEvent.AddPersistentListener(() => steps.Play(0));
+        steps.OnStateExitEvent.AddPersistentListener(() => steps.Stop(0));
         Animator animator = walker.GetComponent<Animator>();
         animator.AddState("Idle");
         animator.AddState("Walk", 0.5f, "Idle");
@@ -253,8 +253,8 @@ public class AudioTests : GameTest
         SoundObject door = Sound("Door");
         Manager(new[] { door }).gameObject.SetActive(true);
         SoundEvent hook = Zone<SoundEvent>("Door", 5f, 2f).Set("TriggerSens2", Sens2.RIGHT);
-        hook.OnTriggerEnter2DEvent.AddListener(door.PlayWithoutTransform);
-        hook.OnTriggerExit2DEvent.AddListener(door.PlayOneShotWithoutTransform);
+        hook.OnTriggerEnter2DEvent.AddPersistentListener(door.PlayWithoutTransform);
+        hook.OnTriggerExit2DEvent.AddPersistentListener(door.PlayOneShotWithoutTransform);
         hook.gameObject.SetActive(true);
         GameObject body = Make("Body", null, typeof(Rigidbody2D), typeof(BoxCollider2D)).At(0f, 1f);
         body.tag = "Player";
@@ -267,6 +267,19 @@ public class AudioTests : GameTest
         Assert.Empty(StudioHost.OneShots);
         MoveTo(body.transform, 5f);
         MoveTo(body.transform, 10f);
+        Assert.Single(StudioHost.OneShots);
+    }
+
+    [Fact]
+    public void Job35_SoundEventPlaysItsSoundOnceWhenItsKeyIsPressed()
+    {
+        SoundObject bell = Sound("Bell");
+        Manager(new[] { bell }).gameObject.SetActive(true);
+        SoundEvent hook = Make<SoundEvent>("Bell").Set("key", KeyCode.B);
+        hook.OnKeyEvent.AddPersistentListener(bell.PlayOneShotWithoutTransform);
+        hook.gameObject.SetActive(true);
+        Input.SetKey(KeyCode.B, true);
+        Engine.Step(3);
         Assert.Single(StudioHost.OneShots);
     }
 

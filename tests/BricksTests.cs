@@ -90,7 +90,7 @@ public class BricksTests : GameTest
         ActivationString activation = Switch(1f, (door.gameObject, E_Callback.Activate), (lamp, E_Callback.Appear));
         activation.Set("BlinkSound", Emitter("Blink", activation.transform));
         List<string> log = Log(activation, "OnActivationEvent");
-        activation.GetComponent<Interactable>().OnTriggerEnterCallback.AddListener(activation.OnActivation);
+        activation.GetComponent<Interactable>().OnTriggerEnterCallback.AddPersistentListener(activation.OnActivation);
         activation.gameObject.SetActive(true);
         Engine.Step(3);
         Assert.True(door.enabled && lamp.activeSelf && Fmod("Blink").IsPlaying);
@@ -108,7 +108,7 @@ public class BricksTests : GameTest
         ActivationString activation = Switch(-1f, (lamp, E_Callback.Appear));
         Interactable interactable = activation.GetComponent<Interactable>().Set("E_TriggerEnterOptions", InteractOptions.Several);
         interactable.m_InteractionButton = Action.Interaction;
-        interactable.Get<UnityEvent>("OnInteractCallback").AddListener(activation.OnActivation);
+        interactable.Get<UnityEvent>("OnInteractCallback").AddPersistentListener(activation.OnActivation);
         List<string> log = Log(interactable, "OnInteractCallback");
         activation.Get<UnityEvent>("OnReset").AddListener(() => log.Add("OnReset"));
         activation.gameObject.SetActive(true);
@@ -132,9 +132,9 @@ public class BricksTests : GameTest
         var translater = go.GetComponent<PlayerTranslater>().Set("m_Target", Make("Target", null).At(10f, 0f).transform).Set("m_Rigidbody", body);
         translater.SetPlayerStartPosition(body.gameObject);
         var ratio = fader.Get<PositionFader.FloatEvent>("OnRatioEvolve");
-        ratio.AddListener(go.GetComponent<AlphaSetter>().Set("m_SpriteRenderer", go.GetComponent<SpriteRenderer>()).SetAlpha);
-        ratio.AddListener(go.GetComponent<ScaleSetter>().SetHomoteticScale);
-        ratio.AddListener(translater.SetPlayerPosition);
+        ratio.AddPersistentListener(go.GetComponent<AlphaSetter>().Set("m_SpriteRenderer", go.GetComponent<SpriteRenderer>()).SetAlpha);
+        ratio.AddPersistentListener(go.GetComponent<ScaleSetter>().SetHomoteticScale);
+        ratio.AddPersistentListener(translater.SetPlayerPosition);
         List<string> log = Log(fader, "OnStartMovement", "OnEndMovement");
         go.SetActive(true);
         Seconds(0.5f);
@@ -400,7 +400,7 @@ public class BricksTests : GameTest
         pool.SetActive(true);
         PianoBlock key = Key("Key", 5f, 7);
         key.GetComponent<Interactable>().Set("m_tagPlayer", "MarbleBall").Set("E_TriggerEnterOptions", InteractOptions.Several)
-            .OnTriggerEnterCallbackCollider.AddListener(key.InvoKePlayMarbleSound);
+            .OnTriggerEnterCallbackCollider.AddPersistentListener(key.InvoKePlayMarbleSound);
         key.gameObject.SetActive(true);
         key.InvoKePlayPlayerSound();
         MarbleBall marble = Marble(S.Room.ContainerLDBricks, 5f, 3f);
@@ -419,10 +419,13 @@ public class BricksTests : GameTest
     }
 
     [Fact]
-    public void Job44_PuzzleLightsKeysInOrderThenRaisesThemAll()
+    public void Job44_PuzzleLightsKeysInOrderThenRaisesThemAllAndItsHammerStillLifts()
     {
         Play();
         PianoBlock[] keys = Enumerable.Range(0, 3).Select(i => Key("Key" + i, 4f + 2f * i, i)).ToArray();
+        Hammer hammer = Brick("Hammer", 4f, 5f, typeof(Hammer)).Active().GetComponent<Hammer>();
+        keys[0].OnTriggerEnter.AddPersistentListener(() => hammer.SetModeStartAnim(keys[0]));
+        keys[0].OnTriggerExit.AddPersistentListener(hammer.SetModeEndAnim);
         foreach (PianoBlock key in keys) key.gameObject.SetActive(true);
         PuzzlePianoRoom puzzle = Make<PuzzlePianoRoom>("Puzzle", S.Room.ContainerLDBricks)
             .Set("m_listPianoBlocks", keys).Set("m_patternPiano", new[] { keys[1], keys[0] });
@@ -436,9 +439,13 @@ public class BricksTests : GameTest
         Seconds(0.3f);
         Assert.True(Glows(0) && !Glows(2));
         S.Player.transform.position = keys[0].transform.position;
-        Seconds(0.3f);
+        Seconds(0.5f);
         Assert.Equal(new[] { "OnComplete" }, log);
         Assert.True(Glows(0) && Glows(1) && Glows(2));
+        Angle(65f, hammer.transform);
+        S.Player.transform.position = new Vector3(1f, 1f);
+        Seconds(0.3f);
+        Angle(0f, hammer.transform);
         NoErrors();
     }
 
@@ -513,7 +520,7 @@ public class BricksTests : GameTest
         Named("Drum_hit_1");
         S.Chords.SetParameter(1f);
         BumperDrum drum = Drum(90f, E_GDTest.RepositionPlayer);
-        drum.OnStabbedEvent.AddListener(drum.PlaydrumSound);
+        drum.OnStabbedEvent.AddPersistentListener(drum.PlaydrumSound);
         List<string> log = Log(drum, "OnStabbedEvent");
         GameObject membrane = drum.transform.Find("Membrane").gameObject;
         drum.gameObject.SetActive(true);

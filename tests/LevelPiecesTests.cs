@@ -215,7 +215,7 @@ public class LevelPiecesTests : GameTest
         Elevator elevator = go.GetComponent<Elevator>().Set("m_startPointRope", Point(go.transform, 0f, 10f)).Set("m_endPointRope", platform.transform)
             .Set("m_lineRenderer", go.GetComponent<LineRenderer>()).Set("m_platform", platform.transform).Set("m_collisionSides", sides)
             .Set("m_doorsAnimator", doors).Set("positionFaderDownToTop", up).Set("positionFaderTopToDown", down).Set("positionUp", new Vector3(0f, 5.25f));
-        up.Get<UnityEvent>("OnEndMovement").AddListener(elevator.OnEndPattern);
+        up.Get<UnityEvent>("OnEndMovement").AddPersistentListener(elevator.OnEndPattern);
         go.SetActive(true);
         Teleport(20f, 1.5f);
         Seconds(0.2f);
@@ -451,7 +451,7 @@ public class LevelPiecesTests : GameTest
         GameObject zone = Box(Make("Detector", bloc.transform, typeof(BoxCollider2D), typeof(FakeBlockPlayerDetector)), 10f, 4f);
         FakeBlockPlayerDetector detector = zone.GetComponent<FakeBlockPlayerDetector>();
         detector.soundObjectEmitter = Emitter(zone.transform, "LD/FakeBloc");
-        detector.Get<UnityEvent>("m_OnDetectPlayer").AddListener(() => detector.soundObjectEmitter.Play());
+        detector.Get<UnityEvent>("m_OnDetectPlayer").AddPersistentListener(() => detector.soundObjectEmitter.Play());
         int revealed = 0;
         bloc.GetComponent<FakeBloc>().Set("m_detector", detector).Set("m_duration", 0.5f).Get<UnityEvent>("OnRevealObject").AddListener(() => revealed++);
         zone.SetActive(true);

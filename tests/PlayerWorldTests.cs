@@ -71,8 +71,8 @@ public class PlayerWorldTests : GameTest
         int deadZone = 0, respawns = 0, roomResets = 0;
         System.Action dead = () => deadZone++;
         Killzone.OnDeadZone += dead;
-        Event(P, "OnDeath").AddListener(P.PlayDieSound);
-        Event(P, "OnRespawn").AddListener(P.PlayRespawnSound);
+        Event(P, "OnDeath").AddPersistentListener(P.PlayDieSound);
+        Event(P, "OnRespawn").AddPersistentListener(P.PlayRespawnSound);
         Event(P, "OnRespawn").AddListener(() => respawns++);
         s.Room.OnEnterRoomUnityEvent.AddListener(() => roomResets++);
 
@@ -250,7 +250,7 @@ public class PlayerWorldTests : GameTest
         prefab.GetComponent<PlayerCharacter>().Set("isShadow", true).Set("m_skipCinematic", true);
         prefab.AddComponent<InputPlayer>().m_RecordInput = record;
         InputPlayer input = Object.Instantiate(prefab).GetComponent<InputPlayer>();
-        input.OnStartAnimation.AddListener(input.GetComponent<PlayerCharacter>().SetPlayerControls);
+        input.OnStartAnimation.AddPersistentListener(input.GetComponent<PlayerCharacter>().SetPlayerControls);
         Engine.Step();
         return input;
     }

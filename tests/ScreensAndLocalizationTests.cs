@@ -282,11 +282,11 @@ public class ScreensAndLocalizationTests : GameTest
         Transform start3 = Make("Level3Start", levels[2]).At(30f, 1f).Active().transform;
         GameObject menu = Screen<MenuTeleportation>(s);
         CustomButton level3 = MakeUI("Level3", menu.transform, typeof(CustomButton)).Active().GetComponent<CustomButton>();
-        level3.onClick.AddListener(s.PauseMenu.GetComponent<PauseScreen>().CancelTpPause);
-        level3.onClick.AddListener(() => s.UIManager.CloseScreen(true));
-        level3.onClick.AddListener(() => tp.TelportLevel(2));
-        level3.onClick.AddListener(() => s.RoomManager.SwitchLevel(2));
-        level3.onClick.AddListener(() => s.Player.TeleportPlayer(start3, true));
+        level3.onClick.AddPersistentListener(s.PauseMenu.GetComponent<PauseScreen>().CancelTpPause);
+        level3.onClick.AddPersistentListener(() => s.UIManager.CloseScreen(true));
+        level3.onClick.AddPersistentListener(() => tp.TelportLevel(2));
+        level3.onClick.AddPersistentListener(() => s.RoomManager.SwitchLevel(2));
+        level3.onClick.AddPersistentListener(() => s.Player.TeleportPlayer(start3, true));
         Press(Action.StartUI);
         s.UIManager.OpenScreen(menu);
         level3.onClick.Invoke();

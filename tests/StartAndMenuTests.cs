@@ -324,7 +324,7 @@ public class StartAndMenuTests : GameTest
         TrumpetsUI trumpet = MakeUI("TrumpetUI", s.Settings.transform, typeof(TrumpetsUI)).GetComponent<TrumpetsUI>()
             .Set("m_slider", s.MusicSlider).Set("m_saveName", "Music").Set("rectTransform", icon.GetComponent<RectTransform>());
         trumpet.gameObject.SetActive(true);
-        s.MusicSlider.onValueChanged.AddListener(v => trumpet.UpdateScaleValue());
+        s.MusicSlider.onValueChanged.AddPersistentListener(v => trumpet.UpdateScaleValue());
         s.UIManager.OpenScreen(s.Settings);
         Engine.Step();
         Assert.Equal(0.65f, icon.transform.localScale.x, 3);

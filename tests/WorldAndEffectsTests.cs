@@ -342,9 +342,9 @@ public class WorldAndEffectsTests : GameTest
         SetterOtherEffect setter = Make<SetterOtherEffect>("Setter");
         setter.SetSlowMotion(Asset<SlowMotionData>().Set("_TimeScaleSlowMotion", 0.25f).Set("_Duration", 0.5f));
         Assert.Equal(0.25f, Time.timeScale);
-        Seconds(0.5f);
+        Seconds(0.45f);
         Assert.Equal(0.25f, Time.timeScale);
-        Seconds(3f);
+        Seconds(0.15f);
         Assert.Equal(1f, Time.timeScale);
         NoErrors();
     }

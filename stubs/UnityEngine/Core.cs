@@ -18,7 +18,7 @@ namespace UnityEngine
         public static int frameCount { get; private set; }
         public static float timeScale { get => s_TimeScale; set => s_TimeScale = Math.Max(0f, value); }
         public static float fixedDeltaTime { get => s_FixedDeltaTime; set => s_FixedDeltaTime = value; }
-        public static float unscaledDeltaTime => frameCount == 0 ? 0f : Engine.FrameTime;
+        public static float unscaledDeltaTime => s_InFixed ? s_FixedDeltaTime / s_TimeScale : frameCount == 0 ? 0f : Engine.FrameTime;
         public static float deltaTime => s_InFixed ? s_FixedDeltaTime : frameCount == 0 ? 0f : Engine.FrameTime * s_TimeScale;
         public static float time => (float)timeAsDouble;
         public static double timeAsDouble => s_InFixed ? s_FixedTime : s_Time;
@@ -206,15 +206,34 @@ namespace UnityEngine
         LeftShift = 304, LeftControl = 306
     }
 
-    /// <summary>Unity's legacy input: no keyboard or legacy axes here, so everything reads as released and zero.</summary>
+    /// <summary>
+    /// Unity's legacy input, fed by the host as a device would be: keys, named axes and named buttons.
+    /// What the host holds reads from the next frame; Down is true on the first frame it is held.
+    /// </summary>
     public static class Input
     {
-        public static float GetAxis(string axisName) => 0f;
-        public static float GetAxisRaw(string axisName) => 0f;
-        public static bool GetButton(string buttonName) => false;
-        public static bool GetButtonDown(string buttonName) => false;
-        public static bool GetButtonUp(string buttonName) => false;
-        public static bool GetKeyDown(KeyCode key) => false;
+        static readonly HashSet<object> s_Held = new HashSet<object>();
+        static HashSet<object> s_Current = new HashSet<object>(), s_Previous = new HashSet<object>();
+        static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
+
+        static Input()
+        {
+            Engine.BeforeFrame += () => { s_Previous = s_Current; s_Current = new HashSet<object>(s_Held); };
+            Engine.OnReset += () => { s_Held.Clear(); s_Current.Clear(); s_Previous.Clear(); s_Axes.Clear(); };
+        }
+
+        public static float GetAxis(string axisName) => s_Axes.TryGetValue(axisName, out float v) ? v : 0f;
+        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
+        public static bool GetButtonDown(string buttonName) => Down(buttonName);
+        public static bool GetKeyDown(KeyCode key) => Down(key);
+
+        /// <summary>The device's part: hold or release a key, a named button; set a named axis.</summary>
+        public static void SetKey(KeyCode key, bool held) => Hold(key, held);
+        public static void SetButton(string buttonName, bool held) => Hold(buttonName, held);
+        public static void SetAxis(string axisName, float value) => s_Axes[axisName] = value;
+
+        static void Hold(object input, bool held) { if (held) s_Held.Add(input); else s_Held.Remove(input); }
+        static bool Down(object input) => s_Current.Contains(input) && !s_Previous.Contains(input);
     }
 
     // ---- attributes (the inspector's; nothing reads them but the serializer) ----

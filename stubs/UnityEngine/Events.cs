@@ -1,7 +1,9 @@
-// Stand-in for the Unity engine (UnityEngine.Events): UnityAction and UnityEvent with runtime
-// listeners. The host wires what the inspector wires with AddListener; no persistent calls.
+// Stand-in for the Unity engine (UnityEngine.Events): UnityAction and UnityEvent. What the inspector
+// wires is persistent (the host adds it with AddPersistentListener); AddListener adds runtime
+// listeners, the only ones RemoveAllListeners removes. Invoke calls the persistent ones first.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.Events
 {
@@ -13,9 +15,12 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract class UnityEventBase
     {
+        [NonSerialized] internal List<Delegate> m_PersistentCalls = new List<Delegate>();
         [NonSerialized] internal List<Delegate> m_Listeners = new List<Delegate>();
 
         protected void Add(Delegate d) { if (d != null) m_Listeners.Add(d); }
+        protected void AddPersistent(Delegate d) { if (d != null) m_PersistentCalls.Add(d); }
+        protected Delegate[] Calls() => m_PersistentCalls.Concat(m_Listeners).ToArray();
         protected void Remove(Delegate d) { int i = m_Listeners.LastIndexOf(d); if (i >= 0) m_Listeners.RemoveAt(i); }
         public void RemoveAllListeners() => m_Listeners.Clear();
 
@@ -23,24 +28,28 @@ namespace UnityEngine.Events
         internal UnityEventBase CloneWith(Func<object, object> remap)
         {
             var copy = (UnityEventBase)Activator.CreateInstance(GetType(), true);
-            copy.m_Listeners = new List<Delegate>();
-            foreach (Delegate d in m_Listeners)
-            {
-                object target = remap(d.Target);
-                copy.m_Listeners.Add(target == d.Target ? d : Delegate.CreateDelegate(d.GetType(), target, d.Method));
-            }
+            copy.m_PersistentCalls = CloneCalls(m_PersistentCalls, remap);
+            copy.m_Listeners = CloneCalls(m_Listeners, remap);
             return copy;
         }
+
+        static List<Delegate> CloneCalls(List<Delegate> calls, Func<object, object> remap) => calls.Select(d =>
+        {
+            object target = remap(d.Target);
+            return target == d.Target ? d : Delegate.CreateDelegate(d.GetType(), target, d.Method);
+        }).ToList();
     }
 
     [Serializable]
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => Add(call);
+        /// <summary>The inspector's wiring, for the host: kept by RemoveAllListeners.</summary>
+        public void AddPersistentListener(UnityAction call) => AddPersistent(call);
         public void RemoveListener(UnityAction call) => Remove(call);
         public void Invoke()
         {
-            foreach (Delegate d in m_Listeners.ToArray()) ((UnityAction)d)();
+            foreach (Delegate d in Calls()) ((UnityAction)d)();
         }
     }
 
@@ -48,10 +57,12 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => Add(call);
+        /// <summary>The inspector's wiring, for the host: kept by RemoveAllListeners.</summary>
+        public void AddPersistentListener(UnityAction<T0> call) => AddPersistent(call);
         public void RemoveListener(UnityAction<T0> call) => Remove(call);
         public void Invoke(T0 arg0)
         {
-            foreach (Delegate d in m_Listeners.ToArray()) ((UnityAction<T0>)d)(arg0);
+            foreach (Delegate d in Calls()) ((UnityAction<T0>)d)(arg0);
         }
     }
 
@@ -62,7 +73,7 @@ namespace UnityEngine.Events
         public void RemoveListener(UnityAction<T0, T1> call) => Remove(call);
         public void Invoke(T0 arg0, T1 arg1)
         {
-            foreach (Delegate d in m_Listeners.ToArray()) ((UnityAction<T0, T1>)d)(arg0, arg1);
+            foreach (Delegate d in Calls()) ((UnityAction<T0, T1>)d)(arg0, arg1);
         }
     }
 }
