@@ -267,6 +267,7 @@ public class FirstScene
             .Set("_stickEasing", AnimationCurve.Linear(0f, 0f, 1f, 1f))
             .Set("_stickShake", Asset<SpringShakeData>("StickShake").Set("_duration", 0.2f).Set("_springCurve", bump))
             .Set("_springZoomDash", Asset<SpringZoomData>("SpringZoomDash").Set("_duration", 0.2f).Set("_springCurve", bump))
+            .Set("_rippleEffectData", Asset<RippleEffectData>("RippleDash"))
             .Set("_vibrationDataDeath", Asset<VibrationData>("VibrationDeath").Set("_duration", 0.5f))
             .Set("_transitionFxData_Death", Asset<TransitionFxData>("TransitionDeath").Set("_duration", 0.5f).Set("_durationBetweenFade", 0.5f).Set("_durationAfterFadeIn", 0.2f));
         Vector3 start = new Vector3(0f, 1f, 0f);

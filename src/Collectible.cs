@@ -69,6 +69,7 @@ public class Collectible : BehaviourBricks
             collect = true;
             PlaySound();
             CollectibleCombo.Instance.m_globalCounter++;
+            CollectibleCombo.Instance.Combo++;
             CollectibleCombo.Instance.Time = CollectibleCombo.Instance.intervalTime;
 
             

@@ -26,7 +26,7 @@ public class OtherEffectsManager : MonoBehaviour
     /// </summary>
     public RippleEffectData RippleEffectData
     {
-        set { _rippleEffectData = value; }
+        set { _rippleEffectData = value; _rippleEffect.SetData(value); }
     }
     #endregion
 

@@ -252,13 +252,18 @@ public class BricksTests : GameTest
         S.Chords.SetParameter(2f);
         Named("Collectible_musical_pickup_2");
         Sprite[] sprites = Sprites(3);
-        Make<CollectibleCombo>("CollectibleCombo").Set("collectiblesSprite", sprites).gameObject.SetActive(true);
+        SoundObject comboSound = S.Sound("ComboChord");
+        comboSound.Load();
+        CollectibleCombo combo = Make<CollectibleCombo>("CollectibleCombo").Set("collectiblesSprite", sprites).Set("collectibles", new[] { comboSound });
+        combo.soundGlobalParameter = Asset<SoundGlobalParameter>().Set("m_parameterName", "Combo").Set("m_maxValue", 10f);
+        combo.gameObject.SetActive(true);
         GameObject gem = Trigger("Gem", 0f, 1f, typeof(SpriteRenderer), typeof(Collectible));
         Collectible collectible = gem.GetComponent<Collectible>().Set("m_destroyTime", 0.5f).Set("chords", S.Chords)
             .Set("m_spriteRenderer", gem.GetComponent<SpriteRenderer>()).Set("roomContainer", S.Room);
         List<string> log = Log(collectible, "OnCollect");
         GameObject rock = Make("Rock", null, typeof(Rigidbody2D), typeof(BoxCollider2D)).At(0f, 1f);
         rock.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+        GameObject[] more = { UnityEngine.Object.Instantiate(gem, new Vector3(3f, 1f), Quaternion.identity), UnityEngine.Object.Instantiate(gem, new Vector3(6f, 1f), Quaternion.identity) };
         gem.SetActive(true);
         Engine.Step();
         S.Room.SetRoom(true);
@@ -271,6 +276,17 @@ public class BricksTests : GameTest
         Assert.Same(sprites[1], gem.GetComponent<SpriteRenderer>().sprite);
         Seconds(0.3f);
         Assert.True(gem == null);
+        comboSound.Play(null);
+        foreach (GameObject g in more)
+        {
+            g.SetActive(true);
+            rock.transform.position = g.transform.position;
+            Engine.Step(2);
+        }
+        Assert.Equal((3f, 3f), (combo.Combo, StudioHost.GlobalParameter("Combo")));
+        Seconds(3f);
+        Assert.Equal((0f, 0f), (combo.Combo, StudioHost.GlobalParameter("Combo")));
+        Assert.False(Fmod("ComboChord").IsPlaying);
         NoErrors();
     }
 

@@ -329,6 +329,7 @@ public class LevelPiecesTests : GameTest
         BellPendulum bell = go.GetComponent<BellPendulum>().Set("m_lineRenderer", go.GetComponent<LineRenderer>()).Set("m_endPointRope", end)
             .Set("m_Length", 3f).Set("m_Angle", 30f);
         bell.Audio = true;
+        bell.menusSoundObjects.Add(S.PauseMusic);
         bell.SpacialSoundObjectEmitter = Emitter<SpacialSoundObjectEmitter>(go.transform, "LD/BellPendulum", "Accel");
         GameObject bridge = Piece("RopeBridge", 6f, 6f, typeof(LineRenderer), typeof(RopeBridge));
         Rigidbody2D left = Make("Left", bridge.transform, typeof(Rigidbody2D)).Active().GetComponent<Rigidbody2D>();
@@ -348,6 +349,10 @@ public class LevelPiecesTests : GameTest
         S.UIManager.CloseScreen();
         Engine.Step(2);
         Assert.True(Playing("LD/BellPendulum") && Fmod("LD/BellPendulum").Parameters["Accel"] > 0f);
+        Press(Action.StartUI);
+        Assert.False(Playing("LD/BellPendulum"));
+        Press(Action.Cancel);
+        Assert.True(Playing("LD/BellPendulum"));
         NoErrors();
     }
 

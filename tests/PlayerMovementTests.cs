@@ -1,4 +1,5 @@
 // Jobs 14-18: input mapping, the player's run and jump, dash, spear stab, and sticking the spear in a wall.
+using System.Collections.Generic;
 using System.Linq;
 using com.brirorex.spear;
 using UnityEngine;
@@ -212,9 +213,8 @@ public class PlayerMovementTests : GameTest
     public void Job16_DashRipplesAtThePlayerAndRushesAhead()
     {
         FirstScene s = Play();
-        RippleEffect ripple = s.MainCamera.GetComponent<RippleEffect>();
-        ripple.duration = 1f;
-        ripple.waveSpeed = 1f;
+        List<RippleEffect.Droplet> drops = s.MainCamera.GetComponent<RippleEffect>().Get<List<RippleEffect.Droplet>>("m_droplets");
+        s.Player.m_Settings.RippleEffectData.Set("_duration", 0.7f).Set("_waveSpeed", 1f);
         Vector3 viewport = Vector3.zero;
         UnityEvent onDash = s.Player.Get<UnityEvent>("OnDash");
         onDash.AddListener(() => viewport = Camera.main.WorldToViewportPoint(s.Player.transform.position));
@@ -222,12 +222,15 @@ public class PlayerMovementTests : GameTest
         PressInPhysicsStep(Action.Dash);
         Seconds(0.45f);
         Assert.Equal(1, dashes());
-        Near(viewport, ripple.Droplets.Single().m_position);
+        Near(viewport, drops.Single().m_position);
         Assert.Equal(Color.blue, s.Player.Get<TrailRenderer>("m_vfxTrail").startColor);
         Assert.NotEmpty(Object.FindObjectsOfType<GhostTrail>());
         Seconds(0.5f);
         Assert.True(s.Player.transform.position.x > 5f);
         Assert.Equal("DoActionGround", State(s.Player));
+        Assert.Single(drops);
+        Seconds(0.1f);
+        Assert.Empty(drops);
         NoErrors();
     }
 

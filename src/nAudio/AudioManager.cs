@@ -428,6 +428,7 @@ namespace nAudio
                 if (soundObject.IsValid)
                 {
                     soundObject.EventInstance.stop(stopMode);
+                    soundObject.EventInstance.setPaused(false);
                 }
 
                 soundsStarted.Remove(soundObject.name);
