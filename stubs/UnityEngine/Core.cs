@@ -186,7 +186,7 @@ namespace UnityEngine
         public static T[] FindObjectsOfTypeAll<T>() where T : Object => Engine.FindObjects(typeof(T), true).Cast<T>().ToArray();
     }
 
-    public enum KeyCode { Space = 32 }
+    public enum KeyCode { Space = 32, B = 98 }
 
     /// <summary>
     /// Unity's legacy input, fed by the host as a device would be: keys, named axes and named buttons.
