@@ -2,9 +2,10 @@
  * Moves a character's kinematic Rigidbody2D without going through solid colliders. Move takes the
  * displacement of one physics step, adds the external force (a velocity, set by bumpers and
  * ziplines) for the same step, then slides along each axis in turn up to the first solid collider.
- * After each move it probes a short distance below, above and in front (the side it last moved
- * to) for IsGrounded, IsCeilinged and IsFront. Landing on a Block hands the controller to the
- * block's OnOverlap so it can set the footstep and jump materials.
+ * After each move it probes a short distance below, above and in front (the side the move
+ * goes to; none when it makes no horizontal move) for IsGrounded, IsCeilinged and IsFront.
+ * Landing on a Block hands the controller to the block's OnOverlap so it can set the footstep
+ * and jump materials.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -44,8 +45,7 @@ public class CharacterController2D : MonoBehaviour
     public void Move(Vector2 displacement)
     {
         Vector2 movement = displacement + m_ExternalForce * Time.fixedDeltaTime;
-        if (movement.x != 0f)
-            m_frontDirection = Mathf.Sign(movement.x);
+        m_frontDirection = movement.x;
 
         Depenetrate();
         m_rigidbody2D.position += new Vector2(Sweep(movement.x, 0), 0f);
@@ -133,7 +133,7 @@ public class CharacterController2D : MonoBehaviour
         Collider2D ground = Probe(1, -1f);
         IsGrounded = ground != null;
         IsCeilinged = Probe(1, 1f) != null;
-        IsFront = Probe(0, m_frontDirection) != null;
+        IsFront = m_frontDirection != 0f && Probe(0, m_frontDirection) != null;
 
         if (ground != m_groundCollider && ground != null)
         {

@@ -50,7 +50,7 @@ public class PlayViolinEffect : MonoBehaviour
 
     private void DoActionBeginPlayViolin()
     {
-        m_canvasGroup.alpha = Mathf.Lerp(startValue, 1f, elapsedTime); ;
+        m_canvasGroup.alpha = Mathf.Lerp(startValue, 1f, elapsedTime / m_duration); ;
 
         if (elapsedTime >= m_duration)
         {
@@ -69,7 +69,7 @@ public class PlayViolinEffect : MonoBehaviour
 
     private void DoActionEndViolin()
     {
-        m_canvasGroup.alpha = Mathf.Lerp(startValue, 0f, elapsedTime); ;
+        m_canvasGroup.alpha = Mathf.Lerp(startValue, 0f, elapsedTime / m_duration); ;
 
         if (elapsedTime >= m_duration)
         {

@@ -344,6 +344,32 @@ public class PlayerMovementTests : GameTest
         NoErrors();
     }
 
+    // Stuck, swung and boosted off the wall, then a dash in the air: only with ResetOnBoost.
+    [Fact]
+    public void Job18_ResetOnBoostDecidesWhetherThePlayerCanDashAfterABoost()
+    {
+        FirstScene s = Play();
+        Wall<StickOnStab>(2f);
+        System.Func<int> dashes = Count(s.Player.Get<UnityEvent>("OnDash"));
+        foreach (bool reset in new[] { false, true })
+        {
+            s.Player.m_Settings.Set("_resetOnBoost", reset);
+            s.Player.ResetPlayer(); // stops the last boost before the player is put back
+            s.Player.m_characterController2D.Teleport(new Vector2(0f, 1f));
+            Seconds(0.5f);
+            PressInPhysicsStep(Action.Attack);
+            Seconds(0.2f);
+            Input.SetAxis(Action.MoveVertical, -1f);
+            Seconds(0.2f);
+            Input.SetAxis(Action.MoveVertical, 0f);
+            PressInPhysicsStep(Action.Jump);
+            Seconds(0.4f);
+            PressInPhysicsStep(Action.Dash);
+            Seconds(0.5f);
+            Assert.Equal(reset ? 1 : 0, dashes());
+        }
+    }
+
     [Fact]
     public void Job18_OrientationSetterTurnsTheVisualAlongTheDash()
     {

@@ -37,29 +37,57 @@ public class PlayerWorldTests : GameTest
 
     // ---- job 19 ----
 
+    // A bumper wall 1 wide and 4 high whose left side is at x - 0.5.
+    BumpOnStab Bumper(float x)
+    {
+        P.m_Settings.Set("_stabSpeed", 0.1f).Set("_stabLength", 2f).Set("_stabWidth", 0.2f);
+        GameObject wall = Make("Bumper", Bricks, typeof(BoxCollider2D), typeof(BumpOnStab)).At(x, 2f);
+        wall.layer = FirstScene.GroundLayer;
+        wall.GetComponent<BoxCollider2D>().size = new Vector2(1f, 4f);
+        BumpOnStab bump = wall.GetComponent<BumpOnStab>().Set("m_Settings", P.m_Settings).Set("material", 3);
+        wall.SetActive(true);
+        return bump;
+    }
+
+    // The player stands against the bumper: the bounce still propels it away.
     [Fact]
     public void Job19_StabbingABumperPropelsThePlayerBack()
     {
         Play();
-        P.m_Settings.Set("_stabSpeed", 0.1f).Set("_stabLength", 2f).Set("_stabWidth", 0.2f).Set("_resetOnBounce", true);
-        GameObject wall = Make("Bumper", Bricks, typeof(BoxCollider2D), typeof(BumpOnStab)).At(2f, 2f);
-        wall.layer = FirstScene.GroundLayer;
-        wall.GetComponent<BoxCollider2D>().size = new Vector2(1f, 4f);
-        BumpOnStab bump = wall.GetComponent<BumpOnStab>().Set("m_Settings", P.m_Settings).Set("material", 3);
         int bumps = 0;
-        bump.OnBump += () => bumps++;
-        wall.SetActive(true);
-        P.m_HasDashed = true;
+        Bumper(0.9f).OnBump += () => bumps++;
 
         PressInPhysicsStep(Action.Attack);
         Seconds(0.2f);
 
         Assert.Equal(1, bumps);
-        Assert.False(P.m_HasDashed);
         Assert.True(P.transform.position.x < -0.5f);
         Assert.True(Playing("Player/Sound9"));
         Assert.Equal(3f, StudioHost.Instances.Last(i => i.Path == "event:/Player/Sound9").Parameters["Material"]);
         NoErrors();
+    }
+
+    // A jump, a bounce off the bumper, then a dash in the air: only with ResetOnBounce.
+    [Fact]
+    public void Job19_ResetOnBounceDecidesWhetherThePlayerCanDashAfterABounceInTheAir()
+    {
+        Play();
+        Bumper(2f);
+        int dashes = 0;
+        Event(P, "OnDash").AddListener(() => dashes++);
+        foreach (bool reset in new[] { false, true })
+        {
+            P.m_Settings.Set("_resetOnBounce", reset);
+            P.m_characterController2D.Teleport(new Vector2(0f, 1f));
+            Seconds(0.5f);
+            PressInPhysicsStep(Action.Jump);
+            Seconds(0.1f);
+            PressInPhysicsStep(Action.Attack);
+            Seconds(0.1f);
+            PressInPhysicsStep(Action.Dash);
+            Seconds(0.5f);
+            Assert.Equal(reset ? 1 : 0, dashes);
+        }
     }
 
     // ---- job 20 ----
@@ -149,7 +177,7 @@ public class PlayerWorldTests : GameTest
         GameObject ui = MakeUI("ViolinUI", null, typeof(CanvasGroup), typeof(PlayViolinEffect));
         CanvasGroup group = ui.GetComponent<CanvasGroup>();
         group.alpha = 0f;
-        ui.GetComponent<PlayViolinEffect>().Set("m_canvasGroup", group).Set("m_duration", 1f);
+        ui.GetComponent<PlayViolinEffect>().Set("m_canvasGroup", group).Set("m_duration", 0.5f);
         ui.SetActive(true);
         PerspectiveSafeZone view = s.MainCamera.GetComponent<PerspectiveSafeZone>();
         float height = view.Height;
@@ -357,16 +385,19 @@ public class PlayerWorldTests : GameTest
         Engine.Step();
         System.Func<SpriteRenderer[]> points = () => Object.FindObjectsOfType<SpriteRenderer>().Where(r => r.name.StartsWith("TrackPoint")).ToArray();
 
+        // The HUD shown then hidden again: the tracker goes on drawing, and the jump goes on.
+        Press(Action.DebugPause);
+        Press(Action.DebugPause);
         PressInPhysicsStep(Action.Jump);
         Seconds(1.5f);
+        Press(Action.DebugPause);
+        Assert.Equal(0f, Time.timeScale);
         Assert.True(points().Length >= 6);
         Assert.Equal(points().Length, Object.FindObjectsOfType<Image>().Count(i => i.name.StartsWith("HUDPoint")));
         Assert.Contains(points(), p => p.color == Color.red);
         Assert.Contains(points(), p => p.color == Color.green);
         Assert.Contains(points(), p => p.transform.position.y > 2f);
 
-        Press(Action.DebugPause);
-        Assert.Equal(0f, Time.timeScale);
         Press(Action.Clear);
         Assert.Empty(points());
         Press(Action.DebugPause);

@@ -266,6 +266,7 @@ public class WorldAndEffectsTests : GameTest
         const UnitPath.PositionUnits native = UnitPath.PositionUnits.PathUnits;
         Near(turn * new Vector3(0.90625f, 1.125f), unit.EvaluatePositionAtUnit(0.25f, native), 1e-4f);
         Near(turn * new Vector3(4.125f, 3f), unit.EvaluateTangentAtUnit(0.25f, native), 1e-4f);
+        Near(turn * new Vector3(3f, 6f), unit.EvaluateTangentAtUnit(0f, native), 1e-4f);
         Quaternion orientation = unit.EvaluateOrientationAtUnit(0.5f, native);
         Near(turn * Vector3.right, orientation * Vector3.forward, 1e-4f);
         Near(turn * Vector3.up, orientation * Vector3.up, 1e-4f);

@@ -59,7 +59,7 @@ namespace nPath
 			else
 			{
 				pos = GetBoundingIndices(pos, out int indexA, out int indexB);
-				if (indexA == indexB) ret = ((BezierPoint)m_pathPoints[indexA]).OutTangent.Position;
+				if (indexA == indexB) ret = 3f * (((BezierPoint)m_pathPoints[indexA]).OutTangent.Position - ((BezierPoint)m_pathPoints[indexA]).Position);
 				else
 				{
 					BezierPoint wpA = (BezierPoint)m_pathPoints[indexA];

@@ -21,14 +21,14 @@ namespace com.brirorex.spear
             base.OnStabbed(player, raycastHit2D);
             if (OnBump != null)
                 OnBump();
-            // With ResetOnBounce true, the player can dash again after the bounce.
-            player.m_HasDashed = !player.m_Settings.ResetOnBounce;
             Vector2 dir = raycastHit2D.point - (Vector2)player.transform.position;
             player.SpawnVfxOnStab(transform, dir);
 
             // dir points from the player to the hit, so a hit on the right propels left at
             // BouncePower.
             player.SetActionPropel(-new Vector2(dir.x, dir.y).normalized * m_Settings.BouncePower, m_Settings.BounceDeceleration, m_Settings.BounceInputDeceleration);
+            // With ResetOnBounce true, the player can dash again after the bounce.
+            player.m_HasDashed = !player.m_Settings.ResetOnBounce;
 
 
             MultiSoundObjectEmitter multiSoundObjectEmitter = player.GetComponentInChildren<MultiSoundObjectEmitter>();

@@ -1552,14 +1552,13 @@ namespace com.brirorex.spear
             normal *= boostDownForce * m_sidePropulsion;
 
 
-            m_HasDashed = !m_Settings.ResetOnBoost;
-
             m_vfxTrail.startColor = Color.white;
             m_vfxTrail.endColor = Color.white;
             m_animator.gameObject.transform.up = Vector3.up;
             UpdateFacing(normal.x < 0);
 
             SetActionPropel(normal, m_Settings.BoostDeceleration, m_Settings.BoostInputDeceleration);
+            m_HasDashed = !m_Settings.ResetOnBoost;
 
             m_BufferBoostDir = 0f;
         }

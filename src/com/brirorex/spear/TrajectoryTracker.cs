@@ -116,7 +116,7 @@ namespace com.brirorex.spear {
 
             GameObject HUDtrackPoint = Instantiate(m_HUDTrackerPrefab, m_HUDContent);
             Image img = HUDtrackPoint.GetComponent<Image>();
-            Text tm = HUDtrackPoint.GetComponentInChildren<Text>();
+            Text tm = HUDtrackPoint.GetComponentInChildren<Text>(true);
             tm.gameObject.SetActive(false);
             if (m_oldDate != "") {
                 tm.gameObject.SetActive(true);
