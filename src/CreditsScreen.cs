@@ -78,7 +78,7 @@ public class CreditsScreen : Menu
 			elapsedTimeFade += Time.deltaTime;
 			yield return null;
 		}
-		GameManager.Instance.LoadScene("");
+		GameManager.Instance.LoadScene("TransitionScene");
 	}
 
 	public void PlayCreditSound()

@@ -17,6 +17,7 @@ public class CustomSlider : Slider
 
     protected override void OnDisable()
     {
+        base.OnDisable();
     }
     public override void OnSelect(BaseEventData eventData)
     {

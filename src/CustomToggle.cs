@@ -53,6 +53,7 @@ public class CustomToggle : Toggle
 
     protected override void OnDisable()
     {
+        base.OnDisable();
     }
     public override void OnSelect(BaseEventData eventData)
     {

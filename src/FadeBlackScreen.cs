@@ -25,7 +25,7 @@ public class FadeBlackScreen : MonoBehaviour
 
         if (m_elapsedTime >= durationFade)
         {
-            GameManager.Instance.LoadScene("");
+            GameManager.Instance.LoadScene("TransitionScene");
         }
     }
 }

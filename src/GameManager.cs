@@ -106,7 +106,7 @@ public class GameManager : MonoBehaviour
 
     public void LoadScene(string sceneName)
     {
-        SceneManager.LoadScene("TransitionScene");
+        SceneManager.LoadScene(sceneName);
         Time.timeScale = 1;
     }
 
@@ -140,6 +140,8 @@ public class GameManager : MonoBehaviour
         if (this == m_instance)
         {
             m_instance = null;
+            ReInput.ControllerDisconnectedEvent -= Applet;
+            ReInput.ControllerConnectedEvent -= ReAttachController;
         }
     }
 

@@ -50,6 +50,7 @@ public class HorizontalSelection : Selectable
     public float VerticalStick => m_playerRewired.GetAxis(m_verticalStick);
     protected override void OnEnable()
     {
+        base.OnEnable();
         m_playerRewired = GameManager.Instance.m_playerRewired;
         elapsedTime = 0;
     }

@@ -19,7 +19,6 @@ public class LevelResetter : MonoBehaviour
     {
         OnResetElement_UnityEvent?.Invoke();
         OnResetNPC?.Invoke();
-        OnResetNPC?.Invoke();
         ResetShadowTrigger();
         ResetAllInteractable();
 

@@ -51,4 +51,9 @@ public class Menu : MonoBehaviour
         UIManager.OnCloseMenu -= CloseMenu;
     }
 
+    protected virtual void OnDestroy()
+    {
+        UIManager.OnCloseMenu -= CloseMenu;
+    }
+
 }

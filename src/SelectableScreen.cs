@@ -12,7 +12,7 @@ public class SelectableScreen : Menu
     [SerializeField]
 	protected int m_fontSizeSelect = 30;
     [SerializeField]
-	protected Color m_unselectedText = new Color(117, 117, 117);
+	protected Color m_unselectedText = new Color(117 / 255f, 117 / 255f, 117 / 255f);
 	[SerializeField]
 	protected Color m_selectedText = new Color(255, 255, 255);
     [SerializeField]

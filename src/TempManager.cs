@@ -8,11 +8,11 @@ public class TempManager : MonoBehaviour
     private void Start()
     {
         DontDestroyOnLoad(gameObject);
-        m_switchSaveData.Add("Language", 0f);
-        m_switchSaveData.Add("Music", 1f);
-        m_switchSaveData.Add("Sound", 1f);
-        m_switchSaveData.Add("ShakeScreen", 0f);
-        m_switchSaveData.Add("Joy", 0f);
+        m_switchSaveData["Language"] = 0f;
+        m_switchSaveData["Music"] = 1f;
+        m_switchSaveData["Sound"] = 1f;
+        m_switchSaveData["ShakeScreen"] = 0f;
+        m_switchSaveData["Joy"] = 0f;
 
         
     }

@@ -183,6 +183,21 @@ public class ScreensAndLocalizationTests : GameTest
     }
 
     [Fact]
+    public void Job09_GameManagerLoadsTheSceneItIsGiven()
+    {
+        int built = 0;
+        Engine.RegisterScene("Main", () => built++);
+        GameManager manager = Make<GameManager>("GameManager");
+        manager.gameObject.SetActive(true);
+        Time.timeScale = 0f;
+        manager.LoadScene("Main");
+        Engine.Step();
+        Assert.Equal(1, built);
+        Assert.Equal("Main", SceneManager.GetActiveScene().name);
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
     public void Job09_CreditMusicPlaysOnlyWhenTheMenuMusicIsSilent()
     {
         FirstScene s = Menu();
@@ -409,6 +424,17 @@ public class ScreensAndLocalizationTests : GameTest
         button.GetComponent<Button>().onClick.Invoke();
         Assert.Equal("Français", label.GetComponent<TextMeshProUGUI>().text);
         Assert.Equal((int)Languages.French, PlayerPrefs.GetInt("CurrentLanguage"));
+    }
+
+    [Fact]
+    public void Job12_TextsLoadWhereNoFolderCanBeMadeUnderTheDataPath()
+    {
+        // A built game's data path can be a packed, read-only file.
+        string package = Path.Combine(DataPath, "game.apk");
+        Directory.CreateDirectory(DataPath);
+        File.WriteAllText(package, "");
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", package);
+        Assert.Equal("Jouer", Localization_Setting.GetTranslation(0, Languages.French));
     }
 
     [Fact]

@@ -342,4 +342,17 @@ public class StartAndMenuTests : GameTest
         Assert.Equal(0.6f, PlayerPrefs.GetFloat("Music"), 3);
         Assert.Equal(0.72f, icon.transform.localScale.x, 3);
     }
+
+    [Fact]
+    public void Job06_SelectionIsReachedByAutomaticNavigation()
+    {
+        FirstScene s = Boot();
+        s.UIManager.OpenScreen(s.Settings);
+        Engine.Step();
+        GameObject quality = MakeUI("Quality", s.Settings.transform, typeof(HorizontalSelection)).At(0f, -100f).Active();
+        GameObject button = MakeUI("Button", s.Settings.transform, typeof(CustomButton)).At(0f, -140f).Active();
+        EventSystem.current.SetSelectedGameObject(button);
+        Push(Action.MoveVertical_UI, 1f);
+        Assert.Same(quality, Selected);
+    }
 }

@@ -57,7 +57,7 @@ namespace Localization.Tools
         public static Dictionary<int, Dictionary<Languages, string>> LoadDictionary_XML()
         {
             Dictionary<int, Dictionary<Languages, string>> localizationDictionary = new Dictionary<int, Dictionary<Languages, string>>();
-            XmlDocument xmlDocument = Load_XML_LocalizationDictionary(XML_FilePath);
+            XmlDocument xmlDocument = Load_XML_LocalizationDictionary(XML_FILE_NAME);
             foreach (XmlElement e in xmlDocument.DocumentElement.ChildNodes)
             {
                 if (e.Name == VERSION)

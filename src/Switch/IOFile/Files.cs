@@ -39,7 +39,7 @@ namespace Switch.IOFile
 
         public static void File_Open(string fileName, string directoryName = "", FileAccess fileAccess = FileAccess.Read )
         {
-            File.Open(GetPathFile(directoryName, fileName), FileMode.Open).Dispose();
+            File.Open(GetPathFile(directoryName, fileName), FileMode.Open, fileAccess).Dispose();
         }
 
         public static string File_Read(string fileName, string directoryName = "")
