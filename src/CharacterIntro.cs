@@ -91,6 +91,7 @@ public class CharacterIntro : MonoBehaviour
     private IEnumerator SlideCurtains()
     {
         float ratio = 0;
+        float elapsedTimeCurtains = 0;
 
         while (ratio < 1)
         {
@@ -98,8 +99,8 @@ public class CharacterIntro : MonoBehaviour
             {
                 curtains[i].position = Vector3.Lerp(curtainInitPos[i], curtainsLerpPos[i], ratio);
             }
-            elapsedTime += Time.deltaTime;
-            ratio = elapsedTime / durationCurtains;
+            elapsedTimeCurtains += Time.deltaTime;
+            ratio = elapsedTimeCurtains / durationCurtains;
             yield return null;
         }
     }

@@ -101,7 +101,7 @@ public class Interactable : MonoBehaviour
                 case InteractOptions.Several:
 
                     m_interacted = false;
-                    SetModeInteraction();
+                    doAction = DoActionInteraction;
 
                     break;
 
@@ -161,13 +161,15 @@ public class Interactable : MonoBehaviour
 
                     enabled = false;
                     SetModeVoid();
+                    if (m_byPassActivation)
+                        UnSubscribeViolin();
 
                     break;
 
                 case InteractOptions.Several:
 
                     m_interacted = false;
-                    SetModeInteraction();
+                    doAction = DoActionInteraction;
 
                     break;
 

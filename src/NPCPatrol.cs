@@ -69,9 +69,9 @@ public class NPCPatrol : MonoBehaviour
     }
     private void DoActionPatrol()
     {
-        transform.position += new Vector3((m_targetPoint - transform.position).normalized.x, 0) * speed * Time.deltaTime;
+        transform.position += new Vector3(Mathf.Sign(m_targetPoint.x - transform.position.x), 0) * speed * Time.deltaTime;
 
-        if (Vector2.Distance(transform.position, m_targetPoint) <= 0.1f)
+        if (Mathf.Abs(m_targetPoint.x - transform.position.x) <= 0.1f)
         {
             transform.Rotate(Vector3.up, 180);
 

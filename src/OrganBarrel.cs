@@ -169,6 +169,10 @@ public class OrganBarrel : MonoBehaviour
     public void WaitXSeconds(float seconds)
     {
         m_timeBeforeActivation = seconds;
+        if(doAction != DoActionVoid && doAction != DoActionWaitXSeconds)
+        {
+            m_currAction = doAction;
+        }
         doAction = DoActionWaitXSeconds;
     }
 

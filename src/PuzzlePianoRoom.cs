@@ -61,6 +61,7 @@ public class PuzzlePianoRoom : MonoBehaviour
         foreach (PianoBlock _pianoBlock in m_listPianoBlocks)
         {
             _pianoBlock.OnUp.AddListener(UpNextPianoBlock);
+            _pianoBlock.OnTriggerExit.RemoveAllListeners();
         }
         UpNextPianoBlock();
     }

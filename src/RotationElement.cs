@@ -34,8 +34,8 @@ public class RotationElement : Faders
 
     protected virtual void Update()
     {
-        angle += Time.deltaTime * 360 * (int)m_sens;
-        transform.rotation = m_startAngle * Quaternion.AngleAxis(angle * m_speed, Vector3.forward);
+        angle += Time.deltaTime * 360 * (int)m_sens * m_speed;
+        transform.rotation = m_startAngle * Quaternion.AngleAxis(angle, Vector3.forward);
     }
 
     public override void ResetFader()

@@ -69,7 +69,7 @@ public class SignTuto : BehaviourBricks
                 playing = true;
         }
 
-        if (playing || com.brirorex.spear.UIManager.Instance.isMainMenuActive)
+        if ((playing || com.brirorex.spear.UIManager.Instance.isMainMenuActive) && multiSoundObjectEmitter)
         {
             multiSoundObjectEmitter.Stop(1);
             multiSoundObjectEmitter.Stop(0);

@@ -103,7 +103,7 @@ public class TrumpetValve : MonoBehaviour
     {
         elapsedTime += Time.deltaTime;
 
-        if (elapsedTime >= element.delayBetweenTrumpets)
+        if (elapsedTime >= element.delayBetweenTrumpets && index < m_trumpetsValvesSettings.Count)
         {
             NextElement();
             m_elementToAscent.Add(element);

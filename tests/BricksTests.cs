@@ -109,7 +109,7 @@ public class BricksTests : GameTest
         Interactable interactable = activation.GetComponent<Interactable>().Set("E_TriggerEnterOptions", InteractOptions.Several);
         interactable.m_InteractionButton = Action.Interaction;
         interactable.Get<UnityEvent>("OnInteractCallback").AddPersistentListener(activation.OnActivation);
-        List<string> log = Log(interactable, "OnInteractCallback");
+        List<string> log = Log(interactable, "OnTriggerEnterCallback", "OnInteractCallback");
         activation.Get<UnityEvent>("OnReset").AddListener(() => log.Add("OnReset"));
         activation.gameObject.SetActive(true);
         Engine.Step(3);
@@ -119,7 +119,7 @@ public class BricksTests : GameTest
         Assert.True(lamp.activeSelf);
         S.Room.SetRoom(true);
         Assert.False(lamp.activeSelf || !interactable.enabled);
-        Assert.Equal(new[] { "OnInteractCallback", "OnReset" }, log);
+        Assert.Equal(new[] { "OnTriggerEnterCallback", "OnInteractCallback", "OnReset" }, log);
         NoErrors();
     }
 
@@ -188,6 +188,9 @@ public class BricksTests : GameTest
         cog.UpdateSens((int)Direction.HORAIRE);
         Seconds(2f);
         Angle(-240f, cog.transform);
+        cog.UpdateSpeed(2f);
+        Engine.Step();
+        Angle(-246f, cog.transform);
         Assert.Equal(3, Fmod("Blink").StartCount);
         cog.ResetFader();
         lamp.GetComponent<LightBlink>().enabled = false;
@@ -462,6 +465,25 @@ public class BricksTests : GameTest
         S.Player.transform.position = new Vector3(1f, 1f);
         Seconds(0.3f);
         Angle(0f, hammer.transform);
+        NoErrors();
+    }
+
+    [Fact]
+    public void Job44_KeyLeftForTheLastOneOfThePuzzleRisesWithTheOthers()
+    {
+        Play();
+        PianoBlock[] keys = Enumerable.Range(0, 3).Select(i => Key("Key" + i, 4f + 2f * i, i)).ToArray();
+        foreach (PianoBlock key in keys) key.gameObject.SetActive(true);
+        PuzzlePianoRoom puzzle = Make<PuzzlePianoRoom>("Puzzle", S.Room.ContainerLDBricks)
+            .Set("m_listPianoBlocks", keys).Set("m_patternPiano", new[] { keys[0], keys[1] });
+        puzzle.gameObject.SetActive(true);
+        Engine.Step(2);
+        puzzle.Init();
+        S.Player.transform.position = keys[0].transform.position;
+        Seconds(0.3f);
+        S.Player.transform.position = keys[1].transform.position;
+        Seconds(0.5f);
+        Assert.All(keys, k => Assert.Same(k.Get<Material>("m_shaderGlow"), k.Get<SpriteRenderer>("m_visual").material));
         NoErrors();
     }
 

@@ -138,6 +138,24 @@ public class LevelPiecesTests : GameTest
         NoErrors();
     }
 
+    [Fact]
+    public void Job47_OrganWaitingBeforeAnyPauseHoldsThenRunsOnAtTheNextPause()
+    {
+        Scene();
+        OrganBarrel organ = Organ(Asset<SavedOrganBarrel>());
+        Seconds(0.5f);
+        organ.WaitXSeconds(0.5f);
+        Seconds(0.6f);
+        Vector3[] held = Wagons(organ);
+        Seconds(0.5f);
+        Assert.Equal(held, Wagons(organ));
+        organ.Pause();
+        Seconds(0.7f);
+        Assert.Equal(2, Wagons(organ).Length);
+        Assert.True(Wagons(organ).Max(w => w.x) > held[0].x);
+        NoErrors();
+    }
+
     Zipline Zipline()
     {
         Pool(Prefab(E_PoolObjectName.SparksZiplineVFX.ToString(), typeof(ParticleSystem)));
@@ -373,6 +391,8 @@ public class LevelPiecesTests : GameTest
         Assert.Equal(0f, second.localPosition.y);
         Seconds(0.5f);
         Assert.InRange(second.localPosition.y, 0.2f, 0.3f);
+        Seconds(0.5f);
+        Assert.InRange(second.localPosition.y, 0.7f, 0.8f);
         valves.SetAtEndTrumpetValves();
         Assert.Equal(2f, second.localPosition.y);
         valves.ResetValves();
@@ -574,6 +594,21 @@ public class LevelPiecesTests : GameTest
     }
 
     [Fact]
+    public void Job56_PatrollingNPCTurnsAtEndsLowerThanItself()
+    {
+        Scene();
+        GameObject npc = Npc("Patroller", 4f, TypeNPC.Walk, typeof(NPCPatrol));
+        npc.GetComponent<NPCPatrol>().Set("m_startPatrol", Point(Bricks, 2f, 0f)).Set("m_endPatrol", Point(Bricks, 6f, 0f)).Set("speed", 4f);
+        npc.SetActive(true);
+        Seconds(0.55f);
+        Assert.Equal(180f, npc.transform.eulerAngles.y, 1);
+        Seconds(1.05f);
+        Assert.Equal(0f, npc.transform.eulerAngles.y, 1);
+        Assert.InRange(npc.transform.position.x, 2f, 3f);
+        NoErrors();
+    }
+
+    [Fact]
     public void Job56_CinematicNPCFreezesThePlayerThenRunsAndHopsObstacles()
     {
         Scene(true);
@@ -635,6 +670,16 @@ public class LevelPiecesTests : GameTest
         next.gameObject.SetActive(true);
         next.SetRoom();
         Assert.False(blink.enabled || Playing("LD/SignBlink"));
+        NoErrors();
+    }
+
+    [Fact]
+    public void Job57_SignWithoutSoundsStandsQuietlyInTheMenu()
+    {
+        Scene();
+        Piece("Sign", 3f, 1f, typeof(SignTuto)).SetActive(true);
+        Engine.Step(2);
+        Assert.True(S.UIManager.isMainMenuActive);
         NoErrors();
     }
 

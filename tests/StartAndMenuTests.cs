@@ -185,6 +185,8 @@ public class StartAndMenuTests : GameTest
         FirstScene.Input.SetAxis(Action.MoveHorizontal, 1f);
         Seconds(2.3f);
         Assert.Equal(0f, s.Player.transform.position.x);
+        Assert.Equal(0.7f, s.CharacterIntro.GetComponent<CanvasGroup>().alpha, 2);
+        Assert.Equal(-60f, curtain.position.x, 1);
 
         for (int i = 0; i < 300 && s.CharacterIntro.activeSelf; i++) Engine.Step();
         Assert.Equal("DoActionAirborn", Mode(s));
