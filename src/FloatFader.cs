@@ -71,8 +71,9 @@ public class FloatFader : MonoBehaviour
 
     public void SetFlatValue(float value)
     {
+        StopFade();
         targetValue = value;
-        currentValue = targetValue;
+        CurrentValue = targetValue;
     }
 
     public void TargetValue(float target)
@@ -84,7 +85,7 @@ public class FloatFader : MonoBehaviour
 
     public void ResetStartValue()
     {
-        StopCoroutine(fadeCoroutine);
+        StopFade();
         CurrentValue = startValue;
     }
 

@@ -155,6 +155,8 @@ public class MainCamera : MonoBehaviour
         FocusPoint.OnEnterZone -= SetModeFocusPoint;
         FocusPoint.OnExitZone -= ExitFocusPoint;
         TriggerSwitchRoom.OnSwitchRoom -= SetModeTransitionRoom;
+        RailCamera.OnExitRail -= ResetZoomViolin;
+        RailCamera.OnExitRail -= SetModeFollowPlayer;
     }
 
     /// <summary>

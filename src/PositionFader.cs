@@ -52,7 +52,7 @@ public class PositionFader : Faders
 
     protected virtual void MoveElement()
     {
-        Ratio = m_elapsedTime / m_duration;
+        m_ratio = m_elapsedTime / m_duration;
         transform.localPosition = Vector3.Lerp(m_startPosition, m_endPosition, m_curve.Evaluate(m_ratio));
         Ratio = m_curve.Evaluate(m_ratio);
         m_elapsedTime += Time.deltaTime;

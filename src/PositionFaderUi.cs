@@ -44,7 +44,7 @@ public class PositionFaderUI : MonoBehaviour
 
     protected virtual void MoveElement()
     {
-        Ratio = m_elapsedTime / m_duration;
+        m_ratio = m_elapsedTime / m_duration;
         rectTransform.localPosition = Vector3.Lerp(m_startPosition, m_endPosition, m_curve.Evaluate(m_ratio));
         Ratio = m_curve.Evaluate(m_ratio);
         m_elapsedTime += Time.deltaTime;

@@ -44,7 +44,7 @@ public class ScaleFaderUI : MonoBehaviour
 
     protected virtual void ScaleElement()
     {
-        Ratio = m_elapsedTime / m_duration;
+        m_ratio = m_elapsedTime / m_duration;
         rectTransform.localScale = Vector3.Lerp(m_startScale, m_endScale, m_curve.Evaluate(m_ratio));
         Ratio = m_curve.Evaluate(m_ratio);
         m_elapsedTime += Time.deltaTime;

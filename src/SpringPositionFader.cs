@@ -117,7 +117,7 @@ public class SpringPositionFader : Faders
     {
         m_index = -1;
         m_elapsedTime = 0;
-        m_isWaiting = false;
+        m_isWaiting = true;
         m_ratio = 0;
         m_duration = m_durationDelayer;
     }
@@ -137,7 +137,7 @@ public class SpringPositionFader : Faders
         if (m_isWaiting) return;
 
 
-        Ratio = m_elapsedTime / m_duration;
+        m_ratio = m_elapsedTime / m_duration;
         transform.localPosition = Vector3.Lerp(m_startPosition, m_endPosition, m_curve.Evaluate(m_ratio));
         Ratio = Math.Abs(inversor - m_curve.Evaluate(m_ratio));
 

@@ -133,7 +133,7 @@ public class SpringPositionFaderUI : MonoBehaviour
         if (m_isWaiting)
             return;
 
-        Ratio = m_elapsedTime / m_duration;
+        m_ratio = m_elapsedTime / m_duration;
         rectTransform.localPosition = Vector3.Lerp(m_startPosition, m_endPosition, m_curve.Evaluate(m_ratio));
         Ratio = Math.Abs(inversor - m_curve.Evaluate(m_ratio));
     }

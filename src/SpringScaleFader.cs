@@ -26,6 +26,8 @@ public class SpringScaleFader : Faders
     [SerializeField]
     private Vector3 m_endScale;
     private Vector3 m_startScale;
+    private Vector3 m_startScaleSaved;
+    private Vector3 m_endScaleSaved;
 
     [Header("Duration Delayer")]
     [SerializeField]
@@ -69,7 +71,8 @@ public class SpringScaleFader : Faders
 
     protected void Awake()
     {
-        m_startScale = transform.localScale;
+        m_startScale = m_startScaleSaved = transform.localScale;
+        m_endScaleSaved = m_endScale;
 
         m_durations.Add(m_durationForward);
         m_durations.Add(m_durationWaitAfterForward);
@@ -81,7 +84,9 @@ public class SpringScaleFader : Faders
     {
         base.ResetFader();
 
-        transform.localScale = m_startScale;
+        transform.localScale = m_startScaleSaved;
+        m_startScale = m_startScaleSaved;
+        m_endScale = m_endScaleSaved;
     }
 
     private void SwitchMode()
@@ -144,7 +149,7 @@ public class SpringScaleFader : Faders
         if (m_isWaiting)
             return;
 
-        Ratio = m_elapsedTime / m_duration;
+        m_ratio = m_elapsedTime / m_duration;
         transform.localScale = Vector3.Lerp(m_startScale, m_endScale, m_curve.Evaluate(m_ratio));
         Ratio = Math.Abs(inversor - m_curve.Evaluate(m_ratio));
     }

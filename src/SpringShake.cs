@@ -22,12 +22,13 @@ public class SpringShake : Shake
             if (m_elements[i].m_elapsedTime >= m_elements[i].data.Duration)
             {
                 EndShake(m_elements.IndexOf(m_elements[i]));
-                return;
+                continue;
             }
 
             // The element's data must be a SpringShakeData, or this cast throws.
             SpringShakeData thisdata = (SpringShakeData)m_elements[i].data;
             m_elements[i].m_ratio = m_elements[i].m_elapsedTime / m_elements[i].data.Duration;
+            m_offset = Vector3.zero;
 
             if (thisdata.SpringShakeType == E_SpringShakeType.Horizontal)
             {
@@ -41,8 +42,7 @@ public class SpringShake : Shake
             }
 
 
-            // Only the chosen axis is written. The other keeps whatever value m_offset last held,
-            // which EndShake resets to zero.
+            // Only the chosen axis is written; the other stays at zero.
             m_newPosition = m_offset;
             m_newPosition.z = 0;
             m_elements[i].m_objectToShake.localPosition = m_elements[i].m_originPos + m_newPosition;

@@ -57,7 +57,7 @@ public class WidthFaderUI : MonoBehaviour
 
     protected virtual void MoveElement()
     {
-        Ratio = m_elapsedTime / m_duration;
+        m_ratio = m_elapsedTime / m_duration;
         rectTransform.sizeDelta = Vector2.Lerp(m_startSize, m_endSize, m_curve.Evaluate(m_ratio));
 
         Ratio = m_curve.Evaluate(m_ratio);

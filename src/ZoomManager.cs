@@ -36,6 +36,8 @@ public class ZoomManager : MonoBehaviour
     [SerializeField] private PerspectiveSafeZone perspectiveSafeZone;
 
     Coroutine zoomCoroutine = null;
+    // What the running spring adds to the height, so a spring started over it keeps its base
+    float springOffset = 0f;
     #endregion
 
     #region Methods
@@ -57,6 +59,7 @@ public class ZoomManager : MonoBehaviour
 
         if (zoomCoroutine != null)
 			StopCoroutine(zoomCoroutine);
+		springOffset = 0f;
 
 		zoomCoroutine = StartCoroutine(C_ZoomInOut());
     }
@@ -103,7 +106,7 @@ public class ZoomManager : MonoBehaviour
 	{
         float elapsedTime = 0f;
         float timeRatio = 0f;
-        float initialHeight = perspectiveSafeZone.Height;
+        float initialHeight = perspectiveSafeZone.Height - springOffset;
 
         while (elapsedTime < _springZoomData.Duration)
 		{
@@ -112,12 +115,14 @@ public class ZoomManager : MonoBehaviour
             timeRatio = elapsedTime / _springZoomData.Duration;
 
             // The value added to the camera zoom is deltaZoom * the animation curve's value at timeRatio
-            SetZoomValue(initialHeight + _springZoomData.SpringCurve.Evaluate(timeRatio) * _springZoomData.Amplitude);
+            springOffset = _springZoomData.SpringCurve.Evaluate(timeRatio) * _springZoomData.Amplitude;
+            SetZoomValue(initialHeight + springOffset);
 
             yield return null;
         }
 
         SetZoomValue(initialHeight);
+        springOffset = 0f;
 
         zoomCoroutine = null;
 	}

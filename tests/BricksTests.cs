@@ -170,6 +170,50 @@ public class BricksTests : GameTest
     }
 
     [Fact]
+    public void Job38_SpringFadersHoldStillThroughTheirDelayAndResetToTheirStart()
+    {
+        GameObject valve = Make("Valve", null, typeof(SpringPositionFader));
+        valve.GetComponent<SpringPositionFader>().Set("m_endPosition", new Vector3(0f, 2f, 0f)).Set("m_curve", Linear)
+            .Set("m_durationDelayer", 0.4f).Set("m_durationForward", 0.2f);
+        GameObject bell = Make("Bell", null, typeof(SpringScaleFader));
+        SpringScaleFader scale = bell.GetComponent<SpringScaleFader>().Set("m_endScale", new Vector3(2f, 2f, 2f)).Set("m_curve", Linear)
+            .Set("m_durationForward", 0.2f).Set("m_durationWaitAfterForward", 0.2f).Set("m_durationReverse", 0.2f);
+        valve.SetActive(true);
+        bell.SetActive(true);
+        Seconds(0.3f);
+        Assert.Equal(0f, valve.transform.localPosition.y, 3);
+        Seconds(0.2f);
+        Assert.InRange(bell.transform.localScale.x, 1.2f, 1.9f);
+        scale.ResetFader();
+        Assert.Equal(Vector3.one, bell.transform.localScale);
+        scale.enabled = true;
+        Seconds(0.3f);
+        Assert.Equal(2f, bell.transform.localScale.x, 2);
+    }
+
+    [Fact]
+    public void Job38_FloatFaderFlatValueAndResetStopTheFadeAndReachTheListeners()
+    {
+        FloatFader fader = Make<FloatFader>("Fader").Set("fadeDuration", 1f).Set("targetValue", 10f);
+        var values = new List<float>();
+        fader.onCurrentValueChange.AddListener(values.Add);
+        fader.gameObject.SetActive(true);
+        fader.TargetValue(10f);
+        Seconds(0.5f);
+        Assert.InRange(fader.CurrentValue, 3f, 7f);
+        fader.SetFlatValue(2f);
+        Assert.Equal(2f, values[values.Count - 1]);
+        Seconds(0.2f);
+        Assert.Equal(2f, fader.CurrentValue);
+        fader.TargetValue(8f);
+        Seconds(0.5f);
+        fader.ResetStartValue();
+        Seconds(0.2f);
+        Assert.Equal(2f, fader.CurrentValue);
+        Assert.False(fader.enabled);
+    }
+
+    [Fact]
     public void Job39_CogsTurnEitherWayAndLightsBlinkWithASoundEachLoop()
     {
         Build();

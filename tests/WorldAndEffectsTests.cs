@@ -477,6 +477,21 @@ public class WorldAndEffectsTests : GameTest
     }
 
     [Fact]
+    public void Job31_SpringZoomOverARunningOneSwingsFromTheSameBase()
+    {
+        FirstScene s = Scene();
+        var curve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.5f, 1f), new Keyframe(1f, 0f));
+        SpringZoomData data = Asset<SpringZoomData>().Set("_springCurve", curve).Set("_duration", 1f).Set("_amplitude", 2f);
+        s.EffectManager.ZoomManager.SpringZoom(data);
+        Seconds(0.5f);
+        s.EffectManager.ZoomManager.SpringZoom(data);
+        Seconds(0.5f);
+        Near(12f, s.MainCamera.PerspectiveSafeZone.Height, 0.1f);
+        Seconds(0.6f);
+        Near(10f, s.MainCamera.PerspectiveSafeZone.Height, 0.01f);
+    }
+
+    [Fact]
     public void Job32_StrongestVibrationPlaysUntilEachEnds()
     {
         FirstScene s = Scene();
