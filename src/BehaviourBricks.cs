@@ -47,6 +47,9 @@ public class BehaviourBricks : MonoBehaviour
         {
             roomContainer.OnEnterRoom -= OnEnterRoom;
             roomContainer.OnLeaveRoom -= OnLeaveRoom;
+
+            roomContainer.OnRoomToClipUnityEvent.RemoveListener(OnClipRoom);
+            roomContainer.OnRoomToUnClipUnityEvent.RemoveListener(OnUnClipRoom);
         }
     }
 

@@ -106,7 +106,7 @@ public class CollectibleCombo : MonoBehaviour
         elapsedTime += UnityEngine.Time.deltaTime;
         if(elapsedTime > intervalTimeSwitchSprite && collectiblesSprite.Count > 0)
         {
-            elapsedTime = intervalTimeSwitchSprite - elapsedTime;
+            elapsedTime -= intervalTimeSwitchSprite;
 
             indexSprite = (indexSprite + 1) % collectiblesSprite.Count;
             OnSwichSpriteCollectible?.Invoke(collectiblesSprite[indexSprite]);

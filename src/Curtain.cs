@@ -49,6 +49,7 @@ public class Curtain : MonoBehaviour
     int sens;
     [SerializeField]
     List<RotatingCogs> cogs;
+    List<Direction> cogsStartSens = new List<Direction>();
 
     #endregion Private Var
 
@@ -64,6 +65,11 @@ public class Curtain : MonoBehaviour
         m_intialWorldAccelerationScale = m_cloth.worldAccelerationScale;
         m_intialWorldVelocityScale = m_cloth.worldVelocityScale;
         m_intialFriction = m_cloth.friction;
+
+        for (int i = 0; i < cogs.Count; i++)
+        {
+            cogsStartSens.Add(cogs[i].m_sens);
+        }
 
         TeleportePhase0();
         SetEndPointPhase1();
@@ -155,7 +161,7 @@ public class Curtain : MonoBehaviour
 
         for (int i = 0; i < cogs.Count; i++)
         {
-            cogs[i].m_sens = (Direction)((int)cogs[i].m_sens * sens);
+            cogs[i].m_sens = (Direction)((int)cogsStartSens[i] * sens);
             cogs[i].enabled = true;
         }
     }

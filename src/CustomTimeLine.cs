@@ -75,10 +75,9 @@ public class CustomTimeLine : MonoBehaviour
         GameManager.Instance.isCustomTimeLineActive = true;
         m_elapsedTime = 0f;
         m_indexState = 0;
+        m_doAction = DoActionTimeLine;
 
         NextState();
-
-        m_doAction = DoActionTimeLine;
     }
 
 

@@ -131,7 +131,7 @@ public class Elevator : MonoBehaviour
 
     public void OnExitElevator()
     {
-        m_canMove = true;
+        m_canMove = false;
     }
 
     private void SetLineRenderer()

@@ -95,7 +95,7 @@ public class GridDoor_Intro : MonoBehaviour
     {
         m_doAction = DoActionLaunchCloseDoor;
         m_elapsedTime = 0f;
-        transform.position = m_startPos;
+        transform.localPosition = m_startPos;
     }
 
     public void DoActionLaunchCloseDoor()

@@ -75,9 +75,10 @@ public class RockDaHouse : PositionFader
 
         moving = true;
 
-        if (m_springShakeDataCameraEndMovement == null)
+        if (m_springShakeDataObject == null)
         {
             SetActionCloseDoor();
+            return;
         }
 
         m_doAction = DoActionShakeDoor;

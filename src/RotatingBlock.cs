@@ -46,11 +46,13 @@ public class RotatingBlock : BehaviourBricks
     {
         base.Start();
         if (m_trianglesBlock)
-            m_trianglesBlock.transform.parent = this.transform;
-        foreach (Transform item in m_trianglesBlock)
         {
-            if (item.gameObject.activeSelf && item.GetComponent<Stabbable>() != null)
-                m_stabbables.Add(item.GetComponent<Stabbable>());
+            m_trianglesBlock.transform.parent = this.transform;
+            foreach (Transform item in m_trianglesBlock)
+            {
+                if (item.gameObject.activeSelf && item.GetComponent<Stabbable>() != null)
+                    m_stabbables.Add(item.GetComponent<Stabbable>());
+            }
         }
         SetModeWait();
     }

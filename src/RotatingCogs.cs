@@ -63,7 +63,8 @@ public class RotatingCogs : RotationElement
             }
         }
 
-        m_spriteRenderer.sprite = sprite;
+        if (sprite)
+            m_spriteRenderer.sprite = sprite;
     }
 
     [SerializeField]

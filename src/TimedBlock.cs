@@ -52,6 +52,15 @@ public class TimedBlock : BehaviourBricks
     protected override void OnLeaveRoom()
     {
         base.OnLeaveRoom();
+        if (timed_Block_Shaking_Emitter)
+        {
+            timed_Block_Shaking_Emitter.Stop();
+        }
+        if (timed_Block_Openning_Emitter)
+        {
+            timed_Block_Openning_Emitter.Stop();
+        }
+        m_visual.localPosition = m_startPosition;
         SetModeVoid();
     }
     protected virtual void SetModeVoid()

@@ -85,5 +85,6 @@ public class TimedBlockHard : TimedBlock
     private void OnDestroy()
     {
         m_bumpOnStab.OnBump -= BumpOnStab_OnBump;
+        base.OnDestroy();
     }
 }

@@ -29,6 +29,7 @@ public class TimedBlockSoft : TimedBlock
     private void OnDestroy()
     {
         m_stickOnStab.OnStab -= StickOnStab_OnStab;
+        base.OnDestroy();
     }
 
 }

@@ -210,7 +210,7 @@ namespace nPath
 					float distanceRange = (posDist - lastDist);
 
 					// How far along that distance are we?
-					float rangeLerp = (distanceTraveled - lastDist) / distanceRange;
+					float rangeLerp = distanceRange > 0f ? (distanceTraveled - lastDist) / distanceRange : 0f;
 
 					// Convert range lerp to pos
 					m_DistanceToPos[i] = m_cachedPosStepSize * (rangeLerp + lastPosMarker - 1);
