@@ -1,6 +1,7 @@
 // Jobs 34-36: the FMOD wrapper (AudioManager, SoundObject, Params, banks, VCAs), the sound emitters
 // and hooks, and the global parameters driven by the player's position.
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using FMOD.Studio;
 using FMODUnity;
@@ -109,6 +110,38 @@ public class AudioTests : GameTest
     }
 
     [Fact]
+    public void Job34_StringFormReadsADottedValueUnderACommaCulture()
+    {
+        SoundObject a = Sound("A", "P", "Q", "R");
+        Manager(new[] { a }).gameObject.SetActive(true);
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        try
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
+            AudioManager.Instance.ChangeParameterValue("A,P,2.5");
+            a.ChangeParameter("1,1.5");
+            a.ChangeParameterWithName("R,0.25");
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
+        Assert.Equal(new[] { 2.5f, 1.5f, 0.25f }, new[] { Live(a).Parameters["P"], Live(a).Parameters["Q"], Live(a).Parameters["R"] });
+    }
+
+    [Fact]
+    public void Job34_AnEmptySlotInASoundListLeavesTheOtherSoundsRegistered()
+    {
+        SoundObject a = Sound("A"), b = Sound("B");
+        AudioManager manager = Manager(new[] { a, null, b });
+        manager.gameObject.SetActive(true);
+
+        manager.PlaySound("B");
+        Assert.Equal(new[] { "event:/B" }, StudioHost.Playing);
+        NoErrors();
+    }
+
+    [Fact]
     public void Job34_PlayOnceLeavesAPlayingSoundAndPlayRestartsIt()
     {
         SoundObject jingle = Sound("Jingle");
@@ -129,13 +162,14 @@ public class AudioTests : GameTest
         Manager(new[] { steps }).gameObject.SetActive(true);
         steps.ChangeParameter(0, 2f);
         SoundObject clone = steps.Clone();
+        SoundObject second = steps.Clone();
 
         Assert.NotEqual(steps.EventInstance.handle, clone.EventInstance.handle);
         Assert.Equal(2f, Live(clone).Parameters["Material"]);
         steps.Play(null);
         steps.ChangeParameter(0, 6f);
-        Assert.Equal(2, StudioHost.Playing.Count());
-        Assert.Equal(6f, Live(clone).Parameters["Material"]);
+        Assert.Equal(3, StudioHost.Playing.Count());
+        Assert.Equal(new[] { 6f, 6f }, new[] { Live(clone).Parameters["Material"], Live(second).Parameters["Material"] });
         steps.Stop();
         Assert.Empty(StudioHost.Playing);
     }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using FMODUnity;
 using FMOD.Studio;
@@ -100,7 +101,10 @@ namespace nAudio
 
                 for (int j = 0; j < m_soundObjects[i].m_soundObjects.Count; j++)
                 {
-                    m_soundObjects[i].Sounds.Add(m_soundObjects[i].m_soundObjects[j].name, m_soundObjects[i].m_soundObjects[j]);
+                    if (m_soundObjects[i].m_soundObjects[j])
+                    {
+                        m_soundObjects[i].Sounds.Add(m_soundObjects[i].m_soundObjects[j].name, m_soundObjects[i].m_soundObjects[j]);
+                    }
                 }
             }
         }
@@ -191,14 +195,17 @@ namespace nAudio
                 {
                     for (int j = 0; j < m_soundObjects[i].m_soundObjects.Count; j++)
                     {
-                        m_soundObjects[i].m_soundObjects[j].UnLoad();
-
-                        if (m_soundObjects[i].m_soundObjects[j].CloneObject)
+                        if (m_soundObjects[i].m_soundObjects[j])
                         {
-                            DestroyImmediate(m_soundObjects[i].m_soundObjects[j]);
-                            m_soundObjects[i].m_soundObjects.Remove(m_soundObjects[i].m_soundObjects[j]);
+                            m_soundObjects[i].m_soundObjects[j].UnLoad();
 
-                            j--;
+                            if (m_soundObjects[i].m_soundObjects[j].CloneObject)
+                            {
+                                DestroyImmediate(m_soundObjects[i].m_soundObjects[j]);
+                                m_soundObjects[i].m_soundObjects.Remove(m_soundObjects[i].m_soundObjects[j]);
+
+                                j--;
+                            }
                         }
                     }
                 }
@@ -500,19 +507,19 @@ namespace nAudio
 
             if (char.IsDigit(array[0][0]) && char.IsDigit(array[1][0]))
             {
-                ChangeParameterValue(int.Parse(array[0]), int.Parse(array[1]), float.Parse(array[2]));
+                ChangeParameterValue(int.Parse(array[0]), int.Parse(array[1]), float.Parse(array[2], CultureInfo.InvariantCulture));
             }
             else if (char.IsDigit(array[0][0]) && !char.IsDigit(array[1][0]))
             {
-                ChangeParameterValue(int.Parse(array[0]), array[1], float.Parse(array[2]));
+                ChangeParameterValue(int.Parse(array[0]), array[1], float.Parse(array[2], CultureInfo.InvariantCulture));
             }
             else if (!char.IsDigit(array[0][0]) && !char.IsDigit(array[1][0]))
             {
-                ChangeParameterValue(array[0], array[1], float.Parse(array[2]));
+                ChangeParameterValue(array[0], array[1], float.Parse(array[2], CultureInfo.InvariantCulture));
             }
             else if (!char.IsDigit(array[0][0]) && char.IsDigit(array[1][0]))
             {
-                ChangeParameterValue(array[0], int.Parse(array[1]), float.Parse(array[2]));
+                ChangeParameterValue(array[0], int.Parse(array[1]), float.Parse(array[2], CultureInfo.InvariantCulture));
             }
         }
 

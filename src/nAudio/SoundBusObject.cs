@@ -23,7 +23,7 @@ namespace nAudio
         {
             get
             {
-                return m_volume;
+                return m_runtimeVolume;
             }
             set
             {
@@ -74,7 +74,7 @@ namespace nAudio
             }
             catch
             {
-
+                Debug.LogWarning("The Sound Bus " + name + " has no bus -> bus:/" + m_busName);
             }
         }
 

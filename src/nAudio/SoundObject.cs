@@ -4,6 +4,7 @@ using FMODUnity;
 using nAudio;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.Events;
 namespace nAudio
@@ -154,7 +155,7 @@ namespace nAudio
 
         public void OnClone(SoundObject baseSoundObject)
         {
-            baseSoundObject.ResetCloneList();
+            baseSoundObject.clones.RemoveAll(item => item == null);
 
             m_baseSoundObject = baseSoundObject;
             baseSoundObject.AddClone(this);
@@ -390,7 +391,7 @@ namespace nAudio
 
             if (splitText.Length < 2) return;
 
-            float value = float.Parse(splitText[1]);
+            float value = float.Parse(splitText[1], CultureInfo.InvariantCulture);
 
             if (int.TryParse(splitText[0], out int index))
             {
@@ -408,7 +409,7 @@ namespace nAudio
             if (splitText.Length < 2) return;
 
             string Parameter = splitText[0];
-            float value = float.Parse(splitText[1]);
+            float value = float.Parse(splitText[1], CultureInfo.InvariantCulture);
             ChangeParameter(Parameter, value);
         }
         public void ChangeParameter(string parameterName, float value)

@@ -30,7 +30,7 @@ namespace nAudio
         private FMOD.Studio.VCA m_vca;
 
         public bool IsValid { get { return m_vca.isValid(); } }
-        public float Volume { get => m_volume; set
+        public float Volume { get => m_runtimeVolume; set
             {
                 m_runtimeVolume = Mathf.Clamp(value, 0, VolumeMax);
                 if (IsValid == false)
@@ -41,6 +41,7 @@ namespace nAudio
                     }
                     catch
                     {
+                        Debug.LogWarning("The Sound VCA " + name + " has no VCA -> vca:/" + m_vcaName);
                     }
                 }
                 if (IsValid == true)
@@ -58,7 +59,7 @@ namespace nAudio
             }
             catch
             {
-
+                Debug.LogWarning("The Sound VCA " + name + " has no VCA -> vca:/" + m_vcaName);
             }
         }
 
