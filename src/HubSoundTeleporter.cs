@@ -21,8 +21,8 @@ public class HubSoundTeleporter : MonoBehaviour
     }
     public void SaveCameraPosition()
     {        
-        transform.localPosition = Vector3.zero;
         transform.parent = Camera.main.transform;
+        transform.localPosition = Vector3.zero;
     }
     public void Teleporter()
     {

@@ -8,11 +8,11 @@ public class TempManager : MonoBehaviour
     private void Start()
     {
         DontDestroyOnLoad(gameObject);
-        m_switchSaveData["Language"] = 0f;
-        m_switchSaveData["Music"] = 1f;
-        m_switchSaveData["Sound"] = 1f;
-        m_switchSaveData["ShakeScreen"] = 0f;
-        m_switchSaveData["Joy"] = 0f;
+        m_switchSaveData.TryAdd("Language", 0f);
+        m_switchSaveData.TryAdd("Music", 1f);
+        m_switchSaveData.TryAdd("Sound", 1f);
+        m_switchSaveData.TryAdd("ShakeScreen", 0f);
+        m_switchSaveData.TryAdd("Joy", 0f);
 
         
     }

@@ -396,11 +396,11 @@ public class AudioTests : GameTest
         teleporter.SaveCameraPosition();
         camera.transform.position = new Vector3(8f, 3f, 0f);
         Engine.Step();
-        Assert.Equal(new Vector3(-1f, 0f, 0f), Live(hub).Position);
+        Assert.Equal(new Vector3(8f, 3f, 0f), Live(hub).Position);
         teleporter.Teleporter();
         camera.transform.position = new Vector3(20f, 3f, 0f);
         Engine.Step();
         Assert.Same(home, teleporter.transform.parent);
-        Assert.Equal(new Vector3(-1f, 0f, 0f), Live(hub).Position);
+        Assert.Equal(new Vector3(8f, 3f, 0f), Live(hub).Position);
     }
 }
