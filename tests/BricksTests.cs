@@ -140,6 +140,7 @@ public class BricksTests : GameTest
         Seconds(0.5f);
         Assert.InRange(go.transform.localPosition.x, 1.9f, 2.1f);
         Assert.InRange(go.GetComponent<SpriteRenderer>().color.a, 0.45f, 0.55f);
+        Assert.Equal(1f, go.GetComponent<SpriteRenderer>().color.r);
         Assert.InRange(go.transform.localScale.x, 0.45f, 0.55f);
         Assert.InRange(body.position.x, 4.5f, 5.5f);
         Seconds(0.6f);

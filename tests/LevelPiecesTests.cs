@@ -286,6 +286,27 @@ public class LevelPiecesTests : GameTest
         NoErrors();
     }
 
+    // A pendulum gone with its level no longer answers the music's marker.
+    [Fact]
+    public void Job51_ADestroyedPendulumNoLongerPlaysOnTheMarker()
+    {
+        Scene(true);
+        SoundObject music = Sound("Music/Level");
+        S.AudioManager.marker.m_soundObjectMarkers.Add(new Marker.SoundObjectMarker { m_soundObject = music });
+        SoundObjectEmitter hanging = Emitter(Bricks, "LD/Hanging", "Progress");
+        GameObject pendulum = Piece("Pendulum", 6f, 7f, typeof(Pendulum));
+        GameObject platform = Make("Platform", pendulum.transform, typeof(Rigidbody2D)).At(3f, -4f).Active();
+        pendulum.GetComponent<Pendulum>().Set("m_platform", platform.GetComponent<Rigidbody2D>()).Set("pendulumHangingEmiiter", hanging).Music = music;
+        pendulum.SetActive(true);
+        Engine.Step();
+        Object.Destroy(pendulum);
+        Engine.Step();
+        music.Play(null);
+        StudioHost.RaiseMarker(music.EventInstance, "BrikLDToPlay", 0);
+        Assert.False(Playing("LD/Hanging"));
+        NoErrors();
+    }
+
     [Fact]
     public void Job51_BellAndChimeSoundsFollowTheirSwing()
     {

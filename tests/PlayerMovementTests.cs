@@ -91,19 +91,23 @@ public class PlayerMovementTests : GameTest
     {
         InputSettings settings = Asset<InputSettings>();
         ButtonAsset released = Asset<ButtonAsset>().Set("m_Settings", settings).Set("m_action", Action.Jump).Set("m_up", true);
-        ButtonAsset notLetGo = Asset<ButtonAsset>().Set("m_Settings", settings).Set("m_action", Action.Jump).Set("m_upButton", true);
+        ButtonAsset letGo = Asset<ButtonAsset>().Set("m_Settings", settings).Set("m_action", Action.Jump).Set("m_upButton", true);
         AxisAsset axis = Asset<AxisAsset>().Set("m_Settings", settings).Set("m_actions", new[] { Action.MoveVertical });
         ButtonAxisAsset high = Asset<ButtonAxisAsset>().Set("m_axis", axis).Set("m_condition", 4 /* ESuperior */).Set("m_conditionValue", 0.5f);
-        MultiButtonAsset both = Asset<MultiButtonAsset>().Set("m_action", new ButtonObject[] { notLetGo, high }).Set("m_ou", false);
+        MultiButtonAsset both = Asset<MultiButtonAsset>().Set("m_action", new ButtonObject[] { letGo, high }).Set("m_ou", false);
         Input.SetButton(Action.Jump, true);
         Input.SetAxis(Action.MoveVertical, 0.5f);
         Engine.Step();
         Assert.False(released.Value);
-        Assert.True(both.Value);
+        Assert.False(letGo.Value);
+        Assert.False(both.Value);
         Input.SetButton(Action.Jump, false);
         Engine.Step();
         Assert.True(released.Value);
-        Assert.False(notLetGo.Value);
+        Assert.True(letGo.Value);
+        Assert.True(both.Value);
+        Engine.Step();
+        Assert.False(letGo.Value);
         Assert.False(both.Value);
         both.m_ou = true;
         Assert.True(both.Value);

@@ -59,7 +59,7 @@ public class StartAndMenuTests : GameTest
         Assert.Equal(5, TempManager.m_switchSaveData.Count);
         NoErrors();
 
-        foreach (Type manager in new[] { typeof(GameManager), typeof(EffectManager), typeof(RoomManager), typeof(PoolManager) })
+        foreach (Type manager in new[] { typeof(GameManager), typeof(UIManager), typeof(EffectManager), typeof(RoomManager), typeof(PoolManager) })
         {
             Component duplicate = Make(manager.Name, null, manager).Active().GetComponent(manager);
             Engine.Step();
@@ -274,6 +274,33 @@ public class StartAndMenuTests : GameTest
         Assert.Equal(0f, popIn.GetComponent<CanvasGroup>().alpha);
         Assert.False(popIn.GetComponent<OpacitySetter>().enabled);
         Assert.False(s.PauseMenu.activeSelf);
+    }
+
+    [Fact]
+    public void Job05_PopInLoopsBackToItsFadeOrStopsAfterItsLastPhase()
+    {
+        var log = new List<string>();
+        OpacitySetter looping = PopIn("Looping", true, false, true, log);
+        OpacitySetter outOnly = PopIn("OutOnly", false, false, false, log);
+        OpacitySetter outAndWait = PopIn("OutAndWait", false, true, false, log);
+        Seconds(3.3f);
+        Assert.Equal(new[] { "OnEndFadeOut", "OnEndFadeIn", "OnEndFadeOut" }, log.Where(e => e.StartsWith("Looping")).Select(e => e.Split(' ')[1]));
+        Assert.True(looping.enabled);
+        Assert.Equal(new[] { "OutOnly OnEndFadeOut" }, log.Where(e => e.StartsWith("OutOnly")));
+        Assert.Equal(new[] { "OutAndWait OnEndFadeOut", "OutAndWait OnEndFadeWait" }, log.Where(e => e.StartsWith("OutAndWait")));
+        Assert.False(outOnly.enabled || outAndWait.enabled);
+        Assert.Equal(1f, outOnly.GetComponent<CanvasGroup>().alpha);
+    }
+
+    static OpacitySetter PopIn(string name, bool fadeIn, bool wait, bool loop, List<string> log)
+    {
+        GameObject go = Make(name, null, typeof(CanvasGroup), typeof(OpacitySetter));
+        OpacitySetter fader = go.GetComponent<OpacitySetter>().Set("m_canvasGroup", go.GetComponent<CanvasGroup>())
+            .Set("m_canFadeIn", fadeIn).Set("m_canWaitBetweenFade", wait).Set("m_canLoop", loop);
+        foreach (string e in new[] { "OnEndFadeOut", "OnEndFadeWait", "OnEndFadeIn" })
+            fader.Get<UnityEvent>(e).AddListener(() => log.Add(name + " " + e));
+        go.SetActive(true);
+        return fader;
     }
 
     [Fact]

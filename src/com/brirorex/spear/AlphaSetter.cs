@@ -7,7 +7,7 @@ namespace com.brirorex.spear {
         
         public void SetAlpha(float alpha)
         {
-            Color color = new Color();
+            Color color = m_SpriteRenderer.color;
             color.a = alpha;
             m_SpriteRenderer.color = color;
         }

@@ -25,7 +25,7 @@ namespace com.brirorex.spear
 				}
 				else if (m_upButton)
 				{
-					return !m_Settings.Player.GetButtonUp(m_action);
+					return m_Settings.Player.GetButtonUp(m_action);
 				}
 				else if (m_down)
 				{

@@ -72,6 +72,7 @@ namespace com.brirorex.spear {
                 if (m_canFadeIn && m_canWaitBetweenFade) SetActionWait();
                 else if (m_canFadeIn) SetActionFadeIn();
                 else if (m_canWaitBetweenFade) SetActionWait();
+                else enabled = false;
                 OnEndFadeOut?.Invoke();
             }
         }
@@ -82,6 +83,7 @@ namespace com.brirorex.spear {
         void DoActionWait() {
             if (m_elapsedTime >= m_durationWait) {
                 if (m_canFadeIn) SetActionFadeIn();
+                else enabled = false;
                 OnEndFadeWait?.Invoke();
             }
         }
@@ -92,7 +94,10 @@ namespace com.brirorex.spear {
         void DoActionFadeIn() {
             m_alphaSetter(Mathf.Lerp(m_valueMax, m_valueMin, m_elapsedTime / m_durationFadeIn));
             if (m_elapsedTime >= m_durationFadeIn) {
-                if (m_canLoop) SetActionFadeIn();
+                if (m_canLoop) {
+                    SetActionFadeOut();
+                    OnEndFadeIn?.Invoke();
+                }
                 else {
                     OnEndFadeIn?.Invoke();
                     enabled = false;

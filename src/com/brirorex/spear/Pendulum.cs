@@ -74,6 +74,13 @@ namespace com.brirorex.spear
                 pendulumHangingEmiiter.Stop();
 		}
 
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            if (soundObjectMarker != null)
+                soundObjectMarker.BrikLDToPlay.RemoveListener(action);
+        }
+
         public void OnDrawGizmos()
         {
         }

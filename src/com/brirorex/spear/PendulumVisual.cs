@@ -11,7 +11,7 @@ namespace com.brirorex.spear
 
         public float Angle
         {
-            set { m_Angle = value; }
+            set { m_Angle = value; baseAngle = value; }
         }
 
         private float m_speed;

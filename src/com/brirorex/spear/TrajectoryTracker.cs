@@ -96,6 +96,7 @@ namespace com.brirorex.spear {
             }
 
             m_trackPoints = new List<GameObject>();
+            m_HUDtrackPoints = new List<GameObject>();
             m_pointByColor = new Dictionary<Color, List<GameObject>>();
         }
 

@@ -295,7 +295,10 @@ namespace com.brirorex.spear
 		void OnDestroy()
 		{
 			m_lastScreen = null;
-			_instance = null;
+			if (this == _instance)
+			{
+				_instance = null;
+			}
 		}
 
 		public void SetLanguage(string languageName)
