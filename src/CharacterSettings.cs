@@ -34,7 +34,7 @@ public class CharacterSettings : ScriptableObject
 
     [Header("Stab")]
     [Tooltip ("Freeze the player in the air when stabbing")]
-    private bool _stabFreeze = false;
+    public bool _stabFreeze = false;
     [Tooltip ("The layer on which the spear is")]
     public LayerMask _spearLayer;
     [Tooltip ("The speed of one Stab")]

@@ -71,7 +71,7 @@ public class Spear : MonoBehaviour
         if(!collision.transform.CompareTag("Ground"))
         {
             Rigidbody2D rb = collision.transform.GetComponent<Rigidbody2D>();
-            rb?.AddForce(transform.right * m_Settings.ForceApplyedOnHit, ForceMode2D.Impulse);
+            if (rb != null) rb.AddForce(transform.right * m_Settings.ForceApplyedOnHit, ForceMode2D.Impulse);
         }
         Debug.Log(collision.name);
         boxCollider.enabled = true;

@@ -86,6 +86,27 @@ public class PlayerMovementTests : GameTest
         Assert.False(controls.JumpButton);
     }
 
+    // Stab read before anything named the player; a category set on the settings of another player.
+    [Fact]
+    public void Job14_SettingsReadAndSwitchTheMapsOfTheirOwnPlayer()
+    {
+        FirstScene.DeclareInput();
+        InputSettings settings = Asset<InputSettings>().Set("m_stab", Action.Attack).Set("m_jump", Action.Jump);
+        Input.SetButton(Action.Attack, true);
+        Engine.Step();
+        Assert.True(settings.InputStab);
+
+        Rewired.Player system = Rewired.ReInput.players.GetPlayer(RewiredConsts.Player.System);
+        Make<InputPlayerSetter>("InputPlayerSetter").Set("m_inputSettings", settings).Set("m_playerId", RewiredConsts.Player.System).gameObject.SetActive(true);
+        system.SetButton(Action.Jump, true);
+        Input.SetButton(Action.Jump, true);
+        settings.CategoryControler = Category.UI;
+        Engine.Step();
+        Assert.Same(system, settings.Player);
+        Assert.False(settings.InputJump);
+        Assert.True(Input.GetButton(Action.Jump));
+    }
+
     [Fact]
     public void Job14_ButtonAssetsReadModesComparisonsAndCombinations()
     {

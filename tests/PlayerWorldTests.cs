@@ -336,6 +336,9 @@ public class PlayerWorldTests : GameTest
         InputPlayer input = Shadow(record, 5f);
         int waiting = 0;
         input.OnStartAnimationWhenOnGround.AddListener(c => waiting++);
+        int grounded = 0;
+        System.Action onGround = () => grounded++;
+        PlayerCharacter.OnGround += onGround;
         P.SetActionVoid();
 
         input.StartAnimationWhenOnGround(record);
@@ -345,7 +348,10 @@ public class PlayerWorldTests : GameTest
 
         P.Init();
         Seconds(0.3f);
+        PlayerCharacter.OnGround -= onGround;
         Assert.True(record.m_index > 10);
+        // The other listener of the ground notification still hears every physics step on the ground.
+        Assert.True(grounded > 10);
     }
 
     [Fact]

@@ -305,6 +305,24 @@ public class ScreensAndLocalizationTests : GameTest
         NoErrors();
     }
 
+    // A teleport, then a checkpoint and a death: the respawn is at that checkpoint, not at the teleport's target.
+    [Fact]
+    public void Job11_ADeathAfterATeleportRespawnsAtTheLastCheckPoint()
+    {
+        FirstScene s = InGame();
+        s.EffectManager.OtherEffectsManager.m_fadeEffect.Set("_transitionFxData", Asset<TransitionFxData>("TeleportFade")
+            .Set("_duration", 0.5f).Set("_durationBetweenFade", 0.5f).Set("_durationAfterFadeIn", 0.2f));
+        s.Player.TeleportPlayer(Make("Target", null).At(30f, 1f).Active().transform, true);
+        Seconds(2f);
+        Assert.Equal(new Vector3(30f, 1f, 0f), s.Player.transform.position);
+        s.Player.transform.position = new Vector3(-2f, 1f, 0f);
+        Engine.Step(2);
+        s.Player.transform.position = new Vector3(5f, -8f, 0f);
+        Seconds(2f);
+        Assert.Equal(-2f, s.Player.transform.position.x, 2);
+        NoErrors();
+    }
+
     [Fact]
     public void Job11_SwitchLevelShowsOnlyThatLevelAndResetsItOnRequest()
     {

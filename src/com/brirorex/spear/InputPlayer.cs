@@ -38,7 +38,6 @@ namespace com.brirorex.spear
 		private void PlayerCharacterOnGround()
 		{
 			PlayerCharacter.OnGround -= PlayerCharacterOnGround;
-			PlayerCharacter.OnGround = null;
 			StartAnimation(m_RecordInput);
 		}
 

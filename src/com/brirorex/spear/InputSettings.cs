@@ -211,7 +211,7 @@ namespace com.brirorex.spear {
 
         public virtual bool InputStab {
             get {
-                return m_player.GetButton(m_stab);
+                return Player.GetButton(m_stab);
             }
         }
 
@@ -229,12 +229,11 @@ namespace com.brirorex.spear {
 
         public virtual int CategoryControler { set {
                 m_categoryControler = value;
-                m_player = ReInput.players.GetPlayer(0);
-                m_player.controllers.maps.SetAllMapsEnabled(false);
-                m_player.controllers.maps.SetMapsEnabled(true, m_categoryControler);
+                Player.controllers.maps.SetAllMapsEnabled(false);
+                Player.controllers.maps.SetMapsEnabled(true, m_categoryControler);
             } }
 
-        public virtual bool InputStabDown { get { return m_player.GetButtonDown(m_stab); } }
+        public virtual bool InputStabDown { get { return Player.GetButtonDown(m_stab); } }
 
         public virtual float InputHorizontalGroundAxisAbsolute { 
             get {

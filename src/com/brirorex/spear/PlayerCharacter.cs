@@ -406,7 +406,7 @@ namespace com.brirorex.spear
             EffectManager.Instance.OtherEffectsManager.m_fadeEffect.OnEndFadeOutEffect.AddListener(Revive);
             EffectManager.Instance.OtherEffectsManager.m_fadeEffect.OnEndFadeInEffect.AddListener(UnlockPlayer);
             EffectManager.Instance.OtherEffectsManager.m_fadeEffect.EndFadeInEffect += RespawnPlayerSoundEvent;
-            EffectManager.Instance.OtherEffectsManager.m_fadeEffect.OnEndFadeInEffect.AddListener(GameManager.Instance.UnSetInCinematic);
+            EffectManager.Instance.OtherEffectsManager.m_fadeEffect.OnEndFadeInEffect.AddListener(UnSetInCinematic);
             EffectManager.Instance.OtherEffectsManager.m_fadeEffect.OnEndWaitBetweenFade.AddListener(ReviveAnim);
 
             EffectManager.Instance.VibrationManager.SetData(m_Settings.VibrationDataDeath);
@@ -437,6 +437,12 @@ namespace com.brirorex.spear
             EffectManager.Instance.OtherEffectsManager.m_fadeEffect.OnEndFadeInEffect.RemoveListener(UnlockPlayer);
 
             SetPlayerControls(m_PlayerControlsSettingRespawn);
+        }
+
+        void UnSetInCinematic()
+        {
+            GameManager.Instance.UnSetInCinematic();
+            EffectManager.Instance.OtherEffectsManager.m_fadeEffect.OnEndFadeInEffect.RemoveListener(UnSetInCinematic);
         }
 
         void ReviveAnim()
@@ -510,8 +516,10 @@ namespace com.brirorex.spear
 
 
             EffectManager.Instance.OtherEffectsManager.m_fadeEffect.OnEndFadeOutEffect.AddListener(Revive);
-            EffectManager.Instance.OtherEffectsManager.m_fadeEffect.OnEndFadeOutEffect.AddListener(delegate { _lastCheckPoint = transform.position = transformNewPosition.position; });
-            EffectManager.Instance.OtherEffectsManager.m_fadeEffect.OnEndFadeInEffect.AddListener(GameManager.Instance.UnSetInCinematic);
+            UnityAction moveToNewPosition = null;
+            moveToNewPosition = delegate { _lastCheckPoint = transform.position = transformNewPosition.position; EffectManager.Instance.OtherEffectsManager.m_fadeEffect.OnEndFadeOutEffect.RemoveListener(moveToNewPosition); };
+            EffectManager.Instance.OtherEffectsManager.m_fadeEffect.OnEndFadeOutEffect.AddListener(moveToNewPosition);
+            EffectManager.Instance.OtherEffectsManager.m_fadeEffect.OnEndFadeInEffect.AddListener(UnSetInCinematic);
             if(unlockPlayerAtTheEnd)
             {
                 EffectManager.Instance.OtherEffectsManager.m_fadeEffect.OnEndFadeInEffect.AddListener(UnlockPlayer);
@@ -552,7 +560,7 @@ namespace com.brirorex.spear
 
             while (m_ratioSquash < 1f)
             {
-                m_elapsedTimeSquash += Time.fixedDeltaTime;
+                m_elapsedTimeSquash += Time.deltaTime;
                 m_ratioSquash = m_elapsedTimeSquash / m_DurationSquash;
                 m_visualContainer.transform.localScale = (new Vector3(1f, 1f - m_CurveSquash.Evaluate(m_ratioSquash), 1f));
                 yield return null;
@@ -1602,7 +1610,7 @@ namespace com.brirorex.spear
         private void DoActionReset(Vector2 start, System.Action OnAnimEnd = null)
         {
             MoveReset(OnAnimEnd);
-            if (!CheckForBoost()) OnUnStickEvent.Invoke();
+            if (m_PlayerControlsSetting.BoostButton && !CheckForBoost()) OnUnStickEvent.Invoke();
         }
 
         private void MoveReset(System.Action OnAnimEnd)

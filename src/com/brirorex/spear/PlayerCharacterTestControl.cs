@@ -69,7 +69,7 @@ namespace com.brirorex.spear
 				if (stabDir.y < 0 && stabDir.x == 0 && Mathf.Abs(stabDir.y) > m_Settings.StabDirDownDeadZone) {
 					m_stabDir = new Vector2(0, stabDir.y).normalized;
 				}
-				if (stabDir.y < 0 && CheckForGround()) {
+				if (m_stabDir.y < 0 && CheckForGround()) {
 					SetActionJump();
 					m_canStab = !m_PlayerControlsSetting.StabButton;
 					return;
