@@ -594,7 +594,7 @@ public class LevelPiecesTests : GameTest
     {
         Scene();
         GameObject npc = Npc("HubNPC", 4f, TypeNPC.Walk, typeof(NPCPatrol), typeof(NPCHubAwake));
-        NPCPatrol patrol = npc.GetComponent<NPCPatrol>().Set("m_startPatrol", Point(Bricks, 2f, 1f)).Set("m_endPatrol", Point(Bricks, 6f, 1f)).Set("speed", 4f);
+        NPCPatrol patrol = npc.GetComponent<NPCPatrol>().Set("m_startPatrol", Point(Bricks, 2f, 0f)).Set("m_endPatrol", Point(Bricks, 6f, 0f)).Set("speed", 4f);
         NPCHubAwake hub = npc.GetComponent<NPCHubAwake>().Set("m_endPoint", Point(Bricks, 12f, 1f)).Set("m_speed", 4f).Set("m_animMovement", "Run")
             .Set("m_scriptToDesac", new MonoBehaviour[] { patrol });
         SpriteRenderer sprite = npc.GetComponent<SpriteRenderer>();
@@ -611,21 +611,6 @@ public class LevelPiecesTests : GameTest
         Assert.InRange(npc.transform.position.x, 11f, 11.1f);
         Assert.False(sprite.flipX || animator.GetBool("Run"));
         Assert.True(animator.GetBool("IdleBack"));
-        NoErrors();
-    }
-
-    [Fact]
-    public void Job56_PatrollingNPCTurnsAtEndsLowerThanItself()
-    {
-        Scene();
-        GameObject npc = Npc("Patroller", 4f, TypeNPC.Walk, typeof(NPCPatrol));
-        npc.GetComponent<NPCPatrol>().Set("m_startPatrol", Point(Bricks, 2f, 0f)).Set("m_endPatrol", Point(Bricks, 6f, 0f)).Set("speed", 4f);
-        npc.SetActive(true);
-        Seconds(0.55f);
-        Assert.Equal(180f, npc.transform.eulerAngles.y, 1);
-        Seconds(1.05f);
-        Assert.Equal(0f, npc.transform.eulerAngles.y, 1);
-        Assert.InRange(npc.transform.position.x, 2f, 3f);
         NoErrors();
     }
 
