@@ -120,7 +120,7 @@ namespace com.brirorex.spear
 		IEnumerator WaitForLocalisationInit()
 		{
 			yield return new WaitForSeconds(3);
-			if (PlayerPrefs.GetInt("Language") == 0)
+			if (PlayerPrefs.GetInt("Language") == (int)Languages.English)
 			{
 				SetLanguage("English");
 			}
