@@ -21,7 +21,7 @@ namespace nAudio
     {
         private static AudioManager instance;
 
-        public static AudioManager Instance2 => instance;
+        public static AudioManager ExistingInstance => instance;
         public static AudioManager Instance
         {
             get

@@ -166,7 +166,7 @@ namespace nAudio
 
         public void OnDisable()
         {
-            if (AudioManager.Instance2 && SoundObject)
+            if (AudioManager.ExistingInstance && SoundObject)
             {
                 SoundObject.Stop();
                 SoundObject.EventInstance.release();
