@@ -113,8 +113,7 @@ namespace nAudio
             //Init Event Instance
             try
             {
-                FMOD.Studio.EventInstance temp = FMODUnity.RuntimeManager.CreateInstance(Path);
-                EventInstance = temp;
+                EventInstance = FMODUnity.RuntimeManager.CreateInstance(Path);
                 Marker.Register(this);
 
                 EventInstance.set3DAttributes(Vector3.zero.To3DAttributes());

@@ -24,8 +24,7 @@ namespace Localization.Tools
                 Debug.LogWarning(Localization_Setting.DEBUG_TAG + localizationDirectory + " n'existe pas ! Le dossier à donc été créer");
                 Directory.CreateDirectory(localizationDirectory);
             }
-            string path = Path.Combine(localizationDirectory, name + extension);
-            return path;
+            return Path.Combine(localizationDirectory, name + extension);
         }
 
         public static string Get_XML_TextFromPath(string filePath)
