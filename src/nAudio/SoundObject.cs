@@ -377,9 +377,9 @@ namespace nAudio
         {
             if(AudioManager == true && m_parameters.Count > index)
             {
-                float temp;
-                EventInstance.getParameterByName(m_parameters[index].m_parameterName, out temp);
-                return temp;
+                float value;
+                EventInstance.getParameterByName(m_parameters[index].m_parameterName, out value);
+                return value;
             }
             return -1;
         }
