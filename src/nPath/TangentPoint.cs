@@ -1,6 +1,6 @@
 /*
  * A handle under a BezierPoint whose mode decides who may move it. Setting Position or
- * LocalPosition moves only MANUAL and CONNECTE handles; BezierPath places AUTOMATIC and LINEAR
+ * LocalPosition moves only MANUAL and CONNECTE handles; BezierPath places AUTO and LINEAR
  * ones through the transform. A CONNECTE handle keeps its partner opposite it about the point, at
  * the partner's own distance, so connectedTangent must be set.
  */
