@@ -113,8 +113,7 @@ namespace nAudio
             //Init Event Instance
             try
             {
-                FMOD.Studio.EventInstance temp = FMODUnity.RuntimeManager.CreateInstance(Path);
-                EventInstance = temp;
+                EventInstance = FMODUnity.RuntimeManager.CreateInstance(Path);
                 Marker.Register(this);
 
                 EventInstance.set3DAttributes(Vector3.zero.To3DAttributes());
@@ -378,9 +377,9 @@ namespace nAudio
         {
             if(AudioManager == true && m_parameters.Count > index)
             {
-                float temp;
-                EventInstance.getParameterByName(m_parameters[index].m_parameterName, out temp);
-                return temp;
+                float value;
+                EventInstance.getParameterByName(m_parameters[index].m_parameterName, out value);
+                return value;
             }
             return -1;
         }
