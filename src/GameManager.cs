@@ -81,7 +81,7 @@ public class GameManager : MonoBehaviour
 
         m_instance = this;
         m_playerRewired = ReInput.players.GetPlayer(0);
-        ReInput.ControllerDisconnectedEvent += Applet;
+        ReInput.ControllerDisconnectedEvent += DetachController;
 
         ReInput.ControllerConnectedEvent += ReAttachController;
     }
@@ -140,13 +140,13 @@ public class GameManager : MonoBehaviour
         if (this == m_instance)
         {
             m_instance = null;
-            ReInput.ControllerDisconnectedEvent -= Applet;
+            ReInput.ControllerDisconnectedEvent -= DetachController;
             ReInput.ControllerConnectedEvent -= ReAttachController;
         }
     }
 
     // event function for disconnect controller
-    private void Applet(ControllerStatusChangedEventArgs arg)
+    private void DetachController(ControllerStatusChangedEventArgs arg)
     {
 
     }
