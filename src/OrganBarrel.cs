@@ -61,12 +61,12 @@ public class OrganBarrel : MonoBehaviour
 
             foreach(Vector3 vector3 in organBarrelData.m_wagons)
             {
-                Transform temp = Instantiate(m_prefabWagon,transform);
-                temp.position = vector3;
+                Transform wagon = Instantiate(m_prefabWagon,transform);
+                wagon.position = vector3;
 
-                temp.GetComponent<Wagon>().m_endpoint = m_endPoint;
-                temp.GetComponent<Wagon>().OnDestroyEvent += OnEndPoint_Wagon;
-                resetList.Add(temp);
+                wagon.GetComponent<Wagon>().m_endpoint = m_endPoint;
+                wagon.GetComponent<Wagon>().OnDestroyEvent += OnEndPoint_Wagon;
+                resetList.Add(wagon);
             }
 
             if(organBarrelData.m_savedAction == "Void DoActionSpawn()")
@@ -120,14 +120,14 @@ public class OrganBarrel : MonoBehaviour
 
             foreach(Vector3 vector3 in organBarrelData.m_wagons)
             {
-                Transform temp = Instantiate(m_prefabWagon,transform);
-                temp.position = vector3;
+                Transform wagon = Instantiate(m_prefabWagon,transform);
+                wagon.position = vector3;
 
-                temp.GetComponent<Wagon>().m_endpoint = m_endPoint;
+                wagon.GetComponent<Wagon>().m_endpoint = m_endPoint;
 
-                resetList.Add(temp);
+                resetList.Add(wagon);
 
-                temp.GetComponent<Wagon>().OnDestroyEvent += OnEndPoint_Wagon;
+                wagon.GetComponent<Wagon>().OnDestroyEvent += OnEndPoint_Wagon;
             }
 
             if(organBarrelData.m_savedAction == "Void DoActionSpawn()")
