@@ -71,7 +71,7 @@ public class MovingPlatform : MonoBehaviour
         if (m_platformCatcher && m_platformCatcher.isActiveAndEnabled)
             m_platformCatcher.MoveCaughtObjects(delta);
 
-        if ((Vector2)target == position + delta)
+        if (target == position + delta)
         {
             m_indexNode++;
             if (m_indexNode >= m_worldNodes.Length)
