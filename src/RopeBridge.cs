@@ -30,7 +30,7 @@ public class RopeBridge : MonoBehaviour
         Rigidbody2D previousRB = m_hookLeft;
         for (int i = 0; i < m_numberLinks; i++)
         {
-            GameObject link = Instantiate(m_linkPrefab, transform) as GameObject;
+            GameObject link = Instantiate(m_linkPrefab, transform);
 
             HingeJoint2D hingeJoin2D = link.GetComponent<HingeJoint2D>();
             hingeJoin2D.connectedBody = previousRB;
