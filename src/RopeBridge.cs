@@ -47,11 +47,11 @@ public class RopeBridge : MonoBehaviour
 
     private void SetLineRenderer()
     {
-        Vector3[] j = new Vector3[m_Positions.Count];
+        Vector3[] positions = new Vector3[m_Positions.Count];
         for(int i = 0;i < m_Positions.Count;i++)
         {
-            j[i] = m_Positions[i].position;
+            positions[i] = m_Positions[i].position;
         }
-        m_lineRenderer.SetPositions(j);
+        m_lineRenderer.SetPositions(positions);
     }
 }
