@@ -30,7 +30,7 @@ public class RopeBridge : MonoBehaviour
         Rigidbody2D previousRB = m_hookLeft;
         for (int i = 0; i < m_numberLinks; i++)
         {
-            GameObject link = Instantiate(m_linkPrefab, transform) as GameObject;
+            GameObject link = Instantiate(m_linkPrefab, transform);
 
             HingeJoint2D hingeJoin2D = link.GetComponent<HingeJoint2D>();
             hingeJoin2D.connectedBody = previousRB;
@@ -47,11 +47,11 @@ public class RopeBridge : MonoBehaviour
 
     private void SetLineRenderer()
     {
-        Vector3[] j = new Vector3[m_Positions.Count];
+        Vector3[] positions = new Vector3[m_Positions.Count];
         for(int i = 0;i < m_Positions.Count;i++)
         {
-            j[i] = m_Positions[i].position;
+            positions[i] = m_Positions[i].position;
         }
-        m_lineRenderer.SetPositions(j);
+        m_lineRenderer.SetPositions(positions);
     }
 }
