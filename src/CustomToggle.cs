@@ -29,7 +29,7 @@ public class CustomToggle : Toggle
     {
         m_player = ReInput.players.GetPlayer(0);  
 
-        m_inputSubmit = 18;
+        m_inputSubmit = RewiredConsts.Action.Submit;
     }
     private void Update()
     {
