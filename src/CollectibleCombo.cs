@@ -46,7 +46,7 @@ public class CollectibleCombo : MonoBehaviour
 
     static void Create()
     {
-        instance = (new GameObject("CollectibleCombo")).AddComponent<CollectibleCombo>() as CollectibleCombo;
+        instance = (new GameObject("CollectibleCombo")).AddComponent<CollectibleCombo>();
     }
 
     public float Combo
