@@ -66,7 +66,6 @@ public class Collectible : BehaviourBricks
         if (!collect)
         {
             collect = true;
-            collect = true;
             PlaySound();
             CollectibleCombo.Instance.m_globalCounter++;
             CollectibleCombo.Instance.Combo++;
