@@ -32,16 +32,16 @@ public class BellPendulum : PendulumVisual
     {
         base.Update();
 
-        bool notMoving = false;
+        bool menuSoundPlaying = false;
         for (int i = 0; i < menusSoundObjects.Count; i++)
         {
             if (menusSoundObjects[i].IsPlaying)
             {
-                notMoving = true;
+                menuSoundPlaying = true;
             }
         }
 
-        if ((notMoving || UIManager.Instance.isMainMenuActive) && SpacialSoundObjectEmitter)
+        if ((menuSoundPlaying || UIManager.Instance.isMainMenuActive) && SpacialSoundObjectEmitter)
         {
             SpacialSoundObjectEmitter.Stop();
             SpacialSoundObjectEmitter.IsActive = false;
